@@ -1,0 +1,6 @@
+public interface IAGSContact
+{
+    string Title { get; }
+    string FirstName { get; }
+    string LastName { get; }
+}

@@ -1,0 +1,4 @@
+public interface IAGSCustomer : IAGSCustomerBase
+{
+    IAGSContact[] Contacts { get; }
+}

@@ -1,0 +1,4 @@
+public interface IAGSInvoice : IAGSInvoiceBase
+{
+    IAGSInvoiceRow[] Rows { get; }
+}

@@ -1,0 +1,5 @@
+public interface IAGSModuleInfo
+{
+    string Name { get; }
+    string VersionInfo { get; }
+}

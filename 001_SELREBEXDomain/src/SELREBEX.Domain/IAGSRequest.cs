@@ -1,0 +1,5 @@
+public interface IAGSRequest
+{
+    IAGSModuleInfo Module { get; }
+    IAGSCredentials Credentials { get; }
+}

@@ -1,0 +1,5 @@
+public interface IAGSResultUnit
+{
+    string ID { get; }
+    string Name { get; }
+}

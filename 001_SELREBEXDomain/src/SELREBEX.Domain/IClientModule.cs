@@ -1,0 +1,17 @@
+using System;
+
+public interface IClientModule
+{
+    string ModuleName { get; }
+    Version VersionInfo { get; }
+    bool Initialize(int selectedSiteIndex);
+    IAGSProject[] GetProjects(IAGSGetProjectParam paramters);
+    IAGSResultUnit[] GetResultUnits(IAGSGetProjectParam paramters);
+    IAGSCustomer[] GetCustomers();
+    IAGSVoucher[] GetVouchers();
+    int SyncResultUnits(IAGSResultUnit[] resultUnits);
+    int SyncProjects(IAGSProject[] projects);
+    int SyncCustomers(IAGSCustomer[] customers);
+    int SyncInvoice(IAGSInvoice invoice);
+    string GetInvoiceErrorMessage(int errorCode);
+}

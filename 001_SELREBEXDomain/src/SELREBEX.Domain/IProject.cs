@@ -1,0 +1,4 @@
+public interface IProject: IProjectBase
+{
+    ICustomer Customer { get; }
+}

@@ -1,0 +1,6 @@
+public interface IResult
+{
+    int ErrorCode { get; }
+    string Description { get; }
+    bool Success { get; }
+}

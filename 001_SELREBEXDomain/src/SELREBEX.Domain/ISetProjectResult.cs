@@ -1,0 +1,6 @@
+public interface ISetProjectResult: IResult
+{
+    string ProjectID { get; }
+    string Property { get; }
+    string Data { get; }
+}

@@ -1,0 +1,8 @@
+namespace TELVIRIX.Domain
+{
+    public enum TELVIRIXInvoiceStatus
+    {
+        Open,
+        Closed
+    }
+}

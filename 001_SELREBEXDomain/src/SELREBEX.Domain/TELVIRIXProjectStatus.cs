@@ -1,0 +1,10 @@
+namespace TELVIRIX.Domain
+{
+    public enum TELVIRIXProjectStatus
+    {
+        All,
+        Planned,
+        Active,
+        Finished
+    }
+}

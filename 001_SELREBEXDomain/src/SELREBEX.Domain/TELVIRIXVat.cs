@@ -1,0 +1,9 @@
+namespace TELVIRIX.Domain
+{
+    public enum TELVIRIXVat
+    {
+        Domestic,
+        Europe,
+        Other
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+
+namespace Rentara.Domain.Exceptions
+{
+	public class NBLicenseExpired : Exception
+	{
+		public NBLicenseExpired()
+			: base("License has expired.")
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Rentara.Domain
+{
+	public interface INameValue
+	{
+		string Name { get;}
+		string Value { get; }
+	}
+}

@@ -1,0 +1,4 @@
+namespace Rentara.Infrastructure
+{
+    public delegate void BeforeExpireHandler(object obj);
+}

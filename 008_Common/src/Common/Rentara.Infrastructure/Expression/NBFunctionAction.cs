@@ -1,0 +1,4 @@
+namespace Rentara.Infrastructure.Expression
+{
+    public delegate void RequestFunction(NBRequestFunctionArg arg);
+}

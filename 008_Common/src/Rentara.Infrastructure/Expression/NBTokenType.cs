@@ -1,0 +1,6 @@
+using System;
+
+namespace Rentara.Infrastructure.Expression
+{
+    public enum NBTokenType { Operator, Number,String, Identifier, EoF };
+}

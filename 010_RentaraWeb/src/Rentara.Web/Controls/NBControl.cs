@@ -1,0 +1,11 @@
+using System.Security.Permissions;
+using System.Web.UI;
+
+namespace Rentara.Web.Controls
+{
+    public class NBControl : Control
+    {
+        public NBControl()
+        { }
+    }
+}

@@ -1,0 +1,62 @@
+#pragma warning disable 1591
+
+namespace ValroDor {
+    
+    
+    /// <summary>
+    ///   A class representing localized strings. Use: <see cref="Get"/>.
+    ///   Calls using a default value wiil, however, store the default value fo the resource if it is missing (which can be upated in the resource editor as needed).
+    ///   Syntax for the value of resources is described in http://msdn.microsoft.com/en-us/library/system.string.format.aspx .
+    /// </summary>
+    public sealed class AutoReplyBlackList {
+        
+        /// <summary>
+        ///   Gets the localized string identified by <c>resourceName</c>.
+        ///   Syntax for the value of resources is described in http://msdn.microsoft.com/en-us/library/system.string.format.aspx .
+        /// </summary>
+        /// <param name="resourceName">Name of the resource.</param>
+        /// <returns>Resource value or a default string if the resource could not be found</returns>
+        public static string Get(string resourceName) {
+            var value = global::System.Web.HttpContext.GetGlobalResourceObject("AutoReplyBlackList", resourceName) as string;
+            return value ?? string.Format("[AutoReplyBlackList.{0}]", resourceName);
+        }
+        
+        /// <summary>
+        ///   Gets the localized string identified by <c>resourceName</c>.
+        ///   If the resource does not exist, it will be stored with this default <c>defaultValue</c>.
+        ///   Syntax for the value of resources is described in http://msdn.microsoft.com/en-us/library/system.string.format.aspx .
+        /// </summary>
+        /// <param name="resourceName">Name of the resource.</param>
+        /// <param name="defaultValue">Default Value to apply when the resource is missing.</param>
+        /// <returns>Resource value or a default string if the resource could not be found</returns>
+        /// <remarks>Changing this default value in the code will have no effect; you should update the default via the resoruce editor or by manually setting a new value.</remarks>
+        public static string Get(string resourceName, string defaultValue) {
+            var value = global::System.Web.HttpContext.GetGlobalResourceObject("AutoReplyBlackList", resourceName) as string;
+            if (value == null && !string.IsNullOrEmpty(defaultValue)) {
+                Rentara.Repository.NBResourceRepository.Current.SetResource("AutoReplyBlackList", resourceName, "", defaultValue);
+                value = defaultValue;
+            }
+            return value ?? string.Format("[AutoReplyBlackList.{0}]", resourceName);
+        }
+        
+        public static object lblAddEMailResource1 {
+            get {
+                return global::System.Web.HttpContext.GetGlobalResourceObject("AutoReplyBlackList", "lblAddEMailResource1");
+            }
+        }
+        
+        public static object lblIgnoredEMailsResource1 {
+            get {
+                return global::System.Web.HttpContext.GetGlobalResourceObject("AutoReplyBlackList", "lblIgnoredEMailsResource1");
+            }
+        }
+        
+        public static object revEMailResource1 {
+            get {
+                return global::System.Web.HttpContext.GetGlobalResourceObject("AutoReplyBlackList", "revEMailResource1");
+            }
+        }
+    }
+}
+
+#pragma warning restore 1591

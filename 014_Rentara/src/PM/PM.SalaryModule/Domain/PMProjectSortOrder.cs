@@ -1,0 +1,10 @@
+namespace PM.SalaryModule.Domain
+{
+    public enum PMProjectSortOrder
+    {
+        ByNumber,
+        ByName,
+        ByID,
+        ByRecentlyUsed
+    }
+}
