@@ -100,7 +100,7 @@ namespace Rentara.Infrastructure
 			byte[] ntResponseData;
 
 			if (((negotiationFlags & (uint)NBNTLMFlags.NTLMv2) == (uint)NBNTLMFlags.NTLMv2) &&
-				((negotiationFlags & (uint)NBNTLMFlags.TargetInfo) == (uint)NBNTLMFlags.TargetInfo))
+				((negotiationFlags & (uint)NBNTLMFlags.TargetInfoSupplied) == (uint)NBNTLMFlags.TargetInfoSupplied))
 			{
 				// Get Target Information
 				byte[] targetInformation = new byte[message2.Length - (long)(targetSpaceAvailable + targetOffset)];

@@ -133,7 +133,7 @@ namespace Rentara.Infrastructure
                         if (!Directory.Exists(Path.GetDirectoryName(tPath)))
                             Directory.CreateDirectory(Path.GetDirectoryName(tPath));
                         // *** If no file we create one by default
-                        if (!NBSerializeableObject<NBConnectionCollection>.LoadFromFile(tPath, ref m_connections))
+                        if (!NBSerializeableObject<NBConnectionCollection>.LoadFromFile(tPath, out m_connections))
                             m_connections = new NBConnectionCollection();
                         // If no servers are set by default put in one dummy entry
                         if (m_connections.Connections.Count == 0)

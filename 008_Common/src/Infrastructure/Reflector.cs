@@ -82,7 +82,7 @@ namespace Rentara.Infrastructure
 			// Parse Universal Path to get AssemblyName, AssemblyPath, TypeName and MethodName
 			string[] aryFullPath = fullPathMethod.Split('.');
 
-			AssemblyPath = string.Format(@"{0}\Bin\", AppDomain.CurrentDomain.BaseDirectory);
+			AssemblyPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "bin") + Path.DirectorySeparatorChar;
 
 			// !!Note!!  AssemblyName.AssemblyName.TypeName.MethodName 
 			int s = 0;

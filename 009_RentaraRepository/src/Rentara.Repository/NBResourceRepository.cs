@@ -650,7 +650,7 @@ WHERE (b.ResourceName IS NULL OR b.ResourceValue = '') AND a.ResourceLanguage = 
                             item.Name = IsNull(rdr[1], "");
                             if (string.IsNullOrEmpty(item.Name)) item.Name = IsNull(rdr[2], "");
                             item.AppName = IsNull(rdr[3], "");
-                            item.GroupType = ObjToEnum<NBResourceGroupType>(rdr[4], NBResourceGroupType.Simple);
+                            item.GroupType = ObjToEnum<NBResourceGroupType>(rdr[4], NBResourceGroupType.System);
                             retval.Add(item);
                         }
                     }

@@ -7,7 +7,6 @@ using System.Web.Security;
 using System.Web;
 using Rentara.Domain;
 using Rentara.Domain.Exceptions;
-using Rentara.Domain.Interfaces;
 using Rentara.Domain.Relations;
 using Rentara.Repository.Relations;
 using Rentara.Repository.Caching;
@@ -785,10 +784,10 @@ namespace Rentara.Repository
 
 			OpenConnection();
 
-			if (ValidateUser(username, oldPassword, true))
+			if (ValidateUser(username, oldPassword))
 			{
 				string query = @"UPDATE BASE_Users SET   userPassWord = ? WHERE   userLoginName = ?   AND userPassWord = ?";
-				DbCommand cmd = CreateCommand(query, NewParameter(newPassword), NewParameter(username), NewParameter(oldPassword));
+				DbCommand cmd = CreateCommand(query, NewParameter(EncodePassword(newPassword)), NewParameter(username), NewParameter(EncodePassword(oldPassword)));
 
 				retVal = cmd.ExecuteNonQuery() > 0;
 			}

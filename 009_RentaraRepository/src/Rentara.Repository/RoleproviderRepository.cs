@@ -76,7 +76,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_AddUserToRole");
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_AddUserToRole(?,?)}");
                 cmd.CommandType = CommandType.StoredProcedure;
                 foreach (string username in usernames)
                 {
@@ -101,7 +101,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_CreateRole", NewParameter(roleName, "@roleName"));
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_CreateRole(?)}", NewParameter(roleName, "@roleName"));
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.ExecuteNonQuery();
             }
@@ -128,7 +128,7 @@ namespace Rentara.Repository
                         throw new Exception(String.Format("Role {0} is populated by {1} users", roleName, users.Length));
                 }
 
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_DeleteRole", NewParameter(roleName, "@roleName"));
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_DeleteRole(?)}", NewParameter(roleName, "@roleName"));
                 cmd.CommandType = CommandType.StoredProcedure;
                 countOfDeletedRoles = ObjToInt(cmd.ExecuteScalar());
             }
@@ -147,7 +147,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_GetUsersInRole", NewParameter(roleName, "@roleName"));
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_GetUsersInRole(?)}", NewParameter(roleName, "@roleName"));
                 cmd.CommandType = CommandType.StoredProcedure;
                 DbDataReader reader = cmd.ExecuteReader();
                 while (reader.Read())
@@ -168,7 +168,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_GetAllRoles");
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_GetAllRoles()}");
                 cmd.CommandType = CommandType.StoredProcedure;
                 DbDataReader reader = cmd.ExecuteReader();
                 while (reader.Read())
@@ -189,7 +189,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_GetRolesForUser", NewParameter(username, "@username"));
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_GetRolesForUser(?)}", NewParameter(username, "@username"));
                 cmd.CommandType = CommandType.StoredProcedure;
                 DbDataReader reader = cmd.ExecuteReader();
                 while (reader.Read())
@@ -209,7 +209,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_RemoveUserFromRole");
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_RemoveUserFromRole(?,?)}");
                 cmd.CommandType = CommandType.StoredProcedure;
                 foreach (string username in usernames)
                 {
@@ -235,7 +235,7 @@ namespace Rentara.Repository
             OpenConnection();
             try
             {
-                DbCommand cmd = this.CreateCommand("sp_BASE_RoleProvider_RoleExists", NewParameter(roleName, "@roleName"));
+                DbCommand cmd = this.CreateCommand("{call sp_BASE_RoleProvider_RoleExists(?)}", NewParameter(roleName, "@roleName"));
                 cmd.CommandType = CommandType.StoredProcedure;
                 countOfRoles = ObjToInt(cmd.ExecuteScalar());
             }

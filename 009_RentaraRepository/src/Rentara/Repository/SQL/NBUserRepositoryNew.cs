@@ -78,13 +78,13 @@ namespace Rentara.Repository
                         "  attributeTypeId = ?" +
                         " ORDER BY attributeOrder";
                 DbCommand comm = CreateCommand(sql, new DbParameter[] {                                                                            
-                                                                                NewParameter(Domain.AttributeType.User)                                                                                
+                                                                                NewParameter(Domain.AttributeType.USER)                                                                                
                                                                         });
                 DbDataReader reader = comm.ExecuteReader();
                 while (reader.Read())
                 {
                     ret.Add(new NBAttribute(ObjToInt(reader[0], -1)
-                                                    , ObjToEnum<AttributeType>(reader[1], AttributeType.User)
+                                                    , ObjToEnum<AttributeType>(reader[1], AttributeType.USER)
                                                     , IsNull<string>(reader[2], "")
                                                     , IsNull<string>(reader[3], "")
                                                     , ObjToInt(reader[4], -1) ));

@@ -28,6 +28,7 @@ namespace PM.Module.Repository
                 }
                 return m_factory;
             }
+            set { m_factory = value; }
         }
 
         public DbConnection Connection
@@ -41,6 +42,7 @@ namespace PM.Module.Repository
 
                 return m_connection;
             }
+            set { m_connection = value; }
         }
 
         /// <summary>

@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Web;
+using System.Web.Caching;
+using System.Web.SessionState;
+using Rentara.Infrastructure;
+
+namespace Rentara.Repository
+{
+    /// <summary>
+    /// Base class of the Rentara repositories: the connection and command helpers of the module repository,
+    /// with the connection of the site (NBConnectionManager) and the cache of the application.
+    /// </summary>
+    public class NBRepository : PM.Module.Repository.Repository
+    {
+        public NBRepository()
+        {
+            if (HttpContext.Current != null)
+            {
+                NBConnectionManager manager = new NBConnectionManager();
+                Factory = manager.GetFactory();
+                Connection = manager.GetConnection();
+            }
+        }
+
+        /// <summary>
+        /// The session of the current request, or null outside a request.
+        /// </summary>
+        protected static HttpSessionState Session
+        {
+            get { return HttpContext.Current == null ? null : HttpContext.Current.Session; }
+        }
+
+        protected int ObjToInt(object o)
+        {
+            return ObjToInt(o, 0);
+        }
+
+        protected T ObjTo<T>(object o, T defaultValue)
+        {
+            try
+            {
+                if (o != null && !(o is DBNull))
+                    defaultValue = (T)Convert.ChangeType(o, typeof(T));
+            }
+            catch { }
+
+            return defaultValue;
+        }
+
+        protected T IsNull<T>(object a)
+        {
+            return IsNull<T>(a, default(T));
+        }
+
+        protected override DbParameter NewParameter(object param, string paramName)
+        {
+            if (param == null)
+                param = DBNull.Value;
+
+            return base.NewParameter(param, paramName);
+        }
+
+        #region Command helpers
+
+        /// <summary>
+        /// Runs a query with positional parameters and returns its rows.
+        /// </summary>
+        protected List<object[]> ReadRows(string sql, params object[] values)
+        {
+            List<object[]> rows = new List<object[]>();
+            bool close = Connection.State != ConnectionState.Open;
+            OpenConnection();
+            try
+            {
+                using (DbDataReader reader = CreateCommand(sql, values).ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        object[] row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
+                }
+            }
+            finally
+            {
+                if (close) CloseConnection();
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Runs a statement with positional parameters and returns the number of rows it changed.
+        /// </summary>
+        protected int Execute(string sql, params object[] values)
+        {
+            bool close = Connection.State != ConnectionState.Open;
+            OpenConnection();
+            try
+            {
+                return CreateCommand(sql, values).ExecuteNonQuery();
+            }
+            finally
+            {
+                if (close) CloseConnection();
+            }
+        }
+
+        private DbCommand CreateCommand(string sql, object[] values)
+        {
+            DbCommand cmd = CreateCommand(sql);
+            foreach (object value in values)
+                cmd.Parameters.Add(NewParameter(value));
+            return cmd;
+        }
+
+        #endregion
+
+        #region Cache helpers
+
+        protected bool GetCached<T>(string key, out T value)
+        {
+            object o = HttpRuntime.Cache[key];
+            value = o is T ? (T)o : default(T);
+            return o is T;
+        }
+
+        protected void SetCached(string key, object value)
+        {
+            HttpRuntime.Cache.Insert(key, value, null, DateTime.Now.AddMinutes(20), Cache.NoSlidingExpiration);
+        }
+
+        protected void RemoveCached(string key)
+        {
+            HttpRuntime.Cache.Remove(key);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,167 @@
+-- Schema of the Rentara base tables (PostgreSQL), as the SQL of 009_RentaraRepository uses them.
+-- The code was written for SQL Server; what its dialect needs is at the end of this file.
+
+CREATE TABLE BASE_Users (
+    userId           SERIAL PRIMARY KEY,
+    userLoginName    VARCHAR(255) NOT NULL,
+    userPassWord     VARCHAR(255),
+    userEmailAddress VARCHAR(255),
+    userDisplayName  VARCHAR(255),
+    userFirstName    VARCHAR(255),
+    userLastName     VARCHAR(255),
+    userCreateDate   TIMESTAMP,
+    userIsActive     TIMESTAMP,
+    userDeleteDate   TIMESTAMP,
+    userLdapID       INT
+);
+
+CREATE TABLE BASE_Roles (
+    roleId   SERIAL PRIMARY KEY,
+    roleName VARCHAR(255) NOT NULL UNIQUE
+);
+
+CREATE TABLE BASE_Users_Roles (
+    userId INT NOT NULL,
+    roleId INT NOT NULL,
+    PRIMARY KEY (userId, roleId)
+);
+
+CREATE TABLE BASE_UserGroupTypes (
+    userGroupTypeId   INT PRIMARY KEY,
+    userGroupTypeName VARCHAR(255)
+);
+
+-- userGroupId is given by the code (MAX + 1); the root group has id 0 and a parent that does not exist.
+CREATE TABLE BASE_UserGroups (
+    userGroupId        INT PRIMARY KEY,
+    userGroupName      VARCHAR(255),
+    userGroupDesc      VARCHAR(1000),
+    userGroupType      INT NOT NULL,
+    userGroupParent    INT NOT NULL,
+    userGroupSortOrder INT NOT NULL DEFAULT 0,
+    userGroupValidTo   TIMESTAMP
+);
+
+CREATE TABLE BASE_UserGroups_Roles (
+    userGroupId INT NOT NULL,
+    roleId      INT NOT NULL,
+    PRIMARY KEY (userGroupId, roleId)
+);
+
+CREATE TABLE BASE_Users_UserGroups (
+    userId      INT NOT NULL,
+    userGroupId INT NOT NULL,
+    PRIMARY KEY (userId, userGroupId)
+);
+
+CREATE TABLE BASE_Attributes (
+    attributeId          SERIAL PRIMARY KEY,
+    attributeTypeId      INT NOT NULL DEFAULT 1,
+    attributeName        VARCHAR(255),
+    attributeDescription VARCHAR(1000),
+    attributeOrder       INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE BASE_UserAttributes (
+    userId         INT NOT NULL,
+    attributeId    INT NOT NULL,
+    attributeValue VARCHAR(4000),
+    PRIMARY KEY (userId, attributeId)
+);
+
+CREATE TABLE BASE_Resources (
+    ResourceClass    VARCHAR(255) NOT NULL,
+    ResourceName     VARCHAR(255) NOT NULL,
+    ResourceLanguage VARCHAR(20) NOT NULL DEFAULT '',
+    ResourceValue    VARCHAR(4000),
+    PRIMARY KEY (ResourceClass, ResourceName, ResourceLanguage)
+);
+
+CREATE TABLE BASE_LargeResources (
+    ResourceClass    VARCHAR(255) NOT NULL,
+    ResourceName     VARCHAR(255) NOT NULL,
+    ResourceLanguage VARCHAR(20) NOT NULL DEFAULT '',
+    ResourceValue    TEXT,
+    PRIMARY KEY (ResourceClass, ResourceName, ResourceLanguage)
+);
+
+CREATE TABLE BASE_ResourceGroups (
+    resourceGroupId INT PRIMARY KEY,
+    appName         VARCHAR(255),
+    groupType       INT NOT NULL DEFAULT 0,
+    sortOrder       INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE BASE_ResourceGroups_Names (
+    resourceGroupId   INT NOT NULL,
+    resourceLanguage  VARCHAR(20) NOT NULL DEFAULT '',
+    resourceGroupName VARCHAR(255),
+    PRIMARY KEY (resourceGroupId, resourceLanguage)
+);
+
+CREATE TABLE BASE_ResourceTables (
+    resourceTableId       INT PRIMARY KEY,
+    tableName             VARCHAR(255) NOT NULL,
+    keyFields             VARCHAR(255) NOT NULL,
+    languageField         VARCHAR(255) NOT NULL,
+    textField             VARCHAR(255) NOT NULL,
+    filter                VARCHAR(1000),
+    isEditable            INT NOT NULL DEFAULT 1,
+    textMaxLength         INT NOT NULL DEFAULT 0,
+    dataModifiedField     VARCHAR(255),
+    dataModifiedDateField VARCHAR(255)
+);
+
+CREATE TABLE BASE_ResourceGroups_ResourceTables (
+    resourceGroupId INT NOT NULL,
+    resourceTableId INT NOT NULL,
+    PRIMARY KEY (resourceGroupId, resourceTableId)
+);
+
+INSERT INTO BASE_UserGroupTypes (userGroupTypeId, userGroupTypeName) VALUES (1, 'Group');
+INSERT INTO BASE_UserGroups (userGroupId, userGroupName, userGroupDesc, userGroupType, userGroupParent, userGroupSortOrder)
+    VALUES (0, 'Root', '', 1, -1, 0);
+
+-- SQL Server dialect: '+' joins text ('%'+?+'%', userLoginName+'-...').
+CREATE FUNCTION sqlserver_text_plus(a TEXT, b TEXT) RETURNS TEXT
+    LANGUAGE sql IMMUTABLE AS $$ SELECT a || b $$;
+CREATE OPERATOR + (LEFTARG = TEXT, RIGHTARG = TEXT, FUNCTION = sqlserver_text_plus);
+
+-- The stored procedures of RoleproviderRepository.
+CREATE FUNCTION sp_BASE_RoleProvider_AddUserToRole(p_userName VARCHAR, p_roleName VARCHAR) RETURNS VOID
+    LANGUAGE sql AS $$
+    INSERT INTO BASE_Users_Roles (userId, roleId)
+        SELECT u.userId, r.roleId FROM BASE_Users u, BASE_Roles r
+        WHERE u.userLoginName = p_userName AND r.roleName = p_roleName
+          AND NOT EXISTS (SELECT 1 FROM BASE_Users_Roles ur WHERE ur.userId = u.userId AND ur.roleId = r.roleId) $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_CreateRole(p_roleName VARCHAR) RETURNS VOID
+    LANGUAGE sql AS $$ INSERT INTO BASE_Roles (roleName) VALUES (p_roleName) $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_DeleteRole(p_roleName VARCHAR) RETURNS INT
+    LANGUAGE sql AS $$
+    DELETE FROM BASE_Users_Roles WHERE roleId IN (SELECT roleId FROM BASE_Roles WHERE roleName = p_roleName);
+    DELETE FROM BASE_UserGroups_Roles WHERE roleId IN (SELECT roleId FROM BASE_Roles WHERE roleName = p_roleName);
+    WITH d AS (DELETE FROM BASE_Roles WHERE roleName = p_roleName RETURNING 1) SELECT COUNT(*)::INT FROM d $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_GetUsersInRole(p_roleName VARCHAR) RETURNS SETOF VARCHAR
+    LANGUAGE sql AS $$
+    SELECT u.userLoginName FROM BASE_Users u, BASE_Users_Roles ur, BASE_Roles r
+    WHERE u.userId = ur.userId AND ur.roleId = r.roleId AND r.roleName = p_roleName ORDER BY u.userLoginName $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_GetAllRoles() RETURNS SETOF VARCHAR
+    LANGUAGE sql AS $$ SELECT roleName FROM BASE_Roles ORDER BY roleName $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_GetRolesForUser(p_userName VARCHAR) RETURNS SETOF VARCHAR
+    LANGUAGE sql AS $$
+    SELECT r.roleName FROM BASE_Users u, BASE_Users_Roles ur, BASE_Roles r
+    WHERE u.userId = ur.userId AND ur.roleId = r.roleId AND u.userLoginName = p_userName ORDER BY r.roleName $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_RemoveUserFromRole(p_userName VARCHAR, p_roleName VARCHAR) RETURNS VOID
+    LANGUAGE sql AS $$
+    DELETE FROM BASE_Users_Roles
+    WHERE userId IN (SELECT userId FROM BASE_Users WHERE userLoginName = p_userName)
+      AND roleId IN (SELECT roleId FROM BASE_Roles WHERE roleName = p_roleName) $$;
+
+CREATE FUNCTION sp_BASE_RoleProvider_RoleExists(p_roleName VARCHAR) RETURNS INT
+    LANGUAGE sql AS $$ SELECT COUNT(*)::INT FROM BASE_Roles WHERE roleName = p_roleName $$;

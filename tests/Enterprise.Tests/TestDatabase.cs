@@ -1,0 +1,67 @@
+using System;
+using System.Data.Common;
+using System.IO;
+using System.Web;
+using Rentara.Domain;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Enterprise.Tests
+{
+    /// <summary>
+    /// The test database (created by .ci/run from database/schema.sql) and a request context whose
+    /// NBConnections point NBConnectionManager at it, the way the site's App_Data/NBConnections.xml does.
+    /// </summary>
+    public static class TestDatabase
+    {
+        public static readonly string ConnectionString = Environment.GetEnvironmentVariable("RENTARA_TEST_DB")
+            ?? "Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=rentara_test;Uid=rentara;Pwd=rentara;";
+
+        static TestDatabase()
+        {
+            // What the ASP.NET host gives its application domain (Mono's HttpRuntime and web configuration read these).
+            string root = Path.Combine(Path.GetTempPath(), "rentara-test-web");
+            Directory.CreateDirectory(root);
+            AppDomain.CurrentDomain.SetData(".appPath", root + Path.DirectorySeparatorChar);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
+            AppDomain.CurrentDomain.SetData(".hostingInstallDir", Path.GetDirectoryName(typeof(object).Assembly.Location));
+        }
+
+        public static void UseRequest(string url = "http://localhost/Default.aspx")
+        {
+            HttpContext.Current = new HttpContext(new HttpRequest("", url, ""), new HttpResponse(TextWriter.Null));
+            if (HttpRuntime.Cache["NBConnections"] == null)
+            {
+                NBConnectionCollection connections = new NBConnectionCollection();
+                connections.Connections.Add(new NBConnection { Host = "localhost", Factory = "System.Data.Odbc", ConnectionString = ConnectionString });
+                HttpRuntime.Cache.Insert("NBConnections", connections);
+            }
+        }
+
+        public static int Execute(string sql)
+        {
+            using (DbConnection c = DbProviderFactories.GetFactory("System.Data.Odbc").CreateConnection())
+            {
+                c.ConnectionString = ConnectionString;
+                c.Open();
+                DbCommand cmd = c.CreateCommand();
+                cmd.CommandText = sql;
+                return cmd.ExecuteNonQuery();
+            }
+        }
+
+        public static object Scalar(string sql)
+        {
+            using (DbConnection c = DbProviderFactories.GetFactory("System.Data.Odbc").CreateConnection())
+            {
+                c.ConnectionString = ConnectionString;
+                c.Open();
+                DbCommand cmd = c.CreateCommand();
+                cmd.CommandText = sql;
+                return cmd.ExecuteScalar();
+            }
+        }
+    }
+}
