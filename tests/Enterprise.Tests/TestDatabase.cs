@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using Rentara.Domain;
 using Xunit;
@@ -20,13 +21,30 @@ namespace Enterprise.Tests
 
         static TestDatabase()
         {
-            // What the ASP.NET host gives its application domain (Mono's HttpRuntime and web configuration read these).
-            string root = Path.Combine(Path.GetTempPath(), "rentara-test-web");
-            Directory.CreateDirectory(root);
-            AppDomain.CurrentDomain.SetData(".appPath", root + Path.DirectorySeparatorChar);
+            // What the ASP.NET host gives its application domain (Mono's HttpRuntime and web configuration read
+            // these): the site's folder, so that its web.config configures providers, keys and modules here too.
+            AppDomain.CurrentDomain.SetData(".appPath", SiteFolder + Path.DirectorySeparatorChar);
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            // The application has started: an HttpApplication hands out the request's Response.
+            BindingFlags flags = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic;
+            Type factory = typeof(HttpContext).Assembly.GetType("System.Web.HttpApplicationFactory");
+            factory.GetField("app_start_needed", flags).SetValue(factory.GetField("theFactory", flags).GetValue(null), false);
             AppDomain.CurrentDomain.SetData(".hostingVirtualPath", "/");
             AppDomain.CurrentDomain.SetData(".hostingInstallDir", Path.GetDirectoryName(typeof(object).Assembly.Location));
+        }
+
+        public static readonly string SiteUrl = Environment.GetEnvironmentVariable("RENTARA_SITE_URL") ?? "http://127.0.0.1:8080";
+
+        public static string SiteFolder
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(dir, "site", "web.config")))
+                    dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+                return Path.Combine(dir, "site");
+            }
         }
 
         public static void UseRequest(string url = "http://localhost/Default.aspx")

@@ -95,7 +95,7 @@ namespace Rentara.Web.Modules
                 {
                     FormsAuthenticationTicket authTicket = FormsAuthentication.Decrypt(authCookie.Value);
                     FormsIdentity currentIdentity = new FormsIdentity(authTicket);
-                    GenericPrincipal currentPrincipal = new GenericPrincipal(currentIdentity, NBRoleRepository.Current.GetRolesForUser(currentIdentity.Name));
+                    GenericPrincipal currentPrincipal = new GenericPrincipal(currentIdentity, NBRoleRepository.Current.GetRolesForUser(authTicket.Name)); // Mono's FormsIdentity is no ClaimsIdentity: its Name is the ticket's
 
                     app.Context.User = currentPrincipal;
 

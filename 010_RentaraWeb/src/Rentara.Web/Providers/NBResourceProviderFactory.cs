@@ -25,6 +25,8 @@ namespace Rentara.Web.Providers
         /// <returns>The resource provider for a particular class key.</returns>
         public override IResourceProvider CreateGlobalResourceProvider(string classKey)
         {
+            // Mono's HttpContext.GetGlobalResourceObject passes the class key as "Resources." + classKey.
+            if (classKey != null && classKey.StartsWith("Resources.")) classKey = classKey.Substring("Resources.".Length);
             return new NBResourceProvider(null, classKey);
         }
 

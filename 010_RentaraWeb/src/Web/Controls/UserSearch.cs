@@ -511,7 +511,7 @@ namespace Rentara.Web.Controls
 
                 NBUserList userList = FindUsers(displayName, firstName, lastName, userName, all);
                 NBUserRepository.Current.LoadUserAttributes(userList);
-                userList.Sort(NBUserList.FindUserType.DisplayName, SortDirection.Ascending);
+                userList.Sort(NBUserList.FindUserType.DISPLAY_NAME, SortDirection.Ascending);
                 if (AfterSearch != null)
                 {
                     UserSearchResultEventArgs e2 = new UserSearchResultEventArgs(userList);

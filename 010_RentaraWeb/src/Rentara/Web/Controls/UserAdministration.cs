@@ -617,7 +617,7 @@ namespace Rentara.Web.Controls
                 {
                     try
                     {
-                        m_user.Attributes = Rentara.Repository.NBAttributeRepository.Current.GetAttributes(Domain.AttributeType.UserAttributes);
+                        m_user.Attributes = Rentara.Repository.NBAttributeRepository.Current.GetAttributes(Domain.AttributeType.USER);
                     }
                     catch
                     {

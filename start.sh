@@ -1,0 +1,80 @@
+#!/usr/bin/env bash
+# Starts the site on this machine: installs what it needs, builds, prepares the database and its connection settings,
+# then starts fastcgi-mono-server4 and nginx on 127.0.0.1.
+# Settings: RENTARA_PORT (nginx, default 8080), RENTARA_FCGI_PORT (default 9000), RENTARA_DB (default rentara;
+# created from database/schema.sql when it does not exist).
+set -euo pipefail
+cd "$(dirname "$0")"
+top=$(pwd)
+port=${RENTARA_PORT:-8080}
+fcgi=${RENTARA_FCGI_PORT:-9000}
+db=${RENTARA_DB:-rentara}
+run=$top/.run
+conn="Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=$db;Uid=rentara;Pwd=rentara;"
+
+bash scripts/install.sh
+dotnet build Enterprise.csproj -nologo -v q
+mkdir -p site/bin site/App_Data "$run"
+cp bin/Debug/net48/*.dll site/bin/
+# The application class ASP.global_asax is compiled into Enterprise.dll (there is no Global.asax).
+cat > site/bin/App_global.asax.compiled <<XML
+<preserve resultType="8" virtualPath="/Global.asax" hash="0" filehash="0" flags="150000" assembly="Enterprise" type="ASP.global_asax"><filedeps><filedep name="/Global.asax" /></filedeps></preserve>
+XML
+
+pg_ctlcluster 15 main start 2>/dev/null || true
+if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$db"; then
+  bash database/setup.sh "$db"
+fi
+# NBConnectionManager picks the connection whose Host pattern matches the request URL.
+cat > site/App_Data/NBConnections.xml <<XML
+<?xml version="1.0" encoding="utf-8"?>
+<NBConnectionCollection><Connections><NBConnection Host="^https?://" Factory="System.Data.Odbc" ConnectionString="$conn" /></Connections></NBConnectionCollection>
+XML
+
+# Stop a site started before.
+for f in "$run"/*.pid; do [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null || true; rm -f "$f"; done
+sleep 1
+
+cat > "$run/nginx.conf" <<CONF
+daemon off;
+pid $run/nginx.pid;
+error_log $run/nginx-error.log;
+events { worker_connections 64; }
+http {
+  access_log $run/nginx-access.log;
+  client_body_temp_path $run/client_body;
+  fastcgi_temp_path $run/fastcgi_temp;
+  proxy_temp_path $run/proxy_temp;
+  uwsgi_temp_path $run/uwsgi_temp;
+  scgi_temp_path $run/scgi_temp;
+  client_max_body_size 50m;
+  server {
+    listen 127.0.0.1:$port;
+    root $top/site;
+    index Default.aspx;
+    location / {
+      fastcgi_pass 127.0.0.1:$fcgi;
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+    }
+  }
+}
+CONF
+
+setsid nohup fastcgi-mono-server4 /applications=/:"$top/site/" /socket=tcp:127.0.0.1:$fcgi > "$run/fastcgi.log" 2>&1 < /dev/null &
+echo $! > "$run/fastcgi.pid"
+setsid nohup nginx -c "$run/nginx.conf" > "$run/nginx.log" 2>&1 < /dev/null &
+echo $! > "$run/nginx-master.pid"
+
+for i in $(seq 1 120); do
+  code=$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$port/Default.aspx" || true)
+  [ "$code" = "200" ] && break
+  sleep 1
+done
+if [ "$code" != "200" ]; then
+  echo "the site did not answer (last status $code); see $run/fastcgi.log" >&2
+  tail -20 "$run/fastcgi.log" >&2
+  exit 1
+fi
+echo "site running: http://127.0.0.1:$port/Default.aspx"
