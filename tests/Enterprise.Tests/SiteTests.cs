@@ -19,41 +19,6 @@ namespace Enterprise.Tests
             TestDatabase.UseRequest();
         }
 
-        private static NBUser NewUser(params string[] roles)
-        {
-            string login = "site" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            NBUser user = NBUserRepository.Current.CreateUser(login, "pw", null, null, null, false);
-            foreach (string role in roles)
-            {
-                if (!RoleproviderRepository.RoleExists(role)) RoleproviderRepository.CreateRole(role);
-                RoleproviderRepository.AddUsersToRoles(new[] { login }, new[] { role });
-            }
-            return user;
-        }
-
-        /// <summary>
-        /// What RentaraAuthenticationModule writes for a signed-in (Windows) user: the forms ticket cookie.
-        /// </summary>
-        private static HttpCookie SignIn(string login)
-        {
-            TestDatabase.UseRequest("http://localhost/login/");
-            HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(login, "Negotiate"), new string[0]);
-            HttpApplication app = new HttpApplication();
-            typeof(HttpApplication).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(app, HttpContext.Current);
-            RentaraAuthenticationModule module = new RentaraAuthenticationModule();
-            try
-            {
-                typeof(RentaraAuthenticationModule).GetMethod("AuthenticateRequest", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(module, new object[] { app, EventArgs.Empty });
-            }
-            catch (TargetInvocationException e) when (e.InnerException is System.Threading.ThreadAbortException || e.InnerException is HttpException)
-            {
-                // Response.Redirect ends the request; outside a host that throws once the cookie is written.
-            }
-            Assert.Equal(302, HttpContext.Current.Response.StatusCode);
-            return HttpContext.Current.Response.Cookies["NBIntranetCookie"];
-        }
-
         [Fact]
         public void DefaultPageAnswersWithTheApplicationClass()
         {
@@ -99,7 +64,7 @@ namespace Enterprise.Tests
         [Fact]
         public void RolesComeThroughTheConfiguredProviders()
         {
-            NBUser user = NewUser("Editors");
+            NBUser user = SiteClient.NewUser("Editors");
             Assert.Contains("Editors", Roles.GetRolesForUser(user.LoginName));
             Assert.True(Roles.IsUserInRole(user.LoginName, "Editors"));
             Assert.False(Roles.IsUserInRole(user.LoginName, "Administrators"));
@@ -110,8 +75,8 @@ namespace Enterprise.Tests
         [Fact]
         public void ASiteMapNodeNeedsItsRole()
         {
-            NBUser admin = NewUser("Administrators");
-            NBUser other = NewUser("Editors");
+            NBUser admin = SiteClient.NewUser("Administrators");
+            NBUser other = SiteClient.NewUser("Editors");
 
             SiteClient anonymous = new SiteClient();
             anonymous.Get("Users.aspx");
@@ -119,12 +84,12 @@ namespace Enterprise.Tests
             Assert.EndsWith("/Default.aspx", anonymous.Location);
 
             SiteClient editor = new SiteClient();
-            editor.Cookies.Add(new Cookie("NBIntranetCookie", SignIn(other.LoginName).Value, "/", "127.0.0.1"));
+            editor.Cookies.Add(new Cookie("NBIntranetCookie", SiteClient.SignIn(other.LoginName).Value, "/", "127.0.0.1"));
             editor.Get("Users.aspx");
             Assert.Equal(HttpStatusCode.Found, editor.Status);
 
             SiteClient administrator = new SiteClient();
-            administrator.Cookies.Add(new Cookie("NBIntranetCookie", SignIn(admin.LoginName).Value, "/", "127.0.0.1"));
+            administrator.Cookies.Add(new Cookie("NBIntranetCookie", SiteClient.SignIn(admin.LoginName).Value, "/", "127.0.0.1"));
             administrator.Get("Users.aspx");
             Assert.Equal(HttpStatusCode.OK, administrator.Status);
             Assert.Contains("Signed in as " + admin.LoginName, administrator.Body);
@@ -133,8 +98,8 @@ namespace Enterprise.Tests
         [Fact]
         public void TheAuthenticationModuleWritesTheTicketThatTheSecurityModuleReads()
         {
-            NBUser user = NewUser("Administrators");
-            HttpCookie cookie = SignIn(user.LoginName);
+            NBUser user = SiteClient.NewUser("Administrators");
+            HttpCookie cookie = SiteClient.SignIn(user.LoginName);
             FormsAuthenticationTicket ticket = FormsAuthentication.Decrypt(cookie.Value);
             Assert.Equal(user.LoginName, ticket.Name);
             Assert.True(ticket.Expiration > DateTime.Now.AddHours(23));
