@@ -165,3 +165,106 @@ CREATE FUNCTION sp_BASE_RoleProvider_RemoveUserFromRole(p_userName VARCHAR, p_ro
 
 CREATE FUNCTION sp_BASE_RoleProvider_RoleExists(p_roleName VARCHAR) RETURNS INT
     LANGUAGE sql AS $$ SELECT COUNT(*)::INT FROM BASE_Roles WHERE roleName = p_roleName $$;
+
+-- The TELVIRIX / PM tables (project manager, time and salary), as the SQL of 014 (PMRepository) uses them.
+-- LanguageID values are codes such as 'UK' or 'SE'.
+CREATE TABLE TELVIRIX_Languages (
+    LanguageID VARCHAR(10) PRIMARY KEY,
+    Is_Active  INT NOT NULL DEFAULT 1,
+    Is_Default INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE TELVIRIX_Users (
+    UserID               SERIAL PRIMARY KEY,
+    UserName             VARCHAR(100) NOT NULL,
+    Password             VARCHAR(100),
+    User_FName           VARCHAR(100),
+    User_LName           VARCHAR(100),
+    Address              VARCHAR(255),
+    Zipcode              VARCHAR(20),
+    City                 VARCHAR(100),
+    Country              VARCHAR(100),
+    Phonenumber          VARCHAR(50),
+    Cellphonenumber      VARCHAR(50),
+    Fax                  VARCHAR(50),
+    Email                VARCHAR(255),
+    Active_Status        INT NOT NULL DEFAULT 1,
+    Language             VARCHAR(10),
+    Personal_Code_Number VARCHAR(20),
+    CompID               INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE TELVIRIX_UserSessions (
+    SessionID VARCHAR(100) PRIMARY KEY,
+    UserID    INT NOT NULL,
+    IPAddress VARCHAR(50)
+);
+
+CREATE TABLE PM_Users (
+    UserID        INT PRIMARY KEY,
+    UserRole      INT NOT NULL DEFAULT 3,
+    Active_Status INT NOT NULL DEFAULT 1,
+    ProjectOrder  INT NOT NULL DEFAULT 0,
+    DepartmentID  INT NOT NULL DEFAULT -1,
+    ResultUnit    VARCHAR(50),
+    CostPerHour   FLOAT8 NOT NULL DEFAULT 0,
+    PricePerHour  FLOAT8 NOT NULL DEFAULT 0,
+    UserRights    INT NOT NULL DEFAULT 0,
+    EmployeNumber VARCHAR(20)
+);
+
+CREATE TABLE PM_Settings (
+    SettingName  VARCHAR(100) PRIMARY KEY,
+    SettingValue VARCHAR(1000)
+);
+
+CREATE TABLE PM_TimeTypes (
+    TimeTypeID  SERIAL PRIMARY KEY,
+    SalaryType  VARCHAR(20),
+    CostPercent FLOAT8 NOT NULL DEFAULT 0,
+    CostPerHour FLOAT8 NOT NULL DEFAULT 0,
+    IsDebitable INT NOT NULL DEFAULT 1,
+    OnSalary    INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE PM_TimeTypeNames (
+    TimeTypeID   INT NOT NULL,
+    LanguageID   VARCHAR(10) NOT NULL,
+    TimeTypeName VARCHAR(100),
+    PRIMARY KEY (TimeTypeID, LanguageID)
+);
+
+-- Absences.
+CREATE TABLE PM_UserHolidays (
+    UserID     INT NOT NULL,
+    DateFrom   TIMESTAMP NOT NULL,
+    DateTo     TIMESTAMP NOT NULL,
+    UserText   VARCHAR(255),
+    TimeTypeID INT NOT NULL
+);
+
+-- RegTime is in minutes.
+CREATE TABLE PM_TimeRegistrations (
+    UserID     INT NOT NULL,
+    RegDate    TIMESTAMP NOT NULL,
+    RegTime    INT NOT NULL,
+    TimeTypeID INT NOT NULL
+);
+
+CREATE TABLE PM_Articles (
+    ArtID      SERIAL PRIMARY KEY,
+    SalaryType VARCHAR(20),
+    Unit       VARCHAR(20),
+    OnSalary   INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE PM_ArticleRegistrations (
+    UserID   INT NOT NULL,
+    RegDate  TIMESTAMP NOT NULL,
+    Article  VARCHAR(255),
+    Quantity NUMERIC(12, 2) NOT NULL DEFAULT 1,
+    Unit     VARCHAR(20),
+    Cost     FLOAT8 NOT NULL DEFAULT 0,
+    VatCost  FLOAT8 NOT NULL DEFAULT 0,
+    ArtID    INT NOT NULL
+);

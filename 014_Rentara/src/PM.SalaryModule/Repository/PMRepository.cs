@@ -11,7 +11,7 @@ namespace PM.SalaryModule.Repository
 {
     public class PMRepository : NBRepository
     {
-        internal const string sql_getDefaultLanguage = "SELECT TOP 1 LanguageID FROM TELVIRIX_Languages WHERE Is_Active = 1 AND Is_Default = 1";
+        internal const string sql_getDefaultLanguage = "SELECT LanguageID FROM TELVIRIX_Languages WHERE Is_Active = 1 AND Is_Default = 1";
         internal const string sql_getUserVacancy = "SELECT " +
                 "uh.UserID, " +
                 "uh.DateFrom, " +

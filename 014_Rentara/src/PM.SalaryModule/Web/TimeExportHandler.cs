@@ -20,7 +20,7 @@ namespace PM.SalaryModule.Web
         private DateTime? m_fromDate = null;
         private DateTime? m_toDate = null;
         private bool m_currentApplicationIsSet = false;
-        private ApplicationName m_currentApplication = ApplicationName.ProjectManager;
+        private ApplicationName m_currentApplication = ApplicationName.PM;
 
         public HttpContext Context
         {
@@ -106,9 +106,9 @@ namespace PM.SalaryModule.Web
                     if (application == null) application = "PM";
                     switch (application.ToUpper())
                     {
-                        case "PM": m_currentApplication = ApplicationName.ProjectManager; break;
-                        case "TIME": m_currentApplication = ApplicationName.Time; break;
-                        default: m_currentApplication = ApplicationName.ProjectManager; break;
+                        case "PM": m_currentApplication = ApplicationName.PM; break;
+                        case "TIME": m_currentApplication = ApplicationName.TIME; break;
+                        default: m_currentApplication = ApplicationName.PM; break;
                     }
                 }
                 return m_currentApplication;

@@ -4,6 +4,7 @@ namespace PM.SalaryModule.Domain
 	[Flags]
 	public enum PMUserRights
 	{
+        None = 0,
         EditOwnInvoiceDetails = 1,
         EditAllInvoiceDetails = 2,
         EditOwnInvoices = 4,
