@@ -243,12 +243,19 @@ CREATE TABLE PM_UserHolidays (
     TimeTypeID INT NOT NULL
 );
 
--- RegTime is in minutes.
+-- RegTime is in minutes. Transferred: sent by the sync service (GetTimeRecordings).
 CREATE TABLE PM_TimeRegistrations (
-    UserID     INT NOT NULL,
-    RegDate    TIMESTAMP NOT NULL,
-    RegTime    INT NOT NULL,
-    TimeTypeID INT NOT NULL
+    UserID      INT NOT NULL,
+    RegDate     TIMESTAMP NOT NULL,
+    RegTime     INT NOT NULL,
+    TimeTypeID  INT NOT NULL,
+    ProjectID   INT,
+    PhaseID     INT NOT NULL DEFAULT 0,
+    Phase       VARCHAR(100),
+    Comment     VARCHAR(1000),
+    TransType   INT NOT NULL DEFAULT 0,
+    Transferred INT NOT NULL DEFAULT 0,
+    TimeRegID   SERIAL PRIMARY KEY
 );
 
 CREATE TABLE PM_Articles (
@@ -267,4 +274,126 @@ CREATE TABLE PM_ArticleRegistrations (
     Cost     FLOAT8 NOT NULL DEFAULT 0,
     VatCost  FLOAT8 NOT NULL DEFAULT 0,
     ArtID    INT NOT NULL
+);
+
+-- The tables of the EcoSync module's PMRepository (011): customers, projects, result units, invoices, vouchers.
+CREATE TABLE PM_Customers (
+    CustomerID     SERIAL PRIMARY KEY,
+    CustomerNo     VARCHAR(50) NOT NULL UNIQUE,
+    Name           VARCHAR(255),
+    OrganisationNo VARCHAR(50),
+    AddressLine1   VARCHAR(255),
+    AddressLine2   VARCHAR(255),
+    AddressLine3   VARCHAR(255),
+    ZipCode        VARCHAR(20),
+    City           VARCHAR(100),
+    Country        VARCHAR(100),
+    Phone          VARCHAR(50),
+    Fax            VARCHAR(50),
+    CellPhone      VARCHAR(50),
+    EMail          VARCHAR(255),
+    WWW            VARCHAR(255),
+    Export         INT NOT NULL DEFAULT 0,
+    FolderName     VARCHAR(255),
+    Department     VARCHAR(100),
+    CountryGroup   INT NOT NULL DEFAULT 0,
+    PricePerHour   FLOAT8 NOT NULL DEFAULT 0,
+    CostPerHour    FLOAT8 NOT NULL DEFAULT 0,
+    Info           VARCHAR(1000)
+);
+
+CREATE TABLE PM_Contacts (
+    CustomerID INT NOT NULL,
+    Title      VARCHAR(100),
+    FirstName  VARCHAR(100),
+    LastName   VARCHAR(100)
+);
+
+CREATE TABLE PM_ResultUnits (
+    ResultUnitID VARCHAR(50) PRIMARY KEY,
+    Name         VARCHAR(255)
+);
+
+CREATE TABLE PM_ResultUnitNames (
+    ResultUnitID VARCHAR(50) NOT NULL,
+    LanguageID   VARCHAR(10) NOT NULL,
+    Name         VARCHAR(255),
+    PRIMARY KEY (ResultUnitID, LanguageID)
+);
+
+-- Status: 1 planned, 2 active, 3 finished (TELVIRIXProjectStatus). ProjectExtID is the id the sync service uses.
+CREATE TABLE PM_Projects (
+    ProjectID     SERIAL PRIMARY KEY,
+    ProjectExtID  VARCHAR(50) NOT NULL UNIQUE,
+    Title         VARCHAR(255),
+    OrderNo       VARCHAR(50),
+    StartDate     TIMESTAMP,
+    EndDate       TIMESTAMP,
+    Status        INT NOT NULL DEFAULT 1,
+    CustomerID    INT,
+    ManagerID     INT,
+    ResultUnitID  VARCHAR(50),
+    ProjectGroup  VARCHAR(100),
+    ProjectType   VARCHAR(100),
+    SuperDirector VARCHAR(100),
+    CostModel     INT NOT NULL DEFAULT 0,
+    PriceModel    INT NOT NULL DEFAULT 0,
+    FixedPrice    FLOAT8 NOT NULL DEFAULT 0,
+    NoOfPayment   INT NOT NULL DEFAULT 0,
+    Probability   FLOAT8 NOT NULL DEFAULT 0,
+    IsInternal    INT NOT NULL DEFAULT 0
+);
+
+-- ExportedInvoiceNo is set when the invoice has been exported (SetExportedInvoiceNo); until then it is pending.
+CREATE TABLE PM_Invoices (
+    InvoiceID         SERIAL PRIMARY KEY,
+    Prefix            VARCHAR(10),
+    InvoiceNo         INT NOT NULL,
+    Created           TIMESTAMP NOT NULL,
+    OurReference      VARCHAR(100),
+    YourReference     VARCHAR(100),
+    ProjectID         INT,
+    ResultUnitID      VARCHAR(50),
+    OrderNo           VARCHAR(50),
+    YourOrderNo       VARCHAR(50),
+    CustomerNo        VARCHAR(50),
+    AddressLine1      VARCHAR(255),
+    AddressLine2      VARCHAR(255),
+    AddressLine3      VARCHAR(255),
+    ZipCode           VARCHAR(20),
+    City              VARCHAR(100),
+    Country           VARCHAR(100),
+    VATPercent        FLOAT8 NOT NULL DEFAULT 0,
+    ListFormat        INT NOT NULL DEFAULT 1,
+    ExportedInvoiceNo INT
+);
+
+-- LineType: PMLineType.
+CREATE TABLE PM_InvoiceRows (
+    InvoiceID    INT NOT NULL,
+    RowNo        INT NOT NULL,
+    LineType     INT NOT NULL DEFAULT 5,
+    ArticleID    INT,
+    ArticleNo    VARCHAR(50),
+    ArticleName  VARCHAR(255),
+    AccountNo    VARCHAR(50),
+    Unit         VARCHAR(20),
+    Amount       FLOAT8 NOT NULL DEFAULT 0,
+    Price        FLOAT8 NOT NULL DEFAULT 0,
+    Discount     FLOAT8 NOT NULL DEFAULT 0,
+    ProjectID    INT,
+    ResultUnitID VARCHAR(50),
+    Text         VARCHAR(1000),
+    PRIMARY KEY (InvoiceID, RowNo)
+);
+
+CREATE TABLE PM_Vouchers (
+    VoucherID   INT PRIMARY KEY,
+    TransNo     INT NOT NULL,
+    VoucherDate TIMESTAMP NOT NULL,
+    Name        VARCHAR(255),
+    ProjectID   INT NOT NULL,
+    Amount      FLOAT8 NOT NULL DEFAULT 0,
+    Price       FLOAT8 NOT NULL DEFAULT 0,
+    Unit        VARCHAR(20)
 );

@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Data.Common;
 using System.Web;
 using System.Web.Caching;
 using System.Web.SessionState;
@@ -54,70 +51,6 @@ namespace Rentara.Repository
         {
             return IsNull<T>(a, default(T));
         }
-
-        protected override DbParameter NewParameter(object param, string paramName)
-        {
-            if (param == null)
-                param = DBNull.Value;
-
-            return base.NewParameter(param, paramName);
-        }
-
-        #region Command helpers
-
-        /// <summary>
-        /// Runs a query with positional parameters and returns its rows.
-        /// </summary>
-        protected List<object[]> ReadRows(string sql, params object[] values)
-        {
-            List<object[]> rows = new List<object[]>();
-            bool close = Connection.State != ConnectionState.Open;
-            OpenConnection();
-            try
-            {
-                using (DbDataReader reader = CreateCommand(sql, values).ExecuteReader())
-                {
-                    while (reader.Read())
-                    {
-                        object[] row = new object[reader.FieldCount];
-                        reader.GetValues(row);
-                        rows.Add(row);
-                    }
-                }
-            }
-            finally
-            {
-                if (close) CloseConnection();
-            }
-            return rows;
-        }
-
-        /// <summary>
-        /// Runs a statement with positional parameters and returns the number of rows it changed.
-        /// </summary>
-        protected int Execute(string sql, params object[] values)
-        {
-            bool close = Connection.State != ConnectionState.Open;
-            OpenConnection();
-            try
-            {
-                return CreateCommand(sql, values).ExecuteNonQuery();
-            }
-            finally
-            {
-                if (close) CloseConnection();
-            }
-        }
-
-        private DbCommand CreateCommand(string sql, object[] values)
-        {
-            DbCommand cmd = CreateCommand(sql);
-            foreach (object value in values)
-                cmd.Parameters.Add(NewParameter(value));
-            return cmd;
-        }
-
-        #endregion
 
         #region Cache helpers
 

@@ -131,7 +131,7 @@ namespace PM.EcoSyncModule
       try
       {
         // Laddar och validerar license information från registret
-        bool result = TelvirixLicense.ValidateLicenseFromReg(keyNameID, ApplicationName.PM, ref license, ref reason);
+        bool result = TelvirixLicense.ValidateLicenseFromReg(keyNameID, ApplicationName.PM, out license, out reason);
 
         if (result)
         {
@@ -140,16 +140,16 @@ namespace PM.EcoSyncModule
           {
             switch (license.Edition)
             {
-              case EditionType.Evaluation:
+              case EditionType.FREEWARE:
                 maxNumberOfUsers = 0;
                 break;
-              case EditionType.Basic:
+              case EditionType.LIGHT:
                 maxNumberOfUsers = 10;
                 break;
-              case EditionType.Professional:
+              case EditionType.STANDARD:
                 maxNumberOfUsers = 20;
                 break;
-              case EditionType.Enterprise:
+              case EditionType.ENTERPRISE:
                 maxNumberOfUsers = 40 + (10 * license.Multiple);
                 break;
             }

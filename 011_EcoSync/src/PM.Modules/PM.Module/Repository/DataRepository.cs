@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
@@ -155,7 +156,7 @@ namespace PM.Module.Repository
                 param = (int)param;
             }
 
-            p.Value = param;
+            p.Value = param ?? DBNull.Value;
 
             if (!string.IsNullOrEmpty(paramName))
             {
@@ -164,6 +165,62 @@ namespace PM.Module.Repository
 
             return p;
         }
+        #endregion
+
+        #region Command helpers
+
+        /// <summary>
+        /// Runs a query with positional parameters and returns its rows.
+        /// </summary>
+        protected List<object[]> ReadRows(string sql, params object[] values)
+        {
+            List<object[]> rows = new List<object[]>();
+            bool close = Connection.State != ConnectionState.Open;
+            OpenConnection();
+            try
+            {
+                using (DbDataReader reader = CreateCommand(sql, values).ExecuteReader())
+                {
+                    while (reader.Read())
+                    {
+                        object[] row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
+                }
+            }
+            finally
+            {
+                if (close) CloseConnection();
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Runs a statement with positional parameters and returns the number of rows it changed.
+        /// </summary>
+        protected int Execute(string sql, params object[] values)
+        {
+            bool close = Connection.State != ConnectionState.Open;
+            OpenConnection();
+            try
+            {
+                return CreateCommand(sql, values).ExecuteNonQuery();
+            }
+            finally
+            {
+                if (close) CloseConnection();
+            }
+        }
+
+        private DbCommand CreateCommand(string sql, object[] values)
+        {
+            DbCommand cmd = CreateCommand(sql);
+            foreach (object value in values)
+                cmd.Parameters.Add(NewParameter(value));
+            return cmd;
+        }
+
         #endregion
 
         #region Helper methods for retreving data.

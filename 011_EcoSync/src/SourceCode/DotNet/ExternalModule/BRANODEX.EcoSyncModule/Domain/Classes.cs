@@ -1,5 +1,6 @@
 using System;
 using TELVIRIX.Domain;
+using PM.EcoSyncModule.Domain;
 
 namespace BRANODEX.EcoSyncModule.Domain
 {
