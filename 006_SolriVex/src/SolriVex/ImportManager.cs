@@ -201,7 +201,7 @@ namespace Rentara.FileParser
 
         private void MakeSchemaFile(string format)
         {
-            using (TextWriter tw = File.CreateText(string.Format("{0}\\schema.ini",SrcFile.DirectoryName)))
+            using (TextWriter tw = File.CreateText(Path.Combine(SrcFile.DirectoryName, "schema.ini")))
             {
                 tw.WriteLine(string.Format("[{0}]", SrcFile.Name));
                 tw.WriteLine("ColNameHeader=True");
@@ -313,7 +313,7 @@ namespace Rentara.FileParser
             doc.XmlResolver = null;
             if (settingsFileName == null)
             {
-                settingsFileName = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\" + ImportConnectionStringsFileName;
+                settingsFileName = Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), ImportConnectionStringsFileName);
             }
 
             doc.Load(settingsFileName);
