@@ -14,7 +14,7 @@ conn="Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=$db;Uid=re
 
 bash scripts/install.sh
 dotnet build Enterprise.csproj -nologo -v q
-mkdir -p site/bin site/App_Data "$run"
+mkdir -p site/bin site/App_Data "$run" site/HelpTexts/Images/HelpTexts site/Storage/Users
 cp bin/Debug/net48/*.dll site/bin/
 # The application class ASP.global_asax is compiled into Enterprise.dll (there is no Global.asax).
 cat > site/bin/App_global.asax.compiled <<XML

@@ -118,6 +118,60 @@ CREATE TABLE BASE_ResourceGroups_ResourceTables (
     PRIMARY KEY (resourceGroupId, resourceTableId)
 );
 
+-- The file manager (005): its folders, the files of its archive by content hash, their meta information (EXIF),
+-- the applications that lock files, and the file extensions it edits (fileType 1 image, 2 video, 3 other).
+CREATE TABLE BASE_FileManager (
+    Id            INT PRIMARY KEY,
+    ManagerName   VARCHAR(100) NOT NULL,
+    StorageFolder VARCHAR(255) NOT NULL,
+    WorkingFolder VARCHAR(255) NOT NULL
+);
+
+CREATE TABLE BASE_FileItems (
+    fileId          INT PRIMARY KEY,
+    mngrId          INT NOT NULL,
+    fileHash        VARCHAR(64) NOT NULL,
+    fileName        VARCHAR(255),
+    fileStorageName VARCHAR(1000),
+    fileLength      BIGINT NOT NULL DEFAULT 0,
+    fileCreateDate  TIMESTAMP,
+    fileChangeDate  TIMESTAMP,
+    fileParentId    INT NOT NULL DEFAULT 0,
+    imgWidth        INT,
+    imgHeight       INT
+);
+
+CREATE TABLE BASE_FileItems_MetaInfo (
+    fileId    INT NOT NULL,
+    metaName  VARCHAR(100) NOT NULL,
+    metaValue VARCHAR(4000)
+);
+
+CREATE TABLE BASE_FileApplications (
+    appId   INT PRIMARY KEY,
+    appName VARCHAR(100) NOT NULL
+);
+
+CREATE TABLE BASE_FileItems_Locks (
+    fileId          INT NOT NULL,
+    appId           INT NOT NULL,
+    lockDescription VARCHAR(1000) NOT NULL DEFAULT '',
+    lockDate        TIMESTAMP NOT NULL,
+    lockUser        VARCHAR(255) NOT NULL DEFAULT '',
+    PRIMARY KEY (fileId, appId)
+);
+
+CREATE TABLE BASE_FileExtensions (
+    fileExtension VARCHAR(20) PRIMARY KEY,
+    fileType      INT NOT NULL
+);
+
+INSERT INTO BASE_FileManager VALUES (1, 'Files', '~/App_Data/NBFileManager/Storage', '~/App_Data/NBFileManager/Working');
+INSERT INTO BASE_FileApplications VALUES (1, 'Help texts');
+INSERT INTO BASE_FileExtensions VALUES ('.jpg', 1), ('.jpeg', 1), ('.gif', 1), ('.png', 1), ('.bmp', 1), ('.tif', 1), ('.tiff', 1),
+    ('.swf', 2), ('.flv', 2), ('.mp4', 2), ('.wmv', 2), ('.avi', 2), ('.mpg', 2),
+    ('.txt', 3), ('.pdf', 3), ('.doc', 3), ('.docx', 3), ('.xls', 3), ('.xlsx', 3), ('.zip', 3);
+
 INSERT INTO BASE_UserGroupTypes (userGroupTypeId, userGroupTypeName) VALUES (1, 'Group');
 INSERT INTO BASE_UserGroups (userGroupId, userGroupName, userGroupDesc, userGroupType, userGroupParent, userGroupSortOrder)
     VALUES (0, 'Root', '', 1, -1, 0);

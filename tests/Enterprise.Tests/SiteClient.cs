@@ -34,6 +34,7 @@ namespace Enterprise.Tests
 
         public static NBUser NewUser(params string[] roles)
         {
+            TestDatabase.UseRequest();
             string login = "site" + Guid.NewGuid().ToString("N").Substring(0, 8);
             NBUser user = NBUserRepository.Current.CreateUser(login, "pw", null, null, null, false);
             foreach (string role in roles)
@@ -91,6 +92,24 @@ namespace Enterprise.Tests
             foreach (KeyValuePair<string, string> f in all)
                 data.Append(data.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
             return Send("POST", Url, Encoding.UTF8.GetBytes(data.ToString()), "application/x-www-form-urlencoded");
+        }
+
+        /// <summary>
+        /// Posts the form of the last page back as multipart/form-data, with a file.
+        /// </summary>
+        public string PostFile(Dictionary<string, string> fields, string fileField, string fileName, byte[] content)
+        {
+            string boundary = "----rentara" + Guid.NewGuid().ToString("N");
+            MemoryStream data = new MemoryStream();
+            Action<string> write = text => { byte[] b = Encoding.UTF8.GetBytes(text); data.Write(b, 0, b.Length); };
+            foreach (Match m in Regex.Matches(Body, "<input[^>]*type=\"hidden\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\"[^>]*>"))
+                if (!fields.ContainsKey(m.Groups[1].Value)) fields[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (KeyValuePair<string, string> f in fields)
+                write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+            write("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + fileField + "\"; filename=\"" + fileName + "\"\r\nContent-Type: application/octet-stream\r\n\r\n");
+            data.Write(content, 0, content.Length);
+            write("\r\n--" + boundary + "--\r\n");
+            return Send("POST", Url, data.ToArray(), "multipart/form-data; boundary=" + boundary);
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Rentara.FileManager.Web
             if (!String.IsNullOrEmpty( protFolder))
             {
                 string filPath = context.Server.MapPath(protFolder);
-                DirectoryInfo dir = new DirectoryInfo(filPath.ToLower());
+                DirectoryInfo dir = new DirectoryInfo(filPath);
 
                 if (dir.Exists)
                 {

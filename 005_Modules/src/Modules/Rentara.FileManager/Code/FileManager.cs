@@ -308,7 +308,7 @@ namespace Rentara.FileManager
             string path = WorkingFolder;
             DirectoryInfo di = new DirectoryInfo(path);
             if (!di.Exists) throw new Exception("Working folder not defined");
-            path = di.FullName + "\\" + sessionId;
+            path = Path.Combine(di.FullName, sessionId);
             di = new DirectoryInfo(path);
             return di.FullName;
         }
@@ -320,11 +320,11 @@ namespace Rentara.FileManager
         {
             string folder = GetTempFilePath(sessionId);
             if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
-            string filename = folder + "\\" + DateTime.Now.Ticks.ToString() + ".tmp";
+            string filename = Path.Combine(folder, DateTime.Now.Ticks.ToString() + ".tmp");
             while (File.Exists(filename))
             {
                 Thread.Sleep(1);
-                filename = folder + "\\" + DateTime.Now.Ticks.ToString() + ".tmp";
+                filename = Path.Combine(folder, DateTime.Now.Ticks.ToString() + ".tmp");
             }
             FileInfo fi = new FileInfo(filename);
             return fi.FullName;
@@ -334,7 +334,7 @@ namespace Rentara.FileManager
         {
             string folder = GetTempFilePath(sessionId);
             if (!Directory.Exists(folder)) Directory.CreateDirectory(folder);
-            string filename = string.Format("{0}\\{1}.tmp", folder, fItem.HashID);
+            string filename = Path.Combine(folder, fItem.HashID + ".tmp");
             return filename;
         }
 
@@ -415,17 +415,17 @@ namespace Rentara.FileManager
         /// </summary>
         public string GetThumbFileName(string hash)
         {
-            return string.Format("{0}\\{1}.thumb.jpg", this.StorageFolder, hash);
+            return Path.Combine(this.StorageFolder, hash + ".thumb.jpg");
         }
 
         public string GetThumbBiggerFileName(string hash)
         {
-            return string.Format("{0}\\{1}.thumbb.jpg", this.StorageFolder, hash);
+            return Path.Combine(this.StorageFolder, hash + ".thumbb.jpg");
         }
 
         internal void SetItemStorageName(NBFileItem item)
         {
-            item.StorageFileName = string.Format("{0}\\{1}_{2}{3}", StorageFolder, item.HashID, item.ID, item.Extension);
+            item.StorageFileName = Path.Combine(StorageFolder, string.Format("{0}_{1}{2}", item.HashID, item.ID, item.Extension));
         }
 
         internal void CopyToStorage(NBFileItem item)
@@ -570,7 +570,7 @@ namespace Rentara.FileManager
 
                                 if (!string.IsNullOrEmpty(fileNameEntry))
                                 {
-                                    string fullName = string.Format("{0}\\{1}", extractToPath, zipEntry.FileName);
+                                    string fullName = Path.Combine(extractToPath, zipEntry.FileName);
                                     if (!IsInsideFolder(fullName, extractTo))
                                     {
                                         continue;

@@ -157,38 +157,46 @@ namespace Rentara.FileManager.Domain
             Dictionary<string, string> dic = new Dictionary<string, string>();
             try
             {
-                System.Windows.Media.Imaging.BitmapSource frame = System.Windows.Media.Imaging.BitmapFrame.Create(new Uri(imgFile));
-                System.Windows.Media.Imaging.BitmapMetadata metadata = (System.Windows.Media.Imaging.BitmapMetadata)frame.Metadata;
-                if (metadata != null)
-                {
-                    object temp = metadata.GetQuery("/Text/Description");
-                    dic.Add("ApplicationName", metadata.ApplicationName);
-                    dic.Add("CameraManufacturer", metadata.CameraManufacturer);
-                    dic.Add("CameraModel", metadata.CameraModel);
-                    dic.Add("Comment", metadata.Comment);
-                    dic.Add("Copyright", metadata.Copyright);
-                    dic.Add("DateTaken", metadata.DateTaken);
-                    dic.Add("Format", metadata.Format);
-                    if (metadata.Keywords != null)
-                    {
-                        string keys = "";
-                        foreach (string k in metadata.Keywords)
-                            keys += "," + k;
-                        if (string.IsNullOrEmpty(keys)) keys = ",";
-                        dic.Add("Keywords", keys.Substring(1));
-                    }
-
-                    dic.Add("Location", metadata.Location);
-                    dic.Add("Rating", metadata.Rating.ToString());
-                    dic.Add("Subject", metadata.Subject);
-                    dic.Add("Title", metadata.Title);                    
-                }
+                ReadMSMetaData(imgFile, dic);
             }
             catch
             {
             }
 
             return dic;
+        }
+
+        /// <summary>
+        /// Reads the metadata through WPF (PresentationCore); where WPF is missing (Mono) the call fails and nothing is read.
+        /// </summary>
+        private static void ReadMSMetaData(string imgFile, Dictionary<string, string> dic)
+        {
+            System.Windows.Media.Imaging.BitmapSource frame = System.Windows.Media.Imaging.BitmapFrame.Create(new Uri(imgFile));
+            System.Windows.Media.Imaging.BitmapMetadata metadata = (System.Windows.Media.Imaging.BitmapMetadata)frame.Metadata;
+            if (metadata != null)
+            {
+                object temp = metadata.GetQuery("/Text/Description");
+                dic.Add("ApplicationName", metadata.ApplicationName);
+                dic.Add("CameraManufacturer", metadata.CameraManufacturer);
+                dic.Add("CameraModel", metadata.CameraModel);
+                dic.Add("Comment", metadata.Comment);
+                dic.Add("Copyright", metadata.Copyright);
+                dic.Add("DateTaken", metadata.DateTaken);
+                dic.Add("Format", metadata.Format);
+                if (metadata.Keywords != null)
+                {
+                    string keys = "";
+                    foreach (string k in metadata.Keywords)
+                        keys += "," + k;
+                    if (string.IsNullOrEmpty(keys)) keys = ",";
+                    dic.Add("Keywords", keys.Substring(1));
+                }
+
+                dic.Add("Location", metadata.Location);
+                dic.Add("Rating", metadata.Rating.ToString());
+                dic.Add("Subject", metadata.Subject);
+                dic.Add("Title", metadata.Title);                    
+            }
         }
 
         /// <summary>

@@ -16,7 +16,6 @@ using System.Drawing.Imaging;
 
 using Ionic.Zip;
 using Rentara.FileManager.Web;
-using Rentara.Infrastructure.Helpers;
 
 using System.Drawing.Drawing2D;
 
@@ -195,7 +194,7 @@ namespace Rentara.FileManager.Web
 
             // check if it is a temporary file
             if (!File.Exists(file))
-                file = NBFileManager.CurrentManager.GetTempFilePath(SessionId(context)) + "\\" + file;
+                file = Path.Combine(NBFileManager.CurrentManager.GetTempFilePath(SessionId(context)), file);
 
             if (File.Exists(file))
             {

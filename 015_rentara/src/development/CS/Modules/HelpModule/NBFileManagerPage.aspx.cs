@@ -1030,17 +1030,17 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
 
                 if (afi.Exists)
                 {
-                    var fi = new FileInfo(CurrentPath + @"\" + vals[0]);
+                    var fi = new FileInfo(Path.Combine(CurrentPath, vals[0]));
 
                     if (string.IsNullOrEmpty(fi.Extension))
                     {
                         // get filename with new extension when user leaves it blank
-                        fi = new FileInfo(CurrentPath + @"\" + vals[0] + afi.Extension);
+                        fi = new FileInfo(Path.Combine(CurrentPath, vals[0] + afi.Extension));
                     }
                     else if (m_blockedExtensions.Contains(fi.Extension.ToLower()))
                     {
                         // replace file extension with blocked extension
-                        fi = new FileInfo(CurrentPath + @"\" + fi.Name.Replace(fi.Extension, "") + afi.Extension);
+                        fi = new FileInfo(Path.Combine(CurrentPath, fi.Name.Replace(fi.Extension, "") + afi.Extension));
                     }
 
                     if (fi.Exists)
@@ -1116,10 +1116,10 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                 try
                 {
                     htmlResult1.InnerHtml = "";
-                    var newFolder = CurrentPath + @"\" + strParam;
+                    var newFolder = Path.Combine(CurrentPath, strParam);
                     if (!Directory.Exists(newFolder))
                     {
-                        Directory.CreateDirectory(CurrentPath + @"\" + strParam);
+                        Directory.CreateDirectory(Path.Combine(CurrentPath, strParam));
                         BindFolders();
                         BindFiles();
                     }
@@ -1157,8 +1157,8 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                     var fromTo = strParam.Split('¤');
 
                     var diCurrentDir = GetDirectoryInfo(CurrentPath);
-                    var sFrom = diCurrentDir.FullName + @"\" + fromTo[0];
-                    var sTo = diCurrentDir.FullName + @"\" + fromTo[1];
+                    var sFrom = Path.Combine(diCurrentDir.FullName, fromTo[0]);
+                    var sTo = Path.Combine(diCurrentDir.FullName, fromTo[1]);
 
                     if (!Directory.Exists(sTo))
                     {
@@ -1179,8 +1179,8 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                     var fromTo = strParam.Split('¤');
 
                     var diCurrentDir = GetDirectoryInfo(CurrentPath);
-                    var fileFrom = new FileInfo(diCurrentDir.FullName + @"\" + fromTo[0]);
-                    var fileTo = new FileInfo(diCurrentDir.FullName + @"\" + fromTo[1]);
+                    var fileFrom = new FileInfo(Path.Combine(diCurrentDir.FullName, fromTo[0]));
+                    var fileTo = new FileInfo(Path.Combine(diCurrentDir.FullName, fromTo[1]));
 
                     if (m_blockedExtensions.Contains(fileTo.Extension.ToLower()))
                     {
@@ -1359,7 +1359,7 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                 break;
 
             case "replace":
-                CurrentReplaceFile = CurrentPath + @"\" + strParam;
+                CurrentReplaceFile = Path.Combine(CurrentPath, strParam);
 
                 if (string.IsNullOrEmpty(CurrentReplaceFile))
                 {
@@ -1921,7 +1921,7 @@ videoManager.InnerHtml = string.Format(@"
                 {
 
                     var fromFi = new FileInfo(fromFile);
-                    var toFile = CurrentPath + @"\" + fromFi.Name;
+                    var toFile = Path.Combine(CurrentPath, fromFi.Name);
                     var toFi = new FileInfo(toFile);
 
                     if (toFi.Exists)
@@ -1956,7 +1956,7 @@ videoManager.InnerHtml = string.Format(@"
 
 
                     var diFrom = new DirectoryInfo(fromFile);
-                    var toDir = CurrentPath + @"\" + diFrom.Name;
+                    var toDir = Path.Combine(CurrentPath, diFrom.Name);
                     var diTo = new DirectoryInfo(toDir);
 
                     //if folder exist
@@ -1978,7 +1978,7 @@ videoManager.InnerHtml = string.Format(@"
                     if (diTo.Exists)
                     {
                         var cpDirName = GetNewFolderName(diTo);
-                        diTo = new DirectoryInfo(diTo.Parent.FullName + @"\" + cpDirName);
+                        diTo = new DirectoryInfo(Path.Combine(diTo.Parent.FullName, cpDirName));
                     }
                     
                     if (isCut) //if we cut - just move without creating a directory in the current folder
@@ -2010,7 +2010,7 @@ videoManager.InnerHtml = string.Format(@"
 
         var cpDirName = "Copy of " + diTo.Name;
         int i = 1;
-        while (Directory.Exists(diTo.Parent.FullName + @"\" + cpDirName))
+        while (Directory.Exists(Path.Combine(diTo.Parent.FullName, cpDirName)))
         {
             cpDirName += i.ToString();
             i++;
@@ -2066,7 +2066,7 @@ videoManager.InnerHtml = string.Format(@"
             cpFileName = string.Format(newNameFormat, toFi.Name);
         }
         int newindex = 1;
-        string newToFileFullName = toFi.DirectoryName + @"\" + cpFileName;
+        string newToFileFullName = Path.Combine(toFi.DirectoryName, cpFileName);
         while (File.Exists(newToFileFullName))
         {
             var start = cpFileName;
@@ -2082,7 +2082,7 @@ videoManager.InnerHtml = string.Format(@"
 
             var result = start.Insert(insertPos, insertString);
 
-            newToFileFullName = toFi.DirectoryName + @"\" + result;
+            newToFileFullName = Path.Combine(toFi.DirectoryName, result);
         }
 
         File.Copy(fromFile, newToFileFullName);
@@ -2118,7 +2118,7 @@ videoManager.InnerHtml = string.Format(@"
 
         if (!string.IsNullOrEmpty(fileName))
         {
-            savedFile = sourceFile.DirectoryName + @"\" + fileName;
+            savedFile = Path.Combine(sourceFile.DirectoryName, fileName);
         }
 
         //first we check if the width og the image (created in the QMngr) is differnet to the original

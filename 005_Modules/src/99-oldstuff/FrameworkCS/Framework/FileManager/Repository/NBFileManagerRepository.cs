@@ -7,9 +7,7 @@ using System.IO;
 using Rentara.Repository;
 using Rentara.FileManager.Domain;
 using System.Data;
-using Rentara.Infrastructure.Utilities;
 using System.Web;
-using Rentara.Repository.Sql;
 
 namespace Rentara.FileManager.Repository
 {
