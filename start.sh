@@ -21,6 +21,13 @@ cat > site/bin/App_global.asax.compiled <<XML
 <preserve resultType="8" virtualPath="/Global.asax" hash="0" filehash="0" flags="150000" assembly="Enterprise" type="ASP.global_asax"><filedeps><filedep name="/Global.asax" /></filedeps></preserve>
 XML
 
+# jQuery for the help editor's pages (~/Common/Javascripts/jquery.js), from the npm registry.
+if [ ! -f site/Common/Javascripts/jquery.js ]; then
+  mkdir -p site/Common/Javascripts "$run/npm"
+  (cd "$run/npm" && npm pack jquery@3.7.1 --silent >/dev/null && tar -xzf jquery-3.7.1.tgz package/dist/jquery.min.js)
+  cp "$run/npm/package/dist/jquery.min.js" site/Common/Javascripts/jquery.js
+fi
+
 pg_ctlcluster 15 main start 2>/dev/null || true
 if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$db"; then
   bash database/setup.sh "$db"

@@ -451,3 +451,48 @@ CREATE TABLE PM_Vouchers (
     Price       FLOAT8 NOT NULL DEFAULT 0,
     Unit        VARCHAR(20)
 );
+
+-- Names of the TELVIRIX languages, in each UI language.
+CREATE TABLE TELVIRIX_LanguageNames (
+    LanguageID   VARCHAR(10) NOT NULL,
+    UILanguageID VARCHAR(10) NOT NULL,
+    Name         VARCHAR(100) NOT NULL,
+    PRIMARY KEY (LanguageID, UILanguageID)
+);
+
+INSERT INTO TELVIRIX_Languages (LanguageID, Is_Active, Is_Default) VALUES ('UK', 1, 1), ('SE', 1, 0);
+INSERT INTO TELVIRIX_LanguageNames VALUES ('UK', 'UK', 'English'), ('SE', 'UK', 'Swedish'), ('UK', 'SE', 'Engelska'), ('SE', 'SE', 'Svenska');
+
+-- Help texts (002/015): the published texts, their drafts by version, and their headings (the help menu).
+CREATE TABLE BASE_HelpTexts (
+    AppPrefix VARCHAR(10) NOT NULL,
+    HelpKey   VARCHAR(100) NOT NULL,
+    Language  VARCHAR(10) NOT NULL,
+    HelpText  TEXT,
+    PRIMARY KEY (AppPrefix, HelpKey, Language)
+);
+
+CREATE TABLE BASE_HelpTextDrafts (
+    AppPrefix   VARCHAR(10) NOT NULL,
+    HelpKey     VARCHAR(100) NOT NULL,
+    Language    VARCHAR(10) NOT NULL,
+    Version     INT NOT NULL,
+    HelpText    TEXT,
+    CreateDate  TIMESTAMP NOT NULL,
+    ChangeDate  TIMESTAMP,
+    PublishDate TIMESTAMP,
+    IsCurrent   INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (AppPrefix, HelpKey, Language, Version)
+);
+
+CREATE TABLE BASE_HelpMenuItems (
+    AppPrefix     VARCHAR(10) NOT NULL,
+    MenuKey       VARCHAR(110) NOT NULL,
+    ParentKey     VARCHAR(100) NOT NULL,
+    Language      VARCHAR(10) NOT NULL,
+    Title         VARCHAR(500),
+    MenuLevel     INT NOT NULL DEFAULT 1,
+    SortOrderLvl1 INT NOT NULL DEFAULT 0,
+    SortOrderLvl2 INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (AppPrefix, MenuKey, Language)
+);

@@ -72,6 +72,8 @@ namespace Enterprise.Tests
         public string Body;
         public string Location;
         public string Url;
+        /// <summary>The Host header to send (the site's host when null).</summary>
+        public string Host;
 
         public string Get(string path)
         {
@@ -79,12 +81,14 @@ namespace Enterprise.Tests
         }
 
         /// <summary>
-        /// Posts the form of the last page back as a browser does: its hidden and text fields, and the given fields.
+        /// Posts the form of the last page back as a browser does: its hidden and text fields, selected options, and the given fields.
         /// </summary>
         public string PostBack(Dictionary<string, string> fields)
         {
             Dictionary<string, string> all = new Dictionary<string, string>();
             foreach (Match m in Regex.Matches(Body, "<input[^>]*type=\"(?:hidden|text|password)\"[^>]*name=\"([^\"]+)\"[^>]*value=\"([^\"]*)\"[^>]*>"))
+                all[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value);
+            foreach (Match m in Regex.Matches(Body, "<select name=\"([^\"]+)\"[^>]*>.*?<option selected=\"selected\" value=\"([^\"]*)\"", RegexOptions.Singleline))
                 all[m.Groups[1].Value] = HttpUtility.HtmlDecode(m.Groups[2].Value);
             foreach (KeyValuePair<string, string> f in fields)
                 all[f.Key] = f.Value;
@@ -127,6 +131,7 @@ namespace Enterprise.Tests
             request.Method = method;
             request.AllowAutoRedirect = false;
             request.CookieContainer = Cookies;
+            if (Host != null) request.Host = Host;
             if (data != null)
             {
                 request.ContentType = contentType;

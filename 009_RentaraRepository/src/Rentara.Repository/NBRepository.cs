@@ -52,6 +52,28 @@ namespace Rentara.Repository
             return IsNull<T>(a, default(T));
         }
 
+        #region Help texts
+
+        /// <summary>
+        /// The published help text of a key in a language (BASE_HelpTexts); "" when there is none.
+        /// </summary>
+        public string GetHelpText(string applicationPrefix, string key, string language)
+        {
+            var rows = ReadRows("SELECT HelpText FROM BASE_HelpTexts WHERE AppPrefix = ? AND HelpKey = ? AND Language = ?",
+                applicationPrefix, key, language);
+            return rows.Count > 0 ? IsNull(rows[0][0], "") : "";
+        }
+
+        public void SaveHelpText(string applicationPrefix, string key, string language, string text)
+        {
+            if (Execute("UPDATE BASE_HelpTexts SET HelpText = ? WHERE AppPrefix = ? AND HelpKey = ? AND Language = ?",
+                    text, applicationPrefix, key, language) == 0)
+                Execute("INSERT INTO BASE_HelpTexts (HelpText, AppPrefix, HelpKey, Language) VALUES (?, ?, ?, ?)",
+                    text, applicationPrefix, key, language);
+        }
+
+        #endregion
+
         #region Cache helpers
 
         protected bool GetCached<T>(string key, out T value)

@@ -7,13 +7,13 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using TELVIRIX.Repository;
+using System.Diff;
 using TELVIRIX.HelpModule.Repository;
 using TELVIRIX.HelpModule.Domain;
 using System.Text.RegularExpressions;
 
 using Rentara.Repository;
-using Rentara.Repository.NBHelpRepository;
+using static Rentara.Repository.NBHelpRepository;
 
 namespace TELVIRIX.HelpModule.Web
 {

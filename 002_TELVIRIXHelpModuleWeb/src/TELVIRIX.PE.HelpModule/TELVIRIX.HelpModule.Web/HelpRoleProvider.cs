@@ -4,8 +4,6 @@ using System.Web;
 using System.Web.Management;
 using System.Web.Security;
 using System.Web.Configuration;
-using TELVIRIX.Repository;
-using TELVIRIX.Utilities;
 
 namespace TELVIRIX.HelpModule.Web
 {

@@ -1,8 +1,6 @@
 using System;
 using Rentara.Repository;
 using PM.HelpModule.Web;
-using PM.HelpModule.BusinessObjects;
-using TELVIRIX.HelpModule.Business;
 using TELVIRIX.HelpModule.Repository;
 using log4net;
 using System.Reflection;

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using TELVIRIX.HelpModule.Domain;
 using Rentara.Repository;
-using PM.HelpModule.Res;
 using PM.HelpModule.Web;
 using TELVIRIX.HelpModule.Web;
 using System.Text;
@@ -18,7 +17,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Diff;
 using System.Web;
-using Rentara.Repository.Mongo;
 
 public class Dialogs_EditHelp : PMHelpBasePage, IRequiresSessionState
 {

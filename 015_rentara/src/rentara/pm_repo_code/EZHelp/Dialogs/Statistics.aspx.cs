@@ -11,7 +11,6 @@ using System.Web.UI.WebControls;
 using TELVIRIX.HelpModule.Domain;
 using Rentara.FileManager;
 using Rentara.Repository;
-using PM.HelpModule.Res;
 using PM.HelpModule.Web;
 
 public class EZHelp_Dialogs_Statistics : PMHelpBasePage, IRequiresSessionState

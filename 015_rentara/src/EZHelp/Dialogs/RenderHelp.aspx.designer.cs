@@ -1,0 +1,4 @@
+public partial class EZHelp_Dialogs_RenderHelp
+{
+    protected global::System.Web.UI.HtmlControls.HtmlGenericControl renderHelp;
+}

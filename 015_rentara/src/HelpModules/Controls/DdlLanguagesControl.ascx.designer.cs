@@ -1,0 +1,4 @@
+public partial class HelpTexts_Controls_DdlLanguagesControl
+{
+    protected global::System.Web.UI.WebControls.DropDownList ddl;
+}

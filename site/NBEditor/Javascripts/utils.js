@@ -1,0 +1,4 @@
+// Helpers of the NBEditor control.
+var NBEditorUtils = {
+    byId: function (id) { return document.getElementById(id); }
+};
