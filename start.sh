@@ -24,8 +24,11 @@ XML
 # jQuery for the help editor's pages (~/Common/Javascripts/jquery.js), from the npm registry.
 if [ ! -f site/Common/Javascripts/jquery.js ]; then
   mkdir -p site/Common/Javascripts "$run/npm"
-  (cd "$run/npm" && npm pack jquery@3.7.1 --silent >/dev/null && tar -xzf jquery-3.7.1.tgz package/dist/jquery.min.js)
-  cp "$run/npm/package/dist/jquery.min.js" site/Common/Javascripts/jquery.js
+  if (cd "$run/npm" && npm pack jquery@3.7.1 --silent >/dev/null && tar -xzf jquery-3.7.1.tgz package/dist/jquery.min.js); then
+    cp "$run/npm/package/dist/jquery.min.js" site/Common/Javascripts/jquery.js
+  else
+    echo "jQuery could not be fetched from the npm registry; the help editor's pages need it in the browser" >&2
+  fi
 fi
 
 pg_ctlcluster 15 main start 2>/dev/null || true
