@@ -13,6 +13,13 @@ namespace Enterprise.Tests
             TestDatabase.UseRequest();
         }
 
+        private static NBUserGroup NewGroup(string name, int parentId)
+        {
+            NBUserGroup group = new NBUserGroup { Id = -1, Name = name, Description = "", ParentId = parentId, Type = new NBUserGroupType(1, "Group") };
+            NBUserGroupRepository.Current.Save(group);
+            return group;
+        }
+
         private static NBUser NewUser()
         {
             string login = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -23,10 +30,8 @@ namespace Enterprise.Tests
         public void GroupTreeIsBuiltAndUsersAreAddedAndRemoved()
         {
             NBUserGroupRepository repo = NBUserGroupRepository.Current;
-            NBUserGroup parent = new NBUserGroup { Id = -1, Name = "Sales", Description = "", ParentId = 0, Type = new NBUserGroupType(1, "Group") };
-            repo.Save(parent);
-            NBUserGroup child = new NBUserGroup { Id = -1, Name = "Sales north", Description = "", ParentId = parent.Id, Type = new NBUserGroupType(1, "Group") };
-            repo.Save(child);
+            NBUserGroup parent = NewGroup("Sales", 0);
+            NBUserGroup child = NewGroup("Sales north", parent.Id);
 
             NBUserGroupList groups = repo.GetUserGroups(false);
             Assert.Equal(0, groups.Root.Id);
@@ -50,12 +55,9 @@ namespace Enterprise.Tests
         public void SavingBelowARootReplacesOnlyThatBranch()
         {
             NBUserGroupRepository repo = NBUserGroupRepository.Current;
-            NBUserGroup a = new NBUserGroup { Id = -1, Name = "A", Description = "", ParentId = 0, Type = new NBUserGroupType(1, "Group") };
-            repo.Save(a);
-            NBUserGroup a1 = new NBUserGroup { Id = -1, Name = "A1", Description = "", ParentId = a.Id, Type = new NBUserGroupType(1, "Group") };
-            repo.Save(a1);
-            NBUserGroup b = new NBUserGroup { Id = -1, Name = "B", Description = "", ParentId = 0, Type = new NBUserGroupType(1, "Group") };
-            repo.Save(b);
+            NBUserGroup a = NewGroup("A", 0);
+            NBUserGroup a1 = NewGroup("A1", a.Id);
+            NBUserGroup b = NewGroup("B", 0);
 
             NBUser user = NewUser();
             repo.AddUserToUserGroup(user.Id, a1.Id);

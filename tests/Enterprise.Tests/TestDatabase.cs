@@ -60,17 +60,15 @@ namespace Enterprise.Tests
 
         public static int Execute(string sql)
         {
-            using (DbConnection c = DbProviderFactories.GetFactory("System.Data.Odbc").CreateConnection())
-            {
-                c.ConnectionString = ConnectionString;
-                c.Open();
-                DbCommand cmd = c.CreateCommand();
-                cmd.CommandText = sql;
-                return cmd.ExecuteNonQuery();
-            }
+            return Run(sql, cmd => cmd.ExecuteNonQuery());
         }
 
         public static object Scalar(string sql)
+        {
+            return Run(sql, cmd => cmd.ExecuteScalar());
+        }
+
+        private static T Run<T>(string sql, Func<DbCommand, T> run)
         {
             using (DbConnection c = DbProviderFactories.GetFactory("System.Data.Odbc").CreateConnection())
             {
@@ -78,7 +76,7 @@ namespace Enterprise.Tests
                 c.Open();
                 DbCommand cmd = c.CreateCommand();
                 cmd.CommandText = sql;
-                return cmd.ExecuteScalar();
+                return run(cmd);
             }
         }
     }
