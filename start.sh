@@ -2,7 +2,8 @@
 # Starts the site on this machine: installs what it needs, builds, prepares the database and its connection settings,
 # then starts fastcgi-mono-server4 and nginx on 127.0.0.1.
 # Settings: RENTARA_PORT (nginx, default 8080), RENTARA_FCGI_PORT (default 9000), RENTARA_DB (default rentara;
-# created from database/schema.sql when it does not exist).
+# created from database/schema.sql when it does not exist), RENTARA_ADMIN_PASSWORD (the sign-in account admin's
+# password when .run/htpasswd is made, default admin).
 set -euo pipefail
 cd "$(dirname "$0")"
 top=$(pwd)
@@ -14,8 +15,15 @@ conn="Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=$db;Uid=re
 
 bash scripts/install.sh
 dotnet build Enterprise.csproj -nologo -v q
-mkdir -p site/bin site/App_Data "$run" site/HelpTexts/Images/HelpTexts site/Storage/Users
+dotnet build stubs/WindowsAuthentication/WindowsAuthentication.csproj -nologo -v q
+mkdir -p site/bin site/App_Data "$run" site/HelpTexts/Images/HelpTexts site/Storage/Users login/bin
 cp bin/Debug/net48/*.dll site/bin/
+# The login application (/login/): RentaraAuthenticationModule behind the Windows sign-in stand-in.
+cp bin/Debug/net48/*.dll stubs/WindowsAuthentication/bin/Debug/net48/WindowsAuthentication.dll login/bin/
+# Its accounts (nginx auth_basic): admin is made once; accounts added since are kept.
+if [ ! -f "$run/htpasswd" ]; then
+  printf 'admin:%s\n' "$(openssl passwd -apr1 "${RENTARA_ADMIN_PASSWORD:-admin}")" > "$run/htpasswd"
+fi
 # The application class ASP.global_asax is compiled into Enterprise.dll (there is no Global.asax).
 cat > site/bin/App_global.asax.compiled <<XML
 <preserve resultType="8" virtualPath="/Global.asax" hash="0" filehash="0" flags="150000" assembly="Enterprise" type="ASP.global_asax"><filedeps><filedep name="/Global.asax" /></filedeps></preserve>
@@ -77,11 +85,20 @@ http {
       fastcgi_param PATH_INFO "";
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
     }
+    location /login/ {
+      root $top;
+      auth_basic "Rentara";
+      auth_basic_user_file $run/htpasswd;
+      fastcgi_pass 127.0.0.1:$fcgi;
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+    }
   }
 }
 CONF
 
-setsid nohup fastcgi-mono-server4 /applications=/:"$top/site/" /socket=tcp:127.0.0.1:$fcgi > "$run/fastcgi.log" 2>&1 < /dev/null &
+setsid nohup fastcgi-mono-server4 /applications=/:"$top/site/",/login/:"$top/login/" /socket=tcp:127.0.0.1:$fcgi > "$run/fastcgi.log" 2>&1 < /dev/null &
 echo $! > "$run/fastcgi.pid"
 setsid nohup nginx -c "$run/nginx.conf" > "$run/nginx.log" 2>&1 < /dev/null &
 echo $! > "$run/nginx-master.pid"

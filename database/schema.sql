@@ -176,6 +176,11 @@ INSERT INTO BASE_UserGroupTypes (userGroupTypeId, userGroupTypeName) VALUES (1, 
 INSERT INTO BASE_UserGroups (userGroupId, userGroupName, userGroupDesc, userGroupType, userGroupParent, userGroupSortOrder)
     VALUES (0, 'Root', '', 1, -1, 0);
 
+-- The first administrator (signed in through /login/ as admin): Users.aspx and the file manager.
+INSERT INTO BASE_Users (userLoginName, userDisplayName, userCreateDate) VALUES ('admin', 'Administrator', now());
+INSERT INTO BASE_Roles (roleName) VALUES ('Administrators'), ('NBFMMayEdit');
+INSERT INTO BASE_Users_Roles (userId, roleId) SELECT u.userId, r.roleId FROM BASE_Users u, BASE_Roles r WHERE u.userLoginName = 'admin';
+
 -- SQL Server dialect: '+' joins text ('%'+?+'%', userLoginName+'-...').
 CREATE FUNCTION sqlserver_text_plus(a TEXT, b TEXT) RETURNS TEXT
     LANGUAGE sql IMMUTABLE AS $$ SELECT a || b $$;
@@ -198,18 +203,25 @@ CREATE FUNCTION sp_BASE_RoleProvider_DeleteRole(p_roleName VARCHAR) RETURNS INT
     DELETE FROM BASE_UserGroups_Roles WHERE roleId IN (SELECT roleId FROM BASE_Roles WHERE roleName = p_roleName);
     WITH d AS (DELETE FROM BASE_Roles WHERE roleName = p_roleName RETURNING 1) SELECT COUNT(*)::INT FROM d $$;
 
+-- A role given to a user group counts for its members (as NBUserRepositoryNew.IsUserInRole has it).
 CREATE FUNCTION sp_BASE_RoleProvider_GetUsersInRole(p_roleName VARCHAR) RETURNS SETOF VARCHAR
     LANGUAGE sql AS $$
-    SELECT u.userLoginName FROM BASE_Users u, BASE_Users_Roles ur, BASE_Roles r
-    WHERE u.userId = ur.userId AND ur.roleId = r.roleId AND r.roleName = p_roleName ORDER BY u.userLoginName $$;
+    SELECT u.userLoginName FROM BASE_Users u WHERE u.userId IN (
+        SELECT ur.userId FROM BASE_Users_Roles ur, BASE_Roles r WHERE ur.roleId = r.roleId AND r.roleName = p_roleName
+        UNION SELECT ug.userId FROM BASE_Users_UserGroups ug, BASE_UserGroups_Roles gr, BASE_Roles r
+        WHERE ug.userGroupId = gr.userGroupId AND gr.roleId = r.roleId AND r.roleName = p_roleName)
+    ORDER BY u.userLoginName $$;
 
 CREATE FUNCTION sp_BASE_RoleProvider_GetAllRoles() RETURNS SETOF VARCHAR
     LANGUAGE sql AS $$ SELECT roleName FROM BASE_Roles ORDER BY roleName $$;
 
 CREATE FUNCTION sp_BASE_RoleProvider_GetRolesForUser(p_userName VARCHAR) RETURNS SETOF VARCHAR
     LANGUAGE sql AS $$
-    SELECT r.roleName FROM BASE_Users u, BASE_Users_Roles ur, BASE_Roles r
-    WHERE u.userId = ur.userId AND ur.roleId = r.roleId AND u.userLoginName = p_userName ORDER BY r.roleName $$;
+    SELECT r.roleName FROM BASE_Roles r WHERE r.roleId IN (
+        SELECT ur.roleId FROM BASE_Users_Roles ur, BASE_Users u WHERE ur.userId = u.userId AND u.userLoginName = p_userName
+        UNION SELECT gr.roleId FROM BASE_UserGroups_Roles gr, BASE_Users_UserGroups ug, BASE_Users u
+        WHERE gr.userGroupId = ug.userGroupId AND ug.userId = u.userId AND u.userLoginName = p_userName)
+    ORDER BY r.roleName $$;
 
 CREATE FUNCTION sp_BASE_RoleProvider_RemoveUserFromRole(p_userName VARCHAR, p_roleName VARCHAR) RETURNS VOID
     LANGUAGE sql AS $$

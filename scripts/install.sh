@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Installs the Debian packages that the build, the tests and the site need (Mono, ODBC for PostgreSQL, the web host).
 set -euo pipefail
-packages="mono-complete unixodbc odbc-postgresql mono-fastcgi-server4 nginx-light curl"
+packages="mono-complete unixodbc odbc-postgresql mono-fastcgi-server4 nginx-light curl openssl"
 missing=""
 for p in $packages; do dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"; done
 if [ -n "$missing" ]; then

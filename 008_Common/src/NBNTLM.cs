@@ -395,7 +395,7 @@ namespace Rentara.Infrastructure
 		{
 			byte[] ntlmHash = this.ntlmHash(password);
 
-			string identity = user.ToUpper() + target.ToUpper();
+			string identity = user.ToUpper() + target;
 			return hmacMD5(Encoding.Unicode.GetBytes(identity), ntlmHash);
 		}
 

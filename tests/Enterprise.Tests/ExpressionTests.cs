@@ -21,10 +21,13 @@ namespace Enterprise.Tests
             Assert.Equal(-1.5, Convert.ToDouble(Run("-3 / 2.0")));
             Assert.Equal(1, Run("3 >= 2 + 1"));
             Assert.Equal(0, Run("1 != 1"));
+            Assert.Equal(1.0, Convert.ToDouble(Run("7 % 3")));
+            Assert.Equal(1, Run("1 <> 2"));
             Assert.Equal(true, Run("1 < 2 && 2 < 3"));
             Assert.Equal(5.0, Convert.ToDouble(Run("max(abs(-5), min(2, 3))")));
             Assert.Equal(3.0, Convert.ToDouble(Run("sqrt(9)")));
             Assert.Equal(Math.PI * 2, Convert.ToDouble(Run("pi * 2")));
+            Assert.Equal(Math.PI * 2, Convert.ToDouble(Run("π * 2")));
 
             NBExprRuntime runtime = new NBExprRuntime();
             runtime.Variables["Price"] = 10;

@@ -111,7 +111,8 @@ namespace Enterprise.Tests
             NBUserGroupRepository.Current.AddUserToUserGroup(user.Id, group.Id);
 
             Assert.Contains(role, NBRoleRepository.Current.GetRolesForUser(user.LoginName));
-            Assert.DoesNotContain(role, RoleproviderRepository.GetRolesForUser(user.LoginName));
+            Assert.Contains(role, RoleproviderRepository.GetRolesForUser(user.LoginName));
+            Assert.True(RoleproviderRepository.IsUserInRole(user.LoginName, role));
         }
     }
 }

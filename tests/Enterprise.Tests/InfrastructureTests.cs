@@ -40,20 +40,28 @@ namespace Enterprise.Tests
             NBConnectionManager manager = new NBConnectionManager { UseConnectionPooling = true };
             try
             {
+                Func<DbConnection, object> backendPid = c =>
+                {
+                    c.Open();
+                    DbCommand cmd = c.CreateCommand();
+                    cmd.CommandText = "SELECT pg_backend_pid()";
+                    return cmd.ExecuteScalar();
+                };
                 DbConnection first = manager.GetConnection();
                 Assert.IsType<NBDbConnectionWrapper>(first);
-                first.Open();
-                DbCommand cmd = first.CreateCommand();
-                cmd.CommandText = "SELECT pg_backend_pid()";
-                object pid = cmd.ExecuteScalar();
+                object pid = backendPid(first);
                 first.Close();
 
                 DbConnection second = manager.GetConnection();
-                second.Open();
-                cmd = second.CreateCommand();
-                cmd.CommandText = "SELECT pg_backend_pid()";
-                Assert.Equal(pid, cmd.ExecuteScalar());
+                Assert.Equal(pid, backendPid(second));
                 second.Close();
+
+                // Ended by using: Dispose gives it back as Close does.
+                using (DbConnection third = manager.GetConnection())
+                    Assert.Equal(pid, backendPid(third));
+                DbConnection fourth = manager.GetConnection();
+                Assert.Equal(pid, backendPid(fourth));
+                fourth.Close();
             }
             finally
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Rentara.Domain;
 using Rentara.Infrastructure;
@@ -52,6 +53,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Ntlmv2HashAndLmv2ResponseAreThePublishedOnes()
+        {
+            // [MS-NLMP] 4.2.4: user "User", domain "Domain", password "Password".
+            NBNTLM ntlm = new NBNTLM();
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            object hash = typeof(NBNTLM).GetMethod("ntlmv2Hash", flags).Invoke(ntlm, new object[] { "Domain", "User", "Password" });
+            Assert.Equal(Hex("0c868a403bfd7a93a3001ef22ef02e3f"), hash);
+            object lmv2 = typeof(NBNTLM).GetMethod("getLMv2Response", flags).Invoke(ntlm,
+                new object[] { "Domain", "User", "Password", Hex("0123456789abcdef"), Hex("aaaaaaaaaaaaaaaa") });
+            Assert.Equal(Hex("86c35097ac9cec102554764a57cccc19aaaaaaaaaaaaaaaa"), lmv2);
+        }
+
+        [Fact]
         public void UnsupportedChallengeIsRefused()
         {
             byte[] m2 = new byte[32];
@@ -81,6 +95,7 @@ namespace Enterprise.Tests
             Assert.False(expired.IsValid);
 
             Assert.False(new NBLicense("NB", DateTime.Now, 1, 0, 0x07, 0).IsValid);
+            Assert.False(new NBLicense("NB", DateTime.Now, 1, 0, 0x94, 0).IsValid);
             Assert.False(new NBLicense().IsValid);
             Assert.Equal(0, registered.CompareTo(new NBLicense("Re", registered.RegDate, 2, 1, 0x24, 0)));
             Assert.NotEqual(0, registered.CompareTo(demo));

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Security.Principal;
+using System.Diagnostics;
 using Rentara.Domain;
 using Rentara.Repository;
-using Rentara.Web.Modules;
 using Xunit;
 using System.IO;
 using System.Net;
@@ -23,13 +21,35 @@ namespace Enterprise.Tests
         public NBUser User;
 
         /// <summary>
-        /// A client signed in as a new user with these roles.
+        /// A client signed in through /login/ as a new user with these roles.
         /// </summary>
         public static SiteClient SignedIn(params string[] roles)
         {
             SiteClient client = new SiteClient { User = NewUser(roles) };
-            client.Cookies.Add(new Cookie("NBIntranetCookie", SignIn(client.User.LoginName).Value, "/", new Uri(TestDatabase.SiteUrl).Host));
+            AddAccount(client.User.LoginName, "pw");
+            client.SignIn(client.User.LoginName, "pw");
+            Assert.Equal(HttpStatusCode.Found, client.Status);
             return client;
+        }
+
+        /// <summary>
+        /// Adds a sign-in account of the login application as the README does: openssl passwd -apr1, into .run/htpasswd.
+        /// </summary>
+        public static void AddAccount(string name, string password)
+        {
+            ProcessStartInfo openssl = new ProcessStartInfo("openssl", "passwd -apr1 " + password) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process process = Process.Start(openssl))
+                File.AppendAllText(Path.Combine(TestDatabase.SiteFolder, "..", ".run", "htpasswd"), name + ":" + process.StandardOutput.ReadToEnd().Trim() + "\n");
+        }
+
+        /// <summary>
+        /// Signs in at /login/ with the name and password that the browser's sign-in dialog sends.
+        /// </summary>
+        public void SignIn(string name, string password)
+        {
+            Authorization = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(name + ":" + password));
+            Get("login/");
+            Authorization = null;
         }
 
         public static NBUser NewUser(params string[] roles)
@@ -45,35 +65,14 @@ namespace Enterprise.Tests
             return user;
         }
 
-        /// <summary>
-        /// What RentaraAuthenticationModule writes for a signed-in (Windows) user: the forms ticket cookie.
-        /// </summary>
-        public static HttpCookie SignIn(string login)
-        {
-            TestDatabase.UseRequest("http://localhost/login/");
-            HttpContext.Current.User = new GenericPrincipal(new GenericIdentity(login, "Negotiate"), new string[0]);
-            HttpApplication app = new HttpApplication();
-            typeof(HttpApplication).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(app, HttpContext.Current);
-            RentaraAuthenticationModule module = new RentaraAuthenticationModule();
-            try
-            {
-                typeof(RentaraAuthenticationModule).GetMethod("AuthenticateRequest", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(module, new object[] { app, EventArgs.Empty });
-            }
-            catch (TargetInvocationException e) when (e.InnerException is System.Threading.ThreadAbortException || e.InnerException is HttpException)
-            {
-                // Response.Redirect ends the request; outside a host that throws once the cookie is written.
-            }
-            Assert.Equal(302, HttpContext.Current.Response.StatusCode);
-            return HttpContext.Current.Response.Cookies["NBIntranetCookie"];
-        }
-
         public HttpStatusCode Status;
         public string Body;
         public string Location;
         public string Url;
         /// <summary>The Host header to send (the site's host when null).</summary>
         public string Host;
+        /// <summary>The Authorization header to send, if any.</summary>
+        public string Authorization;
 
         public string Get(string path)
         {
@@ -132,6 +131,7 @@ namespace Enterprise.Tests
             request.AllowAutoRedirect = false;
             request.CookieContainer = Cookies;
             if (Host != null) request.Host = Host;
+            if (Authorization != null) request.Headers["Authorization"] = Authorization;
             if (data != null)
             {
                 request.ContentType = contentType;

@@ -1,12 +1,9 @@
 using System;
 using System.Net;
-using System.Reflection;
-using System.Security.Principal;
 using System.Web;
 using System.Web.Security;
 using Rentara.Domain;
 using Rentara.Repository;
-using Rentara.Web.Modules;
 using Rentara.Web.Providers;
 using Xunit;
 
@@ -39,6 +36,8 @@ namespace Enterprise.Tests
             Assert.Equal("Rubrik", HttpContext.GetGlobalResourceObject(cls, "Title", new System.Globalization.CultureInfo("sv-SE")));
             Assert.Equal("Title", HttpContext.GetGlobalResourceObject(cls, "Title", new System.Globalization.CultureInfo("de-DE")));
             Assert.Equal("Neutral only", HttpContext.GetGlobalResourceObject(cls, "Only", new System.Globalization.CultureInfo("sv-SE")));
+            NBResourceRepository.Current.SetResource(cls, "Only", "no", "Bare norsk");
+            Assert.Equal("Bare norsk", HttpContext.GetGlobalResourceObject(cls, "Only", new System.Globalization.CultureInfo("nb-NO")));
             System.Globalization.CultureInfo ui = System.Threading.Thread.CurrentThread.CurrentUICulture;
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("sv-FI");
             try
@@ -73,48 +72,58 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void ASiteMapNodeNeedsItsRole()
+        public void TheAdministratorSignsInThroughTheLoginApplication()
         {
-            NBUser admin = SiteClient.NewUser("Administrators");
-            NBUser other = SiteClient.NewUser("Editors");
+            SiteClient wrong = new SiteClient();
+            wrong.SignIn("admin", "not the password");
+            Assert.Equal(HttpStatusCode.Unauthorized, wrong.Status);
+            Assert.Null(wrong.Cookies.GetCookies(new Uri(TestDatabase.SiteUrl))["NBIntranetCookie"]);
 
+            SiteClient admin = new SiteClient();
+            admin.SignIn("admin", Environment.GetEnvironmentVariable("RENTARA_ADMIN_PASSWORD") ?? "admin");
+            Assert.Equal(HttpStatusCode.Found, admin.Status);
+            Assert.Equal("admin", FormsAuthentication.Decrypt(admin.Cookies.GetCookies(new Uri(TestDatabase.SiteUrl))["NBIntranetCookie"].Value).Name);
+            admin.Get(admin.Location);
+            admin.Get("Users.aspx");
+            Assert.Equal(HttpStatusCode.OK, admin.Status);
+            Assert.Contains("Signed in as admin", admin.Body);
+        }
+
+        [Fact]
+        public void ASiteMapNodeNeedsItsRoleGivenToTheUserOrItsGroup()
+        {
             SiteClient anonymous = new SiteClient();
             anonymous.Get("Users.aspx");
             Assert.Equal(HttpStatusCode.Found, anonymous.Status);
             Assert.EndsWith("/Default.aspx", anonymous.Location);
 
-            SiteClient editor = new SiteClient();
-            editor.Cookies.Add(new Cookie("NBIntranetCookie", SiteClient.SignIn(other.LoginName).Value, "/", "127.0.0.1"));
-            editor.Get("Users.aspx");
-            Assert.Equal(HttpStatusCode.Found, editor.Status);
+            SiteClient site = SiteClient.SignedIn();
+            site.Get("Users.aspx");
+            Assert.Equal(HttpStatusCode.Found, site.Status);
+            Assert.EndsWith("/Default.aspx", site.Location);
 
-            SiteClient administrator = new SiteClient();
-            administrator.Cookies.Add(new Cookie("NBIntranetCookie", SiteClient.SignIn(admin.LoginName).Value, "/", "127.0.0.1"));
-            administrator.Get("Users.aspx");
-            Assert.Equal(HttpStatusCode.OK, administrator.Status);
-            Assert.Contains("Signed in as " + admin.LoginName, administrator.Body);
+            NBUserGroup group = new NBUserGroup { Id = -1, Name = "Admins", Description = "", ParentId = 0, Type = new NBUserGroupType(1, "Group") };
+            group.Roles.Add(NBRoleRepository.Current.GetRoles().GetRole("Administrators"));
+            NBUserGroupRepository.Current.Save(group);
+            NBUserGroupRepository.Current.AddUserToUserGroup(site.User.Id, group.Id);
+            site.Get("Users.aspx");
+            Assert.Equal(HttpStatusCode.OK, site.Status);
+            Assert.Contains("Signed in as " + site.User.LoginName, site.Body);
         }
 
         [Fact]
-        public void TheAuthenticationModuleWritesTheTicketThatTheSecurityModuleReads()
+        public void ParallelRequestsOfASignedInUserAllAnswer()
         {
-            NBUser user = SiteClient.NewUser("Administrators");
-            HttpCookie cookie = SiteClient.SignIn(user.LoginName);
-            FormsAuthenticationTicket ticket = FormsAuthentication.Decrypt(cookie.Value);
-            Assert.Equal(user.LoginName, ticket.Name);
-            Assert.True(ticket.Expiration > DateTime.Now.AddHours(23));
-
-            // Anonymous request without a Windows user: no cookie, only the redirect.
-            TestDatabase.UseRequest("http://localhost/login/");
-            HttpApplication app = new HttpApplication();
-            typeof(HttpApplication).GetField("context", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(app, HttpContext.Current);
-            try
+            SiteClient site = SiteClient.SignedIn("Administrators", "NBFMMayEdit");
+            HttpStatusCode[] status = new HttpStatusCode[12];
+            System.Threading.Tasks.Parallel.For(0, status.Length, new System.Threading.Tasks.ParallelOptions { MaxDegreeOfParallelism = 12 }, i =>
             {
-                typeof(RentaraAuthenticationModule).GetMethod("AuthenticateRequest", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(new RentaraAuthenticationModule(), new object[] { app, EventArgs.Empty });
-            }
-            catch (TargetInvocationException) { }
-            Assert.DoesNotContain("NBIntranetCookie", HttpContext.Current.Response.Cookies.AllKeys);
+                SiteClient browser = new SiteClient();
+                browser.Cookies.Add(site.Cookies.GetCookies(new Uri(TestDatabase.SiteUrl)));
+                browser.Get(i % 2 == 0 ? "Users.aspx" : "NBFileManagerPage.aspx?parent=x");
+                status[i] = browser.Status;
+            });
+            Assert.All(status, s => Assert.Equal(HttpStatusCode.OK, s));
         }
     }
 }

@@ -143,6 +143,7 @@ namespace Rentara.Domain {
 			if(m_isValid) {
 				try {
 					m_level = (NBLicenseLevel)((level & 0xf0) >> 4);
+					m_isValid = Enum.IsDefined(typeof(NBLicenseLevel), m_level);
 				}
 				catch {
 					m_isValid = false;

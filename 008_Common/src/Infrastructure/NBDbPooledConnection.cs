@@ -70,6 +70,13 @@ namespace Rentara.Infrastructure
 			HasTransaction = false;
 		}
 
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				Close();
+			base.Dispose(disposing);
+		}
+
 		protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
 		{
 			HasTransaction = true;

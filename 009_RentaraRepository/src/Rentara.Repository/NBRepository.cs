@@ -1,4 +1,5 @@
 using System;
+using System.Data.Common;
 using System.Web;
 using System.Web.Caching;
 using System.Web.SessionState;
@@ -15,10 +16,32 @@ namespace Rentara.Repository
         public NBRepository()
         {
             if (HttpContext.Current != null)
+                Factory = new NBConnectionManager().GetFactory();
+        }
+
+        /// <summary>
+        /// The current request's own connection: the one set in this request, else one of the site (NBConnectionManager),
+        /// since one repository (such as NBRoleRepository.Current) serves several requests at once. Outside a request,
+        /// the connection of the module repository.
+        /// </summary>
+        public override DbConnection Connection
+        {
+            get
             {
-                NBConnectionManager manager = new NBConnectionManager();
-                Factory = manager.GetFactory();
-                Connection = manager.GetConnection();
+                HttpContext context = HttpContext.Current;
+                if (context == null)
+                    return base.Connection;
+                DbConnection connection = context.Items[this] as DbConnection;
+                if (connection == null)
+                    context.Items[this] = connection = new NBConnectionManager().GetConnection();
+                return connection;
+            }
+            set
+            {
+                if (HttpContext.Current != null)
+                    HttpContext.Current.Items[this] = value;
+                else
+                    base.Connection = value;
             }
         }
 

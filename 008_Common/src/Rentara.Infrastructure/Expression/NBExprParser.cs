@@ -20,10 +20,10 @@ namespace Rentara.Infrastructure.Expression
             return DoParseExpr();
         }
 
-        static Regex reOps = new Regex(@"^\s*(\*\*|&&|\|\||==|<=|>=|!=|[-+*/(),<>])", RegexOptions.Compiled);
+        static Regex reOps = new Regex(@"^\s*(\*\*|&&|\|\||==|<=|>=|!=|<>|[-+*/%(),<>])", RegexOptions.Compiled);
         static Regex reNum = new Regex(@"^\s*(\d+(\.[\d]+)?)", RegexOptions.Compiled);
         static Regex reStr = new Regex("^\\s*\"([^\"]*)\"", RegexOptions.Compiled);
-        static Regex reId = new Regex(@"^\s*([a-z]\w*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+        static Regex reId = new Regex(@"^\s*([a-zπφΩ]\w*)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
         void ScanSource()
         {
             NBToken token = NextToken();

@@ -113,7 +113,7 @@ namespace Rentara.Web.Providers
                     case "no":
                     case "nn":
                     case "nb":
-                        resource = resourceDictionary["no-no"] ?? resourceDictionary["nn-no"] ?? resourceDictionary["nb-no"] ?? resourceDictionary["no"] ?? resourceDictionary["nn"] ?? resourceDictionary["nb"];
+                        resource = GetResourceCache("no-no")[resourceKey] ?? GetResourceCache("nn-no")[resourceKey] ?? GetResourceCache("nb-no")[resourceKey] ?? GetResourceCache("no")[resourceKey] ?? GetResourceCache("nn")[resourceKey] ?? GetResourceCache("nb")[resourceKey];
                         break;
                     default:
                         break;

@@ -642,15 +642,17 @@ namespace Rentara.FileManager
         {
             get
             {
-                if (m_resources == null)
+                IDictionary resources = m_resources;
+                if (resources == null)
                 {
-                    m_resources = NBResourceRepository.Current.GetResources("NBFileManager", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+                    resources = NBResourceRepository.Current.GetResources("NBFileManager", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
                     IDictionary newAllRes = NBResourceRepository.Current.GetResources("NBFileManager", "");
                     foreach (string key in newAllRes.Keys)
-                        if (!m_resources.Contains(key))
-                            m_resources.Add(key, newAllRes[key]);
+                        if (!resources.Contains(key))
+                            resources.Add(key, newAllRes[key]);
+                    m_resources = resources;
                 }
-                return m_resources;
+                return resources;
             }
         }
 

@@ -32,7 +32,7 @@ namespace PM.Module.Repository
             set { m_factory = value; }
         }
 
-        public DbConnection Connection
+        public virtual DbConnection Connection
         {
             get
             {
