@@ -67,7 +67,7 @@ namespace Enterprise.Tests
                     ({0}, '2026-04-01', 60, {2}), ({3}, '2026-03-10', 480, {2});
                 INSERT INTO PM_ArticleRegistrations (UserID, RegDate, Article, Quantity, Unit, Cost, VatCost, ArtID) VALUES
                     ({0}, '2026-03-05', 'Trip to Lund', 12, NULL, 2.5, 6, {4}),
-                    ({3}, '2026-03-11', 'Lunch', 2, 'st', 60, 0, {5});",
+                    ({3}, '2026-03-11', 'Kid''s <lunch>', 2, 'st', 60, 0, {5});",
                 anna, vacation, work, bert, mileage, meals));
             TestDatabase.Execute(string.Format("INSERT INTO PM_TimeRegistrations SELECT {0}, '2026-03-12', 30, MAX(TimeTypeID) FROM PM_TimeTypes", anna));
         }
@@ -113,6 +113,7 @@ namespace Enterprise.Tests
             XElement lunch = b.Element("RegOutlays").Elements("RegOutlay").Single();
             Assert.Equal("2", (string)lunch.Attribute("NoOfPrivate"));
             Assert.Equal("120", (string)lunch.Attribute("SumOfPrivate"));
+            Assert.Equal("Kid's <lunch>", (string)lunch.Attribute("OutlayType"));
         }
 
         [Fact]

@@ -109,15 +109,36 @@ namespace Enterprise.Tests
             Assert.True(module.SetUsers(new IAGSUser[] { changed })[0].Success);
             Assert.Equal(1, Count("SELECT COUNT(*) FROM TELVIRIX_Users WHERE User_LName = 'Changed' AND UserName = 'userA" + tag + "'"));
 
+            // A licence that gives no users (cap below 0): no new user, a known one is still updated.
+            PMModule none = Module(-1);
+            Assert.Equal(420, new SetUserResult(none.SetUsers(new IAGSUser[] { NewUser("C" + tag) })[0]).ErrorCode);
+            changed.FamilyName = "Again";
+            Assert.True(none.SetUsers(new IAGSUser[] { changed })[0].Success);
+            Assert.Equal(1, Count("SELECT COUNT(*) FROM TELVIRIX_Users WHERE User_LName = 'Again' AND UserName = 'userA" + tag + "'"));
+
             Assert.True(repository.ValidateUser("userA" + tag, "pwA" + tag));
             Assert.False(repository.ValidateUser("userA" + tag, "wrong"));
             Assert.False(repository.ValidateUser("nobody" + tag, "pwA" + tag));
         }
 
         [Fact]
+        public void FieldsThatAreNotSentKeepWhatTheRowHolds()
+        {
+            PMModule module = Module(int.MaxValue);
+            string row = "SELECT COUNT(*) FROM TELVIRIX_Users t, PM_Users p WHERE t.UserID = p.UserID AND p.EmployeNumber = 'N" + tag + "' AND ";
+            module.SetUsers(new IAGSUser[] { new User { EmployeeNo = "N" + tag, Username = "userN" + tag } });
+            Assert.Equal(1, Count(row + "p.UserRole = 3 AND p.UserRights = 0 AND p.CostPerHour = 0 AND p.PricePerHour = 0"));
+
+            module.SetUsers(new IAGSUser[] { NewUser("N" + tag) });
+            module.SetUsers(new IAGSUser[] { new User { EmployeeNo = "N" + tag, Username = "userN" + tag, EmailAddress = "n@example.com" } });
+            Assert.Equal(1, Count(row + "t.Email = 'n@example.com' AND t.User_FName = 'First' AND t.User_LName = 'LastN" + tag
+                + "' AND p.UserRole = 2 AND p.UserRights = 0 AND p.PricePerHour = 700"));
+        }
+
+        [Fact]
         public void ProjectsAreSetAndReadBothWays()
         {
-            PMModule module = Module(-1);
+            PMModule module = Module(int.MaxValue);
             module.SetUsers(new IAGSUser[] { NewUser("L" + tag) });
             TestDatabase.Execute("INSERT INTO PM_ResultUnits VALUES ('RU" + tag + "', 'Sales') ; INSERT INTO PM_ResultUnitNames VALUES ('RU" + tag + "', 'UK', 'Sales UK')");
 
@@ -217,7 +238,7 @@ namespace Enterprise.Tests
         [Fact]
         public void VouchersLockDateAndTimeRecordings()
         {
-            PMModule module = Module(-1);
+            PMModule module = Module(int.MaxValue);
             module.SetUsers(new IAGSUser[] { NewUser("T" + tag) });
             int user = Count("SELECT UserID FROM PM_Users WHERE EmployeNumber = 'T" + tag + "'");
             TestDatabase.Execute("INSERT INTO PM_Projects (ProjectExtID, Title) VALUES ('TP" + tag + "', 'Timed'); INSERT INTO PM_Projects (ProjectExtID, Title, IsInternal) VALUES ('TI" + tag + "', 'Internal', 1)");

@@ -245,7 +245,7 @@ namespace PM.SalaryModule.Web
                     if (reg.Date >= FromDate && reg.Date <= ToDate)
                     {
                         document.AppendFormat("<RegOutlay DateOfReport='{0:yyyy-MM-dd}' OutlayCode='{1}' OutlayCodeName='{2}' OutlayType='{3}' NoOfPrivate='{4}' Unit='{5}' SumOfPrivate='{6}' SumOfPrivateTax='{7}' InternNode='' ProjectCode='' ResultUnitCode='' />",
-                            reg.Date, reg.Code, reg.CodeName, reg.Name.Replace("&", "&amp;").Replace("'", "\\'"), (reg.OnSalary & 2) == 2 ? reg.Count.ToString() : "", reg.Unit, (reg.Cost * reg.Count).ToString().Replace(',', '.'), reg.VatCost > 0 ? reg.VatCost.ToString().Replace(',', '.') : "");
+                            reg.Date, reg.Code, reg.CodeName, System.Security.SecurityElement.Escape(reg.Name), (reg.OnSalary & 2) == 2 ? reg.Count.ToString() : "", reg.Unit, (reg.Cost * reg.Count).ToString().Replace(',', '.'), reg.VatCost > 0 ? reg.VatCost.ToString().Replace(',', '.') : "");
                         if (reg.VatCost > 0 && (reg.OnSalary & 2) == 0)
                         {
                             document.AppendFormat("<RegOutlay DateOfReport='{0:yyyy-MM-dd}' OutlayCode='{1}' OutlayCodeName='{2}' OutlayType='{3}' NoOfPrivate='{4}' Unit='{5}' SumOfPrivate='{6}' SumOfPrivateTax='{7}' InternNode='' ProjectCode='' ResultUnitCode='' />",

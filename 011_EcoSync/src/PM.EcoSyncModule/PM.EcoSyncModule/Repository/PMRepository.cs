@@ -65,7 +65,8 @@ namespace PM.EcoSyncModule.Repository
 
         /// <summary>
         /// Adds or updates users by employee number; a new user is refused when the licence's number of users is reached
-        /// (maxUsers below 0: no limit).
+        /// (maxUsers below 0: a licence that gives none). A field that is not sent (null, or -1: TELVIRIX.Server.Domain.User's
+        /// defaults, which its XML leaves out) keeps what the row holds; a new user gets the table's defaults.
         /// </summary>
         public ISetUserResult[] SetUsers(IAGSUser[] users, int maxUsers)
         {
@@ -92,7 +93,7 @@ namespace PM.EcoSyncModule.Repository
                 else
                 {
                     int activeUsers = ObjToInt(ReadRows("SELECT COUNT(*) FROM PM_Users WHERE Active_Status = 1")[0][0], 0);
-                    if (maxUsers >= 0 && activeUsers >= maxUsers)
+                    if (maxUsers < 0 || activeUsers >= maxUsers)
                     {
                         results.Add(new PMSetUserResult { EmployeeNo = user.EmployeeNo, ErrorCode = 420,
                             Description = String.Format("The licence allows {0} users.", maxUsers) });
@@ -103,17 +104,37 @@ namespace PM.EcoSyncModule.Repository
                     Execute("INSERT INTO PM_Users (UserID, EmployeNumber) VALUES (?, ?)", userId, user.EmployeeNo);
                 }
 
-                Execute("UPDATE TELVIRIX_Users SET UserName = ?, User_FName = ?, User_LName = ?, Personal_Code_Number = ?, " +
-                    "Address = ?, Zipcode = ?, City = ?, Phonenumber = ?, Fax = ?, Cellphonenumber = ?, Email = ?, Language = ? WHERE UserID = ?",
-                    user.Username, user.FirstName, user.FamilyName, user.BirthDate, user.Address, user.PostalCode, user.Town,
-                    user.PhoneNo, user.FaxNo, user.MobileNo, user.EmailAddress, user.Language, userId);
+                UpdateSent("TELVIRIX_Users", userId, "UserName", user.Username, "User_FName", user.FirstName, "User_LName", user.FamilyName,
+                    "Personal_Code_Number", user.BirthDate, "Address", user.Address, "Zipcode", user.PostalCode, "City", user.Town,
+                    "Phonenumber", user.PhoneNo, "Fax", user.FaxNo, "Cellphonenumber", user.MobileNo, "Email", user.EmailAddress,
+                    "Language", user.Language);
                 if (!String.IsNullOrEmpty(user.Password))
                     Execute("UPDATE TELVIRIX_Users SET Password = ? WHERE UserID = ?", user.Password, userId);
-                Execute("UPDATE PM_Users SET UserRole = ?, UserRights = ?, ResultUnit = ?, CostPerHour = ?, PricePerHour = ? WHERE UserID = ?",
-                    user.UserRole, user.UserAccess, user.ResultUnit, user.CostPerHour, user.PricePerHour, userId);
+                UpdateSent("PM_Users", userId, "UserRole", user.UserRole, "UserRights", user.UserAccess, "ResultUnit", user.ResultUnit,
+                    "CostPerHour", user.CostPerHour, "PricePerHour", user.PricePerHour);
                 results.Add(new PMSetUserResult { EmployeeNo = user.EmployeeNo });
             }
             return results.ToArray();
+        }
+
+        /// <summary>
+        /// Sets the columns (name, value, name, value, ...) of the user's row whose value was sent: not null, not -1.
+        /// </summary>
+        private void UpdateSent(string table, int userId, params object[] columnsAndValues)
+        {
+            List<string> sets = new List<string>();
+            List<object> values = new List<object>();
+            for (int i = 0; i < columnsAndValues.Length; i += 2)
+            {
+                object value = columnsAndValues[i + 1];
+                if (value == null || (value is int && (int)value == -1) || (value is double && (double)value == -1))
+                    continue;
+                sets.Add(columnsAndValues[i] + " = ?");
+                values.Add(value);
+            }
+            values.Add(userId);
+            if (sets.Count > 0)
+                Execute("UPDATE " + table + " SET " + String.Join(", ", sets.ToArray()) + " WHERE UserID = ?", values.ToArray());
         }
 
         #endregion
