@@ -508,3 +508,21 @@ CREATE TABLE BASE_HelpMenuItems (
     SortOrderLvl2 INT NOT NULL DEFAULT 0,
     PRIMARY KEY (AppPrefix, MenuKey, Language)
 );
+
+-- The texts of the NBEditor control (ValroDor.NBEditor): its tooltips and its paragraph/heading list, in English.
+INSERT INTO BASE_Resources (ResourceClass, ResourceName, ResourceLanguage, ResourceValue) VALUES
+    ('NBEditor', 'toolUndo', '', 'Undo'), ('NBEditor', 'toolRedo', '', 'Redo'),
+    ('NBEditor', 'toolFontColor', '', 'Font color'), ('NBEditor', 'toolBackColor', '', 'Background color'),
+    ('NBEditor', 'toolBold', '', 'Bold'), ('NBEditor', 'toolItalic', '', 'Italic'), ('NBEditor', 'toolUnderline', '', 'Underline'),
+    ('NBEditor', 'toolJustifyLeft', '', 'Align left'), ('NBEditor', 'toolJustifyCenter', '', 'Center'),
+    ('NBEditor', 'toolJustifyRight', '', 'Align right'), ('NBEditor', 'toolJustifyFull', '', 'Justify'),
+    ('NBEditor', 'toolIndentInc', '', 'Increase indent'), ('NBEditor', 'toolIndentDec', '', 'Decrease indent'),
+    ('NBEditor', 'toolInsertHR', '', 'Insert horizontal line'), ('NBEditor', 'toolInsertOrderedList', '', 'Numbered list'),
+    ('NBEditor', 'toolInsertUnorderedList', '', 'Bulleted list'), ('NBEditor', 'toolImageManager', '', 'Insert image'),
+    ('NBEditor', 'ToolDocumentManager', '', 'Insert document'), ('NBEditor', 'toolLinkManager', '', 'Insert link'),
+    ('NBEditor', 'toolUnlink', '', 'Remove link'), ('NBEditor', 'ToolFontFormat', '', 'Format'),
+    ('NBEditor', 'toolFont', '', 'Font'), ('NBEditor', 'toolFontSize', '', 'Font size'),
+    ('NBEditor', 'toolFormatP', '', 'Paragraph'), ('NBEditor', 'toolFormatH1', '', 'Heading 1'),
+    ('NBEditor', 'toolFormatH2', '', 'Heading 2'), ('NBEditor', 'toolFormatH3', '', 'Heading 3'),
+    ('NBEditor', 'toolFormatH4', '', 'Heading 4'), ('NBEditor', 'ToolFormatH5', '', 'Heading 5'),
+    ('NBEditor', 'ToolFormatH6', '', 'Heading 6');

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -41,6 +42,38 @@ namespace Enterprise.Tests
             Assert.True(site.Status == HttpStatusCode.OK, site.Body);
         }
 
+        /// <summary>
+        /// A partial postback of the last page, as the UpdatePanel of the control sends it; returns the panels sent back.
+        /// </summary>
+        private string[] PartialPostBack(string panel, string control, Dictionary<string, string> fields)
+        {
+            fields["ScriptManager1"] = panel + "|" + control;
+            fields["__ASYNCPOST"] = "true";
+            fields[control] = "";
+            site.Partial = true;
+            try
+            {
+                site.PostBack(fields);
+            }
+            finally
+            {
+                site.Partial = false;
+            }
+            Assert.True(site.Status == HttpStatusCode.OK, site.Body);
+            return Regex.Matches(site.Body, @"\|updatePanel\|([^|]*)\|").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>
+        /// Publishes Text in uk, then saves a draft of it with this text.
+        /// </summary>
+        private void SaveWithDraft(string draft)
+        {
+            Edit("uk", new Dictionary<string, string> { { "nbeHelpText$hfContent", Text }, { "btnSave", "Save" } });
+            Edit("uk");
+            Click("btnAddDraft");
+            Click("btnSave", new Dictionary<string, string> { { "nbeHelpText$hfContent", draft } });
+        }
+
         private static object Scalar(string sql)
         {
             return TestDatabase.Scalar(sql);
@@ -71,9 +104,53 @@ namespace Enterprise.Tests
             site.Get("EZHelp/Dialogs/ViewHelp.aspx?key=" + key + "&lang=uk");
             Assert.Contains("href='ViewHelp.aspx?key=" + key + "&m=" + key + "_2&lang=uk'>Details</a>", site.Body);
 
-            // The editor's help tree holds the headings, Details below Intro.
+            // The editor's help tree holds the headings, Details below Intro, and links them into the text; after a postback too.
             Edit("uk");
             Assert.Matches("id=\"" + key + "_1\"[^>]*>.*?Intro.*?id=\"" + key + "_2\"", Regex.Replace(site.Body, @"\s+", " "));
+            site.PostBack(new Dictionary<string, string> { { "ddlLangCtrlEdit$ddl", "uk" }, { "__EVENTTARGET", "ddlLangCtrlEdit$ddl" } });
+            Assert.Matches("class=\"linknode " + key + " linkable\" id=\"" + key + "_1\"[^>]*onclick=\"insertLink\\(&#39;ViewHelp\\.aspx\\?key=" + key, site.Body);
+
+            // A text saved with no heading left has no menu items.
+            Edit("uk", new Dictionary<string, string> { { "nbeHelpText$hfContent", "<p>No headings</p>" }, { "btnSave", "Save" } });
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM BASE_HelpMenuItems WHERE ParentKey = '" + key + "' AND Language = 'uk'")));
+        }
+
+        [Fact]
+        public void TickingVersionsOfTheHistoryShowsThemInAPartialPostback()
+        {
+            SaveWithDraft(Text.Replace("Hello world", "Hello new brave world"));
+            // The draft language chosen in its list; the tree keeps the draft mark.
+            site.PostBack(new Dictionary<string, string> { { "ddlLangCtrlDraft$ddl", "uk" }, { "__EVENTTARGET", "ddlLangCtrlDraft$ddl" } });
+            Assert.Contains("class=\"linknode " + key + " linkable draft\"", site.Body);
+            string page = site.Body;
+
+            string[] panels = PartialPostBack("upPreviewEditorInner", "btnCmd", new Dictionary<string, string> { { "hfCmdName", "showDraft" }, { "hfCmdValue", "0" } });
+            Assert.Contains("upPreviewEditorInner", panels);
+            Assert.Contains("upHistoryLabel", panels);
+            Assert.Contains("Version: 0", site.Body);
+            Assert.Contains("Hello world", site.Body);
+
+            site.Body = page;
+            PartialPostBack("upPreviewEditorInner", "btnCmd", new Dictionary<string, string> { { "hfCmdName", "diffDraft" }, { "hfCmdValue", "0,1" } });
+            Assert.Contains("Diff: version 0 - 1 (2 changed words)", site.Body);
+            Assert.Contains("Hello <ins class=\"diffins\">new brave </ins>world", site.Body);
+        }
+
+        [Fact]
+        public void PublishingGivesEachLanguageTheHeadingsOfItsText()
+        {
+            Edit("uk", new Dictionary<string, string> { { "nbeHelpText$hfContent", Text }, { "btnSave", "Save" } });
+            Edit("se", new Dictionary<string, string> { { "nbeHelpText$hfContent", "<h1>Inledning</h1><p>Hej</p>" }, { "btnSave", "Save" } });
+            Click("btnAddDraft");
+            Click("btnSave", new Dictionary<string, string> { { "nbeHelpText$hfContent", "<h1>Inledning ny</h1><p>Hej</p><h2>Ny del</h2>" } });
+            Edit("uk");
+            Click("btnSave", new Dictionary<string, string> { { "nbeHelpText$hfContent", "<h1>Intro new</h1>" } });
+            Click("btnPublishDraft");
+
+            Func<string, string> titles = lang => string.Join(",", Enumerable.Range(1, 3).Select(i => Scalar("SELECT Title FROM BASE_HelpMenuItems WHERE MenuKey = '"
+                + key + "_" + i + "' AND Language = '" + lang + "'") as string).Where(t => t != null));
+            Assert.Equal("Intro new", titles("uk"));
+            Assert.Equal("Inledning ny,Ny del", titles("se"));
         }
 
         [Fact]
@@ -116,15 +193,16 @@ namespace Enterprise.Tests
         [Fact]
         public void StatisticsCountTheChangedWordsOfDrafts()
         {
-            Edit("uk", new Dictionary<string, string> { { "nbeHelpText$hfContent", Text }, { "btnSave", "Save" } });
-            Edit("uk");
-            Click("btnAddDraft");
-            Click("btnSave", new Dictionary<string, string> { { "nbeHelpText$hfContent", Text.Replace("More text", "More and better text here") } });
+            SaveWithDraft(Text.Replace("More text", "More and better text here"));
 
             site.Get("EZHelp/Dialogs/Statistics.aspx?lang=uk");
             string row = Regex.Match(site.Body, "<tr class='row[^']*'>(?:(?!</tr>).)*" + key + "(?:(?!</tr>).)*</tr>", RegexOptions.Singleline).Value;
             Assert.Contains("<span class='diff'>3</span>", row);
             Assert.Contains("viewDiff(this,\"" + key + "\",1)", row);
+            // One row a key, though it has two headings; the total is the sum of the rows.
+            Assert.Single(Regex.Matches(site.Body, "<span class='key'>" + key + "</span>").Cast<Match>());
+            Assert.Contains("<tr class='sum'><td class='n' colspan='5'>" + Regex.Matches(site.Body, "<span class='diff'>(\\d+)</span>").Cast<Match>()
+                .Sum(m => int.Parse(m.Groups[1].Value)) + "</td>", site.Body);
 
             site.PostBack(new Dictionary<string, string> { { "hfCmd", "diff" }, { "hfVal", key + ":1" }, { "btnCmd", "" } });
             Assert.Contains("More <ins class=\"diffins\">and better </ins>text<ins class=\"diffins\"> here</ins>", site.Body);
@@ -141,6 +219,21 @@ namespace Enterprise.Tests
             Click("btnSave", new Dictionary<string, string> { { "nbeHelpText$hfContent", "<p>Svensk</p>" } });
             Assert.Contains("<option selected=\"selected\" value=\"se\">Swedish</option>", Regex.Match(site.Body, "<select name=\"ddlLangCtrlEdit\\$ddl\".*?</select>", RegexOptions.Singleline).Value);
             Assert.Equal("<p>Svensk</p>", Published("se"));
+        }
+
+        [Fact]
+        public void TheEditorsToolbarHasItsImagesAndTitles()
+        {
+            string body = Edit("uk");
+            Assert.Contains("title=\"Bold\"", body);
+            Assert.Contains("<option value=\"&lt;h1&gt;\">Heading 1</option>", body);
+            string[] images = Regex.Matches(body, "src=\"(/NBEditor/Images/[^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToArray();
+            Assert.True(images.Length >= 20);
+            foreach (string image in images)
+            {
+                site.Get(image);
+                Assert.Equal(HttpStatusCode.OK, site.Status);
+            }
         }
 
         /// <summary>

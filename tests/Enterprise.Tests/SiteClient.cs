@@ -73,6 +73,8 @@ namespace Enterprise.Tests
         public string Host;
         /// <summary>The Authorization header to send, if any.</summary>
         public string Authorization;
+        /// <summary>Whether a postback is an UpdatePanel's partial one (the answer is the delta of the panels sent back).</summary>
+        public bool Partial;
 
         public string Get(string path)
         {
@@ -132,6 +134,7 @@ namespace Enterprise.Tests
             request.CookieContainer = Cookies;
             if (Host != null) request.Host = Host;
             if (Authorization != null) request.Headers["Authorization"] = Authorization;
+            if (Partial) request.Headers["X-MicrosoftAjax"] = "Delta=true";
             if (data != null)
             {
                 request.ContentType = contentType;

@@ -173,10 +173,14 @@ namespace Rentara.Repository
         }
 
         /// <summary>
-        /// Replaces the headings of the help texts (keys and languages) that the items belong to.
+        /// Replaces the headings of the help texts (keys and languages) that the items belong to; a text that has no
+        /// heading left has no menu items.
         /// </summary>
         public void SaveHelpMenuItems(List<HelpMenuItem> items)
         {
+            Execute("DELETE FROM BASE_HelpMenuItems WHERE AppPrefix = ? AND NOT EXISTS (SELECT 1 FROM BASE_HelpTexts t WHERE t.AppPrefix = " +
+                "BASE_HelpMenuItems.AppPrefix AND t.HelpKey = BASE_HelpMenuItems.ParentKey AND t.Language = BASE_HelpMenuItems.Language " +
+                "AND LOWER(t.HelpText) LIKE '%<h_%</h_>%')", ApplicationPrefix);
             foreach (HelpMenuItem text in items.GroupBy(i => i.ParentKey + "|" + i.Language).Select(g => g.First()))
                 Execute("DELETE FROM BASE_HelpMenuItems WHERE AppPrefix = ? AND ParentKey = ? AND Language = ?", ApplicationPrefix, text.ParentKey, text.Language);
             foreach (HelpMenuItem item in items)

@@ -14,7 +14,7 @@
     <asp:ScriptManager ID="ScriptManager1" runat="server" />
     <table class="editHelp"><tr>
     <td class="index">
-        <help:HelpTree ID="helpTree" runat="server" />
+        <help:HelpTree ID="helpTree" runat="server" EnableViewState="false" />
     </td>
     <td class="draft">
         <asp:CheckBox ID="cbxAdvancedMode" runat="server" Text="Advanced" />
@@ -23,6 +23,8 @@
         <asp:UpdatePanel ID="upBtnHistory" runat="server" UpdateMode="Conditional"><ContentTemplate>
             <asp:Button ID="btnHistory" runat="server" Text="History" OnClientClick="return false;" />
         </ContentTemplate></asp:UpdatePanel>
+        <%-- Sibling panels: Mono sends back a panel nested in another only with its parent. The previews and the status
+             follow the buttons that change them. --%>
         <asp:UpdatePanel ID="upPreviewEditor" runat="server" UpdateMode="Conditional"><ContentTemplate>
             <table id="tblDraft" runat="server"><tr>
                 <td>Version <asp:Label ID="lblVersion" runat="server" /></td>
@@ -34,19 +36,32 @@
             <asp:Button ID="btnViewDraft" runat="server" Text="Draft" CommandArgument="draft" OnCommand="Preview_Click" />
             <asp:Button ID="btnViewDiff" runat="server" Text="Diff" CommandArgument="diff" OnCommand="Preview_Click" />
             <asp:Button ID="btnViewHTML" runat="server" Text="HTML" OnClientClick="return false;" />
-            <asp:UpdatePanel ID="upDraftHistory" runat="server" UpdateMode="Conditional"><ContentTemplate>
-                <div id="divHistory" runat="server"></div>
-            </ContentTemplate></asp:UpdatePanel>
-            <asp:UpdatePanel ID="upHistoryLabel" runat="server" UpdateMode="Conditional"><ContentTemplate>
-                <asp:Label ID="lblHistoryStatus" runat="server" />
-            </ContentTemplate></asp:UpdatePanel>
-            <asp:UpdatePanel ID="upPreviewEditorInner" runat="server" UpdateMode="Conditional"><ContentTemplate>
-                <div id="previewEditor" runat="server"></div>
-                <asp:HiddenField ID="hfCmdName" runat="server" />
-                <asp:HiddenField ID="hfCmdValue" runat="server" />
-                <asp:Button ID="btnCmd" runat="server" OnClick="btnCmd_Click" style="display: none" />
-            </ContentTemplate></asp:UpdatePanel>
         </ContentTemplate></asp:UpdatePanel>
+        <asp:UpdatePanel ID="upDraftHistory" runat="server" UpdateMode="Conditional"><ContentTemplate>
+            <div id="divHistory" runat="server"></div>
+        </ContentTemplate></asp:UpdatePanel>
+        <asp:UpdatePanel ID="upHistoryLabel" runat="server" UpdateMode="Conditional"><ContentTemplate>
+            <asp:Label ID="lblHistoryStatus" runat="server" />
+        </ContentTemplate><Triggers>
+            <asp:AsyncPostBackTrigger ControlID="btnViewPublished" />
+            <asp:AsyncPostBackTrigger ControlID="btnViewDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnViewDiff" />
+        </Triggers></asp:UpdatePanel>
+        <asp:UpdatePanel ID="upPreviewEditorInner" runat="server" UpdateMode="Conditional"><ContentTemplate>
+            <div id="previewEditor" runat="server"></div>
+            <asp:HiddenField ID="hfCmdName" runat="server" />
+            <asp:HiddenField ID="hfCmdValue" runat="server" />
+            <asp:Button ID="btnCmd" runat="server" OnClick="btnCmd_Click" style="display: none" />
+        </ContentTemplate><Triggers>
+            <asp:AsyncPostBackTrigger ControlID="btnViewPublished" />
+            <asp:AsyncPostBackTrigger ControlID="btnViewDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnViewDiff" />
+            <asp:AsyncPostBackTrigger ControlID="btnAddDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnQuickPublishDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnPublishDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnUndoDraft" />
+            <asp:AsyncPostBackTrigger ControlID="btnSave" />
+        </Triggers></asp:UpdatePanel>
     </td>
     <td class="edit">
         <help:DdlLanguages ID="ddlLangCtrlEdit" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlLangCtrlEdit_SelectedIndexChanged" />

@@ -88,12 +88,6 @@ public class Dialogs_EditHelp : PMHelpBasePage, IRequiresSessionState
             ddlLangCtrlDraft.SetSelectedValue(Language == "uk" ? "se" : "uk");
 
             InitVersions();
-            RenderHelpTree(helpTree, KeyPrefix, Language);
-            foreach (HelpTreeNode n in helpTree.AllNodes)
-            {
-                n.Attributes["onclick"] = "insertLink('" + n.NavigateUrl + "'); return false;";
-                n.NavigateUrl = "#";
-            }
 
             string contextPath = Request.ApplicationPath;
             if (!contextPath.EndsWith("/")) contextPath += "/";
@@ -101,6 +95,13 @@ public class Dialogs_EditHelp : PMHelpBasePage, IRequiresSessionState
 
             InitHelp();
             ReloadPreviewTexts();
+        }
+        // The tree's nodes keep their marks in memory only (helpTree has no view state): it is built on every request.
+        RenderHelpTree(helpTree, KeyPrefix, Language);
+        foreach (HelpTreeNode n in helpTree.AllNodes)
+        {
+            n.Attributes["onclick"] = "insertLink('" + n.NavigateUrl + "'); return false;";
+            n.NavigateUrl = "#";
         }
     }
 
@@ -314,9 +315,9 @@ public class Dialogs_EditHelp : PMHelpBasePage, IRequiresSessionState
     {
         if ((sender as Button).ID == "btnQuickPublishDraft") (Repository as NBHelpRepository).QuickPublishHelpTextDraftSpec(ApplicationPrefix, Key, Language);
         else (Repository as NBHelpRepository).PublishHelpTextDraft(ApplicationPrefix, Key);
-        string helpText = (Repository as NBRepository).GetHelpText(ApplicationPrefix, Key, Language);
         List<HelpMenuItem> headers = new List<HelpMenuItem>();
-        headers.AddRange(ParseHeaders(Key, Language, 0, helpText));
+        foreach (ListItem language in ddlLangCtrlEdit.DdlCtrl.Items)
+            headers.AddRange(ParseHeaders(Key, language.Value, 0, (Repository as NBRepository).GetHelpText(ApplicationPrefix, Key, language.Value)));
         Repository.SaveHelpMenuItems(headers);
         lblStatus.Text = String.Format("{0}/{1}/{2}", ApplicationPrefix, Key, Language);
         InitVersions();

@@ -40,9 +40,11 @@ public class EZHelp_Dialogs_Statistics : PMHelpBasePage, IRequiresSessionState
         sb.Append("<tr><th>Title</th><th>Key</th><th>Version</th><th>Change date</th><th>Changes</th><th>&nbsp;</th></tr>");
         int totalChanges = 0;
         bool doAlt = false;
+        System.Collections.Generic.HashSet<string> listed = new System.Collections.Generic.HashSet<string>();
         foreach (HelpMenuItem item in Repository.GetHelpMenuItems(ApplicationPrefix, lang, true))
         {
-            if (item.HasDraft)
+            // One row a key (a key has a menu item a heading).
+            if (item.HasDraft && listed.Add(item.ParentKey))
             {
                 string draft0 = "";
                 string draftCur= "";
