@@ -29,15 +29,22 @@ cat > site/bin/App_global.asax.compiled <<XML
 <preserve resultType="8" virtualPath="/Global.asax" hash="0" filehash="0" flags="150000" assembly="Enterprise" type="ASP.global_asax"><filedeps><filedep name="/Global.asax" /></filedeps></preserve>
 XML
 
-# jQuery for the help editor's pages (~/Common/Javascripts/jquery.js), from the npm registry.
-if [ ! -f site/Common/Javascripts/jquery.js ]; then
-  mkdir -p site/Common/Javascripts "$run/npm"
-  if (cd "$run/npm" && npm pack jquery@3.7.1 --silent >/dev/null && tar -xzf jquery-3.7.1.tgz package/dist/jquery.min.js); then
-    cp "$run/npm/package/dist/jquery.min.js" site/Common/Javascripts/jquery.js
+# jQuery and jQuery UI from the npm registry: the help editor's pages (~/Common/Javascripts/jquery.js) and the file
+# manager's (~/javascript/jquery.js, jquery-ui.js and its theme).
+fetch() { # package version path-in-package destination
+  [ -e "$4" ] && return 0
+  mkdir -p "$run/npm" "$(dirname "$4")"
+  if (cd "$run/npm" && { [ -f "$1-$2.tgz" ] || npm pack "$1@$2" --silent >/dev/null; } && tar -xzf "$1-$2.tgz" "package/$3"); then
+    cp -r "$run/npm/package/$3" "$4"
   else
-    echo "jQuery could not be fetched from the npm registry; the help editor's pages need it in the browser" >&2
+    echo "$1 could not be fetched from the npm registry; $4 is missing in the browser" >&2
   fi
-fi
+}
+fetch jquery 3.7.1 dist/jquery.min.js site/Common/Javascripts/jquery.js
+fetch jquery 3.7.1 dist/jquery.min.js site/javascript/jquery.js
+fetch jquery-ui 1.13.3 dist/jquery-ui.min.js site/javascript/jquery-ui.js
+fetch jquery-ui 1.13.3 dist/themes/base/jquery-ui.min.css site/Stylesheet/jquery-ui/NB/jquery-ui-1.7.2.custom.css
+fetch jquery-ui 1.13.3 dist/themes/base/images site/Stylesheet/jquery-ui/NB/images
 
 pg_ctlcluster 15 main start 2>/dev/null || true
 if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$db"; then

@@ -17,11 +17,13 @@
             <a href="javascript:;" onclick="copyItems('copy')">Copy</a>
             <a href="javascript:;" onclick="copyItems('cut')">Cut</a>
             <a href="javascript:;" onclick="cmd('paste','',this)">Paste</a>
+            <a href="javascript:;" onclick="renameItem(this)">Rename</a>
+            <a href="javascript:;" onclick="replaceItem(this)">Replace</a>
         </span>
         <a href="javascript:;" onclick="cmd('refresh','',this)">Refresh</a>
         <a href="javascript:;" onclick="cmd('listDetails','',this)">Details</a>
         <a href="javascript:;" onclick="cmd('listThumbnails','',this)">Thumbnails</a>
-        <input type="text" id="tbxSearch" /><a href="javascript:;" onclick="cmd('search',document.getElementById('tbxSearch').value,this)">Search</a>
+        <a href="javascript:;" onclick="cmd('searchInit','',this)">Search</a>
     </div>
     <asp:UpdatePanel ID="updPath" runat="server" UpdateMode="Conditional"><ContentTemplate>
         <div id="displayPath" runat="server" class="path"></div>
@@ -44,6 +46,10 @@
                 <asp:Literal ID="Literal25" runat="server" Text="files" />
                 <div id="fileReplacerTrg" runat="server"></div>
             </ContentTemplate></asp:UpdatePanel>
+            <div id="replaceButtons" style="display:none">
+                <a href="javascript:;" onclick="saveReplace(this)">Replace</a>
+                <a href="javascript:;" onclick="cmd('cancelReplace','',this)">Cancel</a>
+            </div>
             <asp:UpdatePanel ID="upAddFiles" runat="server" UpdateMode="Conditional"><ContentTemplate>
                 <div id="fileUploader" runat="server" visible="false">
                     <iframe id="ifrUpload" runat="server" frameborder="0"></iframe>
@@ -55,6 +61,19 @@
             </ContentTemplate></asp:UpdatePanel>
         </td>
         <td class="manager">
+            <div class="fileCommands">
+                <a href="javascript:;" onclick="cmd('lockFile','',this)">Lock</a>
+                <a href="javascript:;" onclick="cmd('unlockFile','',this)">Unlock</a>
+                <a href="javascript:;" onclick="cmd('saveCurrentFile','',this)">Save in the archive</a>
+                <a href="javascript:;" onclick="cmd('unselect','',this)">Close</a>
+            </div>
+            <%-- "Save" of the image editor (saveQMngr) answers with the proposed name: overwrite or save as new. --%>
+            <div id="saveDialog" class="saveDialog" style="display:none">
+                <input type="text" id="tbxSaveAsName" />
+                <a href="javascript:;" onclick="cmd('saveQMngrAsNew',document.getElementById('tbxSaveAsName').value,this)">Save as new</a>
+                <a href="javascript:;" id="btnOverwrite" onclick="cmd('saveQMngrOverwrite','',this)">Overwrite</a>
+                <a href="javascript:;" onclick="cmd('cancelQMngr','',this)">Cancel</a>
+            </div>
             <asp:UpdatePanel ID="updMngrToolbar" runat="server" UpdateMode="Conditional"><ContentTemplate>
                 <div id="mngrToolbar" runat="server"></div>
             </ContentTemplate></asp:UpdatePanel>
@@ -68,12 +87,16 @@
                     <asp:Literal ID="Literal6" runat="server" Text="Crop size" />
                     <asp:Literal ID="Literal7" runat="server" Text="Width" /> <input type="text" id="tbxCropperWidth" runat="server" />
                     <asp:Literal ID="Literal8" runat="server" Text="Height" /> <input type="text" id="tbxCropperHeight" runat="server" />
+                    <a href="javascript:;" onclick="markCropArea()">Mark area</a>
+                    <a href="javascript:;" onclick="cmd('crop','',this)">Crop</a>
                 </div>
                 <div id="mngrProperties" runat="server"></div>
             </ContentTemplate></asp:UpdatePanel>
             <asp:UpdatePanel ID="updImgArchive" runat="server" UpdateMode="Conditional"><ContentTemplate>
                 <asp:Literal ID="Literal9" runat="server" Text="Image archive" />
-                <asp:Panel ID="pnlNotConnected" runat="server">Not in the archive.</asp:Panel>
+                <a href="javascript:;" onclick="cmd('imageArchive','true',this)">Show</a>
+                <asp:Panel ID="pnlNotConnected" runat="server">Not in the archive.
+                    <a href="javascript:;" onclick="cmd('addToImgArchive','',this)">Add to the archive</a></asp:Panel>
                 <asp:Panel ID="pnlConnected" runat="server">
                     <asp:Label ID="lblImgArchName" runat="server" />
                     <div id="divRelatedImages" runat="server"></div>

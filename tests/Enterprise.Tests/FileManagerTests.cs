@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -125,19 +126,13 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void FoldersAndFilesAreCreatedRenamedCopiedAndDeleted()
+        public void FoldersAndFilesAreCreatedCopiedAndDeleted()
         {
-            File.WriteAllText(Path.Combine(folder, "readme.txt"), "hello");
+            File.WriteAllText(Path.Combine(folder, "notes.txt"), "hello");
             Open();
-            Command("addFolder", "new");
-            Assert.True(Directory.Exists(Path.Combine(folder, "new")));
-            Command("addFolder", "other");
-
-            Command("rename", "folder:new¤renamed");
+            Command("addFolder", "renamed");
             Assert.True(Directory.Exists(Path.Combine(folder, "renamed")));
-            Assert.False(Directory.Exists(Path.Combine(folder, "new")));
-            Command("rename", "file:readme.txt¤notes.txt");
-            Assert.Equal("hello", File.ReadAllText(Path.Combine(folder, "notes.txt")));
+            Command("addFolder", "other");
 
             site.PostBack(new Dictionary<string, string> { { "hfClipboard", "copy:file:" + Virtual("notes.txt") + ";folder:" + Virtual("other") } });
             Command("loadFiles", Virtual("renamed"));
@@ -154,65 +149,100 @@ namespace Enterprise.Tests
             Assert.False(Directory.Exists(Path.Combine(folder, "renamed", "other")));
         }
 
-        [Fact]
-        public void ImagesAreShownTurnedCroppedAndResized()
+        /// <summary>
+        /// Runs Browser/filemanager.js: the page in headless Chromium, signed in through /login/ as this test's user, in
+        /// this test's folder; the steps go through the page's links and its script. Returns what the steps printed.
+        /// </summary>
+        private string InBrowser(params string[] steps)
         {
-            File.WriteAllBytes(Path.Combine(folder, "pic.png"), Png(40, 20));
-            string hash = Rentara.FileManager.Domain.NBFileItem.CreateHash(Path.Combine(folder, "pic.png"));
-            Open();
-            Command("refresh", ""); // listed once, the file is in the archive
-            Assert.Contains("NBImage.axd?thumb=" + hash, site.Body);
+            string dir = Path.Combine(TestDatabase.SiteFolder, "..", "tests", "Enterprise.Tests", "Browser");
+            if (!Directory.Exists(Path.Combine(dir, "node_modules", "playwright-core")))
+                Run(dir, "npm", "install --no-save --no-package-lock --silent playwright-core@1.65.2");
+            return Run(dir, "node", "filemanager.js " + tag + " \"" + string.Join("\" \"", steps) + "\"");
+        }
 
-            SiteClient images = new SiteClient();
-            images.Cookies.Add(site.Cookies.GetCookies(new Uri(TestDatabase.SiteUrl)));
-            images.Get("NBImage.axd?thumb=" + hash);
-            Assert.Equal(HttpStatusCode.OK, images.Status);
-
-            using (Bitmap jpg = new Bitmap(8, 8))
-                jpg.Save(Path.Combine(folder, "photo.jpg"), ImageFormat.Jpeg);
-            Command("manageImage", Virtual("photo.jpg"));
-            Assert.Contains("photo.jpg", site.Body);
-
-            Command("manageImage", Virtual("pic.png"));
-            Func<string> temp = () => Regex.Match(site.Body, @"NBImage\.axd\?img=([^""&]+)").Groups[1].Value;
-            Assert.NotEqual("", temp());
-
-            images.Get("NBImage.axd?img=" + temp() + "&mode=fh");
-            Assert.Equal(HttpStatusCode.OK, images.Status);
-            Command("saveQMngrOverwrite", "");
-            using (Bitmap bitmap = new Bitmap(Path.Combine(folder, "pic.png")))
-                Assert.Equal(new[] { Color.White.ToArgb(), Color.Red.ToArgb() }, new[] { bitmap.GetPixel(0, 0).ToArgb(), bitmap.GetPixel(39, 0).ToArgb() });
-
-            images.Get("NBImage.axd?img=" + temp() + "&mode=fr");
-            Command("saveQMngrOverwrite", "");
-            Assert.Equal(new Size(20, 40), SizeOf(Path.Combine(folder, "pic.png")));
-
-            images.Get("NBImage.axd?img=" + temp() + "&mode=crop&val=" + HttpUtility.UrlEncode("0,0,10,12"));
-            Command("saveQMngrOverwrite", "");
-            Assert.Equal(new Size(10, 12), SizeOf(Path.Combine(folder, "pic.png")));
-
-            Command("saveQMngrOverwrite", "", new Dictionary<string, string> { { "tbxWidth", "5" }, { "tbxHeight", "6" } });
-            Assert.Equal(new Size(5, 6), SizeOf(Path.Combine(folder, "pic.png")));
+        private string Run(string dir, string program, string arguments)
+        {
+            ProcessStartInfo start = new ProcessStartInfo(program, arguments)
+            {
+                WorkingDirectory = dir, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
+            };
+            start.EnvironmentVariables["SITE_URL"] = TestDatabase.SiteUrl;
+            start.EnvironmentVariables["FM_USER"] = site.User.LoginName;
+            start.EnvironmentVariables["FM_PASSWORD"] = "pw";
+            using (Process process = Process.Start(start))
+            {
+                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, output);
+                return output;
+            }
         }
 
         [Fact]
-        public void FilesAreLockedUnlockedAndFound()
+        public void FilesAndFoldersAreRenamedAndLockedFromTheirControls()
         {
-            File.WriteAllText(Path.Combine(folder, tag + "-report.txt"), "report " + tag);
-            Open();
-            Command("manageFile", Virtual(tag + "-report.txt"));
-            Command("lockFile", "");
-            string locks = "SELECT COUNT(*) FROM BASE_FileItems_Locks l, BASE_FileItems f WHERE l.fileId = f.fileId AND f.fileName = '" + tag + "-report.txt'";
+            File.WriteAllText(Path.Combine(folder, "readme.txt"), "hello " + tag);
+            Directory.CreateDirectory(Path.Combine(folder, "old"));
+            InBrowser("tick:readme.txt", "rename:notes.txt", "select:old", "rename:new", "open:notes.txt", "link:Lock");
+            Assert.Equal("hello " + tag, File.ReadAllText(Path.Combine(folder, "notes.txt")));
+            Assert.True(Directory.Exists(Path.Combine(folder, "new")));
+            Assert.False(Directory.Exists(Path.Combine(folder, "old")));
+            string locks = "SELECT COUNT(*) FROM BASE_FileItems_Locks l, BASE_FileItems f WHERE l.fileId = f.fileId AND f.fileHash = '"
+                + Rentara.FileManager.Domain.NBFileItem.CreateHash(Path.Combine(folder, "notes.txt")) + "'";
             Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar(locks)));
-            Command("refresh", "");
-            Assert.Contains("locked", site.Body);
-            Command("unlockFile", "");
-            Assert.Equal(0, Convert.ToInt32(TestDatabase.Scalar(locks)));
 
-            Command("search", tag + "-rep");
-            Assert.Contains("title=\"" + tag + "-report.txt [", site.Body);
-            Command("search", "nothing" + tag);
-            Assert.DoesNotContain("title=\"" + tag + "-report.txt [", site.Body);
+            InBrowser("open:notes.txt", "link:Unlock");
+            Assert.Equal(0, Convert.ToInt32(TestDatabase.Scalar(locks)));
+        }
+
+        [Fact]
+        public void ImagesAreCroppedAndTurnedInTheEditorAndKeepTheirOwnSizes()
+        {
+            File.WriteAllBytes(Path.Combine(folder, "pic.png"), Png(20, 40));
+            using (Bitmap bmp = new Bitmap(30, 10))
+            {
+                bmp.SetPixel(0, 0, Color.Red);
+                bmp.Save(Path.Combine(folder, "wide.bmp"), ImageFormat.Bmp);
+            }
+            string output = InBrowser("open:pic.png", "crop:0,0,8,6", "save:new", "open:pic.png", "edited:btnFlipRight", "save:overwrite",
+                "open:wide.bmp", "edited:btnFlipHorizontal", "save:overwrite");
+            Assert.Contains("proposed pic_8x6.png", output);
+            Assert.Equal(new Size(8, 6), SizeOf(Path.Combine(folder, "pic_8x6.png")));
+            Assert.Equal(new Size(40, 20), SizeOf(Path.Combine(folder, "pic.png")));
+            using (Bitmap wide = new Bitmap(Path.Combine(folder, "wide.bmp")))
+            {
+                Assert.Equal(new Size(30, 10), wide.Size);
+                Assert.Equal(Color.Red.ToArgb(), wide.GetPixel(29, 0).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void FilesAreReplacedArchivedFoundAndUploadedWithAPreview()
+        {
+            File.WriteAllText(Path.Combine(folder, "old.txt"), "old " + tag);
+            Directory.CreateDirectory(Path.Combine(folder, "sub"));
+            File.WriteAllText(Path.Combine(folder, "sub", "copy.txt"), "old " + tag);
+            File.WriteAllText(Path.Combine(folder, "new.txt"), "new " + tag);
+            File.WriteAllBytes(Path.Combine(folder, "new.png"), Png(6, 6));
+            File.WriteAllBytes(Path.Combine(folder, "pic.png"), Png(7, 7));
+            File.WriteAllText(Path.Combine(folder, tag + "-report.txt"), "report");
+            string upload = Path.Combine(Path.GetTempPath(), tag + "-up.png");
+            File.WriteAllBytes(upload, Png(9, 4));
+
+            string output = InBrowser("tick:old.txt", "link:Replace", "open:new.txt", "replace",
+                "open:new.png", "print:updImgArchive", "link:Add to the archive", "print:updImgArchive", "open:pic.png", "button:btnEdit",
+                "print:updImgArchive", "tab:Meta", "visible:imgMeta", "search:" + tag + "-rep", "print:listFiles", "button:btnCancel",
+                "print:displayPath", "upload:" + upload).Replace("\r", "");
+            Assert.Equal("new " + tag, File.ReadAllText(Path.Combine(folder, "old.txt")));
+            Assert.Equal("new " + tag, File.ReadAllText(Path.Combine(folder, "sub", "copy.txt")));
+            Assert.Contains("updImgArchive: Image archive Show Not in the archive.", output);
+            Assert.Contains("step link:Add to the archive\nstep print:updImgArchive\nupdImgArchive: Image archive Show new.png", output);
+            Assert.Contains("step button:btnEdit\nstep print:updImgArchive\nupdImgArchive: Image archive Show pic.png", output);
+            Assert.Contains("imgMeta visible: true", output);
+            Assert.Contains("listFiles: " + tag + "-report.txt 1 kB\n", output);
+            Assert.Contains("displayPath: /HelpTexts/Images/HelpTexts/" + tag + "\n", output);
+            Assert.Equal(new Size(9, 4), SizeOf(Path.Combine(folder, tag + "-up.png")));
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Web.UI.WebControls;
 using Rentara.FileManager;
+using Rentara.FileManager.Domain;
 
 /// <summary>
 /// The upload dialog of the file manager (opened by NBFileManagerPage in its iframe): it saves the uploaded file in the
@@ -22,11 +23,16 @@ public class NBFileManagerUpload : System.Web.UI.Page, IRequiresSessionState
             return;
 
         string name = Path.GetFileName(fuFile.FileName);
-        string temp = NBFileManager.CurrentManager.GetTempFileName(Session.SessionID);
+        bool extractZip = cbxExtractZip.Checked && Path.GetExtension(name).ToLower() == ".zip";
+        // An image is shown first (previewUploadedImg: "temp file,name", the temp file with the image's extension); its
+        // Save sends saveUpload.
+        bool preview = !extractZip && NBFileItem.FileIsImage(new FileInfo(name));
+        string temp = NBFileManager.CurrentManager.GetTempFileName(Session.SessionID) + (preview ? Path.GetExtension(name) : "");
         fuFile.SaveAs(temp);
 
-        string command = cbxExtractZip.Checked && Path.GetExtension(name).ToLower() == ".zip" ? "saveUploadAndExtractZip" : "saveUpload";
+        string command = preview ? "previewUploadedImg" : extractZip ? "saveUploadAndExtractZip" : "saveUpload";
+        string value = preview ? temp + "," + name : name + "¤" + temp;
         litResult.Text = string.Format("<script type=\"text/javascript\">parent.cmd('{0}', {1});</script>",
-            command, HttpUtility.JavaScriptStringEncode(name + "¤" + temp, true));
+            command, HttpUtility.JavaScriptStringEncode(value, true));
     }
 }
