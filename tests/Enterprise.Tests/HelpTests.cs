@@ -227,6 +227,8 @@ namespace Enterprise.Tests
             string body = Edit("uk");
             Assert.Contains("title=\"Bold\"", body);
             Assert.Contains("<option value=\"&lt;h1&gt;\">Heading 1</option>", body);
+            Assert.Contains("SelectCmd('formatblock', this);\" title=\"Format\"", body);
+            Assert.Contains("SelectCmd('fontsize', this);\" title=\"Font size\"", body);
             string[] images = Regex.Matches(body, "src=\"(/NBEditor/Images/[^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).Distinct().ToArray();
             Assert.True(images.Length >= 20);
             foreach (string image in images)
