@@ -182,8 +182,9 @@ namespace Rentara.Domain
         public bool AtLeastOne(NBBitVector values)
         {
             bool result = false;
-            for (int index = 0; index < Math.Min(vectors.Count, values.vectors.Count); index++)
-                if ((vectors[index] & values.vectors[index]) != 0)
+            for (int index = 0; index < Math.Max(vectors.Count, values.vectors.Count); index++)
+                if (((index < vectors.Count ? vectors[index] : enableAll ? ulong.MaxValue : 0) &
+                     (index < values.vectors.Count ? values.vectors[index] : values.enableAll ? ulong.MaxValue : 0)) != 0)
                 {
                     result = true;
                     break;
@@ -198,8 +199,10 @@ namespace Rentara.Domain
             result.vectors.Clear();
             for (int index = 0; index < minCount; index++) result.vectors.Add(vectors[index] | values.vectors[index]);
             List<ulong> vec;
-            if (vectors.Count > values.vectors.Count) vec = vectors; else vec = values.vectors;
-            for (int index = minCount; index < vec.Count; index++) result.vectors.Add(vec[index]);
+            ulong toOR = 0;
+            if (vectors.Count > values.vectors.Count) { vec = vectors; if (values.enableAll) toOR = ulong.MaxValue; }
+            else { vec = values.vectors; if (enableAll) toOR = ulong.MaxValue; }
+            for (int index = minCount; index < vec.Count; index++) result.vectors.Add(vec[index] | toOR);
             return result;
         }
 
@@ -274,10 +277,10 @@ namespace Rentara.Domain
         // Deserialization constructor.
         NBBitVector(SerializationInfo info, StreamingContext ctxt)
         {
-            enableAll = info.GetBoolean("EnableAll");
             int[] values = info.GetValue("Values", typeof(int[])) as int[];
             if (values != null && values.Length > 0)
                 foreach (int value in values) this[value] = true;
+            enableAll = info.GetBoolean("EnableAll");
         }
 
         [SecurityPermissionAttribute(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
@@ -297,12 +300,15 @@ namespace Rentara.Domain
         {
             if (reader.MoveToContent() == XmlNodeType.Element)
             {
-                enableAll = bool.Parse(reader["EnableAll"]);
+                bool readEnableAll = bool.Parse(reader["EnableAll"]);
+                enableAll = false;
+                vectors.Clear();
                 if (reader.ReadToDescendant("Int32"))
                 {
                     while (reader.MoveToContent() == XmlNodeType.Element && reader.LocalName == "Int32")
                         this[reader.ReadElementContentAsInt()] = true;
                 }
+                enableAll = readEnableAll;
                 reader.Read();
             }
         }

@@ -410,7 +410,7 @@ namespace Rentara.Domain
                 }
 
                 if (int.TryParse(x, out y))
-                    u.LoginName = u.LoginName.Replace(x, (y + 1).ToString());
+                    u.LoginName = u.LoginName.Substring(0, u.LoginName.Length - x.Length) + (y + 1).ToString();
                 else
                     u.LoginName += "1";
             }

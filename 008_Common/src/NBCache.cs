@@ -56,9 +56,9 @@ namespace Rentara.Infrastructure
 		{
 			lock (locker)
 			{
-				// If the key exists, expire it and let the event handlers run.
+				// If the key exists, expire it and let the event handlers run (the same object is kept).
 				if (cache.ContainsKey(key))
-					ExpireObject(key, true);
+					if (ReferenceEquals(cache[key].Value, value)) cache.Remove(key); else ExpireObject(key, true);
 
 				// Create a new value
 				cache.Add(key, new NBCacheObject()
@@ -81,9 +81,9 @@ namespace Rentara.Infrastructure
 		{
 			lock (locker)
 			{
-				// If the key exists, expire it and let the event handlers run.
+				// If the key exists, expire it and let the event handlers run (the same object is kept).
 				if (cache.ContainsKey(key))
-					ExpireObject(key, true);
+					if (ReferenceEquals(cache[key].Value, value)) cache.Remove(key); else ExpireObject(key, true);
 
 				// Create a new value
 				cache.Add(key, new NBCacheObject()

@@ -69,6 +69,8 @@ namespace Rentara.Infrastructure.Expression
 				NBArithExpression expr2 = expr as NBArithExpression;
 				var v1 = Execute(expr2.Left);
 				var v2 = Execute(expr2.Right);
+				if (v1 is bool) v1 = (bool)v1 ? 1 : 0;
+				if (v2 is bool) v2 = (bool)v2 ? 1 : 0;
 
 				switch (expr2.Op)
 				{
@@ -106,6 +108,8 @@ namespace Rentara.Infrastructure.Expression
 				return (expr as NBIntLiteral).Value;
 			else if (expr is NBFloatLiteral)
 				return (expr as NBFloatLiteral).Value;
+			else if (expr is NBStringLiteral)
+				return (expr as NBStringLiteral).Value;
 			else if (expr is NBVariable)
 				return RequestVariable(expr as NBVariable);
 			else if (expr is NBFunction)

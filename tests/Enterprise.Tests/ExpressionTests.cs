@@ -37,6 +37,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void LogicalResultsNegativeLiteralsAndStrings()
+        {
+            Assert.Equal(1, Run("(1 < 2 && 2 < 3) == 1"));
+            Assert.Equal(true, Run("1 < 2 && 2 < 3 || 0"));
+            Assert.Equal(-6.0, Convert.ToDouble(Run("2 * -3")));
+            Assert.Equal(-1.0, Convert.ToDouble(Run("2 + -3")));
+
+            NBExprRuntime runtime = new NBExprRuntime();
+            runtime.OnRequestFunction += arg => { if (arg.Ident == "len") arg.Value = ((string)arg.Arguments[0]).Length; };
+            Assert.Equal(4.0, Convert.ToDouble(Run("len(\"abc\") + 1", runtime)));
+        }
+
+        [Fact]
         public void ErrorsAreReported()
         {
             Assert.Throws<Exception>(() => Run("2 $ 3"));

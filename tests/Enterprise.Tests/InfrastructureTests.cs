@@ -30,6 +30,8 @@ namespace Enterprise.Tests
 
             TestDatabase.UseRequest("http://other.example/page.aspx");
             Assert.Equal("DSN=other", new NBConnectionManager().GetConnectionString());
+            connections.Connections[0].Factory = "System.Data.SqlClient";
+            Assert.Equal("SqlClientFactory", new NBConnectionManager().GetFactory().GetType().Name);
             connections.Connections.RemoveAt(0);
         }
 
@@ -62,6 +64,20 @@ namespace Enterprise.Tests
                 DbConnection fourth = manager.GetConnection();
                 Assert.Equal(pid, backendPid(fourth));
                 fourth.Close();
+
+                // Another host's request gets a connection of its own host, not the pooled one.
+                NBConnectionCollection connections = (NBConnectionCollection)HttpRuntime.Cache["NBConnections"];
+                connections.Connections.Insert(0, new NBConnection { Host = "^http://other\\.example/", Factory = "System.Data.Odbc", ConnectionString = "DSN=other" });
+                try
+                {
+                    TestDatabase.UseRequest("http://other.example/page.aspx");
+                    DbConnection other = manager.GetConnection();
+                    Assert.Equal("DSN=other", other.ConnectionString);
+                }
+                finally
+                {
+                    connections.Connections.RemoveAt(0);
+                }
             }
             finally
             {
@@ -115,6 +131,7 @@ namespace Enterprise.Tests
 
             Reflector reflector = new Reflector("Enterprise.Tests.ReflectorTarget.Twice", "System.Int32", "21");
             Assert.Equal(42, reflector.InvokeMethod());
+            Assert.Throws<FormatException>(() => new Reflector("Enterprise.Tests.ReflectorTarget.Twice", "System.Int32", "x"));
         }
     }
 }

@@ -119,6 +119,7 @@ namespace Rentara.Domain {
 			}
 			set {
 				m_localization=value;
+				m_textCache.Clear();
 			}
 		}
 

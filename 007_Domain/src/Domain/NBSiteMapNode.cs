@@ -86,7 +86,7 @@ namespace Rentara.Domain
 			get
 			{
 				string sep = "?";
-				string url = this.Url;
+				string url = this.FileName ?? "";
 				if (url.IndexOf('?') > 0) sep = "&";
 				return FileName + sep + "pageId=" + PageId.ToString() + "&" + "versionId=" + VersionId.ToString();
 			}

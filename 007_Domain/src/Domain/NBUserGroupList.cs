@@ -59,11 +59,11 @@ namespace Rentara.Domain
 		public void MoveUserGroup (int p, int p_2)
 		{
 			NBUserGroup g = GetUserGroup(p);
-			while (!g.HasChildren)
-			{
-				Remove(g);
-				g = g.Parent;
-			}
+			NBUserGroup parent = GetUserGroup(p_2);
+			if (g.Parent != null) g.Parent.Children.Remove(g);
+			g.Parent = parent;
+			g.ParentId = p_2;
+			if (parent != null) parent.Children.Add(g);
 		}
 		public IHierarchyData GetHierarchyData (object enumeratedItem)
 		{

@@ -260,7 +260,7 @@ namespace Rentara.Domain
 
         public void Move(int steps)
         {
-            if (steps == 0) return;
+            if (steps == 0 || Parent == null) return;
             NBUserGroupList pCL = Parent.Children;
             int currId = pCL.IndexOf(this);
             int newId = currId + steps;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using System.Web.Caching;
+using System.Web.SessionState;
 using Rentara.Domain;
 using System.Web.Configuration;
 using System.Data;
@@ -160,7 +161,7 @@ namespace Rentara.Infrastructure
 
         public DbProviderFactory GetFactory(bool createNewUnsessioned)
         {
-            if (_factory != null)
+            if (_factory != null && !createNewUnsessioned)
                 return _factory;
 
             DbProviderFactory Factory = null;
@@ -213,7 +214,7 @@ namespace Rentara.Infrastructure
             _factory = Factory;
             return Factory;
         }
-        private static DbProviderFactory _factory = null;
+        private DbProviderFactory _factory = null;
 
 
         #region --Connection Pooling--
@@ -444,7 +445,10 @@ namespace Rentara.Infrastructure
                     UseSession &&
                     !createNewUnsessioned)
                 {
-                    HttpContext.Current.Session["NBActiveConnection"] = Connection;
+                    HttpSessionState Session = HttpContext.Current.Session;
+                    Session["NBActiveConnection"] = Connection;
+                    // A disposed connection can't be shared any more
+                    Connection.Disposed += delegate { Session.Remove("NBActiveConnection"); };
                 }
 
                 return Connection;
@@ -625,8 +629,8 @@ namespace Rentara.Infrastructure
         // *** Actual SqlConnection Collection 
         private static List<NBDbConnectionPoolItem> _poolConnections = null;
 
-        // *** Actual connect string used by connections
-        private static string _connectionString = null;
+        // *** Actual connect string used by connections of this host
+        private string _connectionString = null;
 
 
 
@@ -638,79 +642,6 @@ namespace Rentara.Infrastructure
         internal DbConnection GetRealConnection()
         {
             bool TraceEnabled = HttpContext.Current != null && HttpContext.Current.Trace.IsEnabled;
-            lock (_connectionPoolLock)
-            {
-
-                if (_poolConnections == null)
-                {
-                    _poolConnections = new List<NBDbConnectionPoolItem>();
-                    if (TraceEnabled)
-                        HttpContext.Current.Trace.Write("Creating new pool");
-                }
-
-                if (_poolConnections.Count > 0)
-                {
-                    // *** Prune too old of connections if pool is large enough
-                    while (_poolConnections.Count > 1)
-                    {
-                        NBDbConnectionPoolItem PoolItem = _poolConnections[_poolConnections.Count - 1];
-                        if (PoolItem == null)
-                            break;
-
-                        if (PoolItem.IsConnectionTooOld())
-                        {
-                            _poolConnections.RemoveAt(_poolConnections.Count - 1);  // Remove the connection from the queue
-                            try
-                            {
-                                if (PoolItem.IsValid)
-                                {
-                                    PoolItem.Connection.Close();
-                                    PoolItem.Connection.Dispose();
-                                }
-                            }
-                            catch { }
-                        }
-                        else
-                            break;  // We can assume that the rest of connections are younger than this one.
-                    }
-
-
-                    NBDbConnectionPoolItem poolItem = null;
-                    foreach (NBDbConnectionPoolItem item in _poolConnections)
-                    {
-                        if (!item.InUse)
-                        {
-                            poolItem = item;
-                            if (poolItem.IsValid)
-                            {
-                                item.InUse = true;
-                                item.Touch();  // Reset age so this connection is young again
-                                break;
-                            }
-
-                            // Null out this connection
-                            poolItem = null;
-                        }
-                    }
-
-                    if (poolItem != null)
-                    {
-                        if (TraceEnabled)
-                            HttpContext.Current.Trace.Write("Found in pool: " + _poolConnections.GetHashCode());
-
-                        // *** Just return this connection
-                        return poolItem.Connection;
-                    }
-                }
-
-
-            } // lock
-
-
-            if (TraceEnabled)
-                HttpContext.Current.Trace.Warn("New connection");
-
-
             // *** Connection String hasn't been retrieved yet. Just do an arbitrary 'realistic' lookup
             // We can't just pick the first one, since apps may live on multiple servers with multiple
             // connections. The same app may covers multiple hosts, and we want to honor that.
@@ -754,6 +685,79 @@ namespace Rentara.Infrastructure
                     _connectionString = WebConfigurationManager.ConnectionStrings["default"].ConnectionString;                
             }
 
+            lock (_connectionPoolLock)
+            {
+
+                if (_poolConnections == null)
+                {
+                    _poolConnections = new List<NBDbConnectionPoolItem>();
+                    if (TraceEnabled)
+                        HttpContext.Current.Trace.Write("Creating new pool");
+                }
+
+                if (_poolConnections.Count > 0)
+                {
+                    // *** Prune too old of connections if pool is large enough
+                    while (_poolConnections.Count > 1)
+                    {
+                        NBDbConnectionPoolItem PoolItem = _poolConnections[_poolConnections.Count - 1];
+                        if (PoolItem == null)
+                            break;
+
+                        if (PoolItem.IsConnectionTooOld())
+                        {
+                            _poolConnections.RemoveAt(_poolConnections.Count - 1);  // Remove the connection from the queue
+                            try
+                            {
+                                if (PoolItem.IsValid)
+                                {
+                                    PoolItem.Connection.Close();
+                                    PoolItem.Connection.Dispose();
+                                }
+                            }
+                            catch { }
+                        }
+                        else
+                            break;  // We can assume that the rest of connections are younger than this one.
+                    }
+
+
+                    NBDbConnectionPoolItem poolItem = null;
+                    foreach (NBDbConnectionPoolItem item in _poolConnections)
+                    {
+                        if (!item.InUse && item.ConnectionString == _connectionString)
+                        {
+                            poolItem = item;
+                            if (poolItem.IsValid)
+                            {
+                                item.InUse = true;
+                                item.Touch();  // Reset age so this connection is young again
+                                break;
+                            }
+
+                            // Null out this connection
+                            poolItem = null;
+                        }
+                    }
+
+                    if (poolItem != null)
+                    {
+                        if (TraceEnabled)
+                            HttpContext.Current.Trace.Write("Found in pool: " + _poolConnections.GetHashCode());
+
+                        // *** Just return this connection
+                        return poolItem.Connection;
+                    }
+                }
+
+
+            } // lock
+
+
+            if (TraceEnabled)
+                HttpContext.Current.Trace.Warn("New connection");
+
+
             DbProviderFactory Factory = GetFactory();
 
             Conn = Factory.CreateConnection();
@@ -786,7 +790,7 @@ namespace Rentara.Infrastructure
                 }
 
                 // *** Only add connections if not already in the collection
-                if (!Found) _poolConnections.Add(new NBDbConnectionPoolItem(connection));
+                if (!Found) _poolConnections.Add(new NBDbConnectionPoolItem(connection) { ConnectionString = _connectionString });
 
                 if (TraceEnabled)
                     HttpContext.Current.Trace.Write("Return to pool: " + _poolConnections.GetHashCode() + " Size: " + _poolConnections.Count);

@@ -146,6 +146,10 @@ namespace Rentara.Infrastructure
 		}
 
 		public DbConnection Connection { get; private set; }
+		/// <summary>
+		/// The host's connection string it was made with (an open connection may hide its password).
+		/// </summary>
+		public string ConnectionString { get; set; }
 		public bool InUse { get; set; }
 
 		public bool IsValid

@@ -176,6 +176,7 @@ namespace Rentara.Infrastructure
 				{
 					ParameterTypes = new Type[0];
 					ParameterValues = new object[0];
+					throw;
 				}
 			}
 			else

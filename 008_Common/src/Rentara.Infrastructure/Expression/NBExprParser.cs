@@ -106,7 +106,7 @@ namespace Rentara.Infrastructure.Expression
                     case NBTokenType.Number:
                         {
                             if (token.Value.Contains("."))
-                                nodeStack.Push(new NBFloatLiteral() { Value = double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator)) });
+                                nodeStack.Push(new NBFloatLiteral() { Value = double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)) });
                             else
                                 nodeStack.Push(new NBIntLiteral() { Value = int.Parse(token.Value) });
                         }
@@ -130,7 +130,7 @@ namespace Rentara.Infrastructure.Expression
                             case "&&":
                             case "||":
                                 {
-                                    if (nodeStack.Count == 0)
+                                    if (nodeStack.Count == opStack.Count)
                                     {
                                         switch (token.Value)
                                         {
@@ -140,7 +140,7 @@ namespace Rentara.Infrastructure.Expression
                                                     {
                                                         token = tokens.Dequeue();
                                                         if (token.Value.Contains("."))
-                                                            nodeStack.Push(new NBFloatLiteral() { Value = double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator)) });
+                                                            nodeStack.Push(new NBFloatLiteral() { Value = double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)) });
                                                         else
                                                             nodeStack.Push(new NBIntLiteral() { Value = int.Parse(token.Value) });
                                                     }
@@ -154,7 +154,7 @@ namespace Rentara.Infrastructure.Expression
                                                     {
                                                         token = tokens.Dequeue();
                                                         if (token.Value.Contains("."))
-                                                            nodeStack.Push(new NBFloatLiteral() { Value = -double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator)) });
+                                                            nodeStack.Push(new NBFloatLiteral() { Value = -double.Parse(token.Value.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator)) });
                                                         else
                                                             nodeStack.Push(new NBIntLiteral() { Value = -int.Parse(token.Value) });
                                                     }
@@ -189,10 +189,14 @@ namespace Rentara.Infrastructure.Expression
                             case "(":
                                 {
                                     nodeStack.Push(DoParseExpr());
-                                    var p = tokens.Dequeue();
+                                    if (tokens.Count == 0 || tokens.Dequeue().Value != ")")
+                                        throw new Exception("')' expected");
                                 }
                                 break;
                         }
+                        break;
+                    case NBTokenType.String:
+                        nodeStack.Push(new NBStringLiteral() { Value = token.Value });
                         break;
 
                     case NBTokenType.Identifier:

@@ -87,6 +87,11 @@ namespace Rentara.Infrastructure.Expression
         public double Value { get; set; }
     }
 
+    public class NBStringLiteral : NBExpression
+    {
+        public string Value { get; set; }
+    }
+
     public class NBVariable : NBExpression
     {
         public string Ident { get; set; }
