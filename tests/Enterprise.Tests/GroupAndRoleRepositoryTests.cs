@@ -71,6 +71,32 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void NewGroupsSortLastAreForgottenWhenDeletedAndStartAnEmptyTable()
+        {
+            NBUserGroupRepository repo = NBUserGroupRepository.Current;
+            NBUserGroup parent = NewGroup("Parent", 0);
+            NewGroup("First", parent.Id);
+            NewGroup("Second", parent.Id);
+            NBUserGroup last = new NBUserGroup { Id = -1, Name = "Last", Description = "", ParentId = parent.Id, SortOrder = 0, Type = new NBUserGroupType(1, "Group") };
+            repo.Save(last);
+            Assert.Equal("Last", repo.GetUserGroups(true).GetGroup(parent.Id).Children.Last().Name);
+
+            repo.Delete(last);
+            Assert.Null(repo.GetUserGroups(true).GetGroup(last.Id));
+
+            TestDatabase.Execute("CREATE TABLE kept_usergroups AS SELECT * FROM BASE_UserGroups; DELETE FROM BASE_UserGroups");
+            try
+            {
+                NBUserGroup root = NewGroup("Root", -1);
+                Assert.Equal(0, root.Id);
+            }
+            finally
+            {
+                TestDatabase.Execute("DELETE FROM BASE_UserGroups; INSERT INTO BASE_UserGroups SELECT * FROM kept_usergroups; DROP TABLE kept_usergroups");
+            }
+        }
+
+        [Fact]
         public void RolesAreCreatedGivenAndTakenBack()
         {
             string role = "role" + Guid.NewGuid().ToString("N").Substring(0, 8);

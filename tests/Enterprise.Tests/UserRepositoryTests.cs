@@ -32,6 +32,11 @@ namespace Enterprise.Tests
             Assert.Equal(user.Id, repo.GetUserIdFromUserName(login));
             Assert.Contains(repo.FindUsers(login, false), u => u.Id == user.Id);
 
+            NBUserRepositoryNew repoNew = new NBUserRepositoryNew();
+            Assert.True(repoNew.ValidateUser(login, "secret1", false));
+            string hash = (string)TestDatabase.Scalar("SELECT userPassWord FROM BASE_Users WHERE userLoginName = '" + login + "'");
+            Assert.False(repoNew.ValidateUser(login, "MD5:" + hash, false));
+
             Assert.True(repo.ChangePassword(login, "secret1", "secret2"));
             Assert.True(repo.ValidateUser(login, "secret2"));
             Assert.False(repo.ValidateUser(login, "secret1"));

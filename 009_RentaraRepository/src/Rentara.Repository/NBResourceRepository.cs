@@ -15,20 +15,19 @@ namespace Rentara.Repository
         {
             get
             {
-                if (m_current == null)
+                // One repository a session; without a session, one for the application
+                NBResourceRepository current = null;
+                if (HttpContext.Current != null && HttpContext.Current.Session != null)
                 {
-                    if (HttpContext.Current != null && HttpContext.Current.Session != null)
+                    current = HttpContext.Current.Session["NBResourceRepository"] as NBResourceRepository;
+                    if (current == null)
                     {
-                        m_current = HttpContext.Current.Session["NBResourceRepository"] as NBResourceRepository;
-                        if (m_current == null)
-                        {
-                            m_current = new NBResourceRepository();
-                            HttpContext.Current.Session["NBResourceRepository"] = m_current;
-                        }
+                        current = new NBResourceRepository();
+                        HttpContext.Current.Session["NBResourceRepository"] = current;
                     }
-                    if (m_current == null) m_current = new NBResourceRepository();
                 }
-                return m_current;
+                if (current == null) current = m_current ?? (m_current = new NBResourceRepository());
+                return current;
             }
         }
 
@@ -388,7 +387,7 @@ WHERE (b.ResourceName IS NULL OR b.ResourceValue = '') AND a.ResourceLanguage = 
                             string key = "";
                             while (rdr.Read())
                             {
-                                if (string.IsNullOrEmpty(key))
+                                if (!res.ContainsKey(table))
                                 {
                                     res.Add(table, new Dictionary<string, string>());
                                 }

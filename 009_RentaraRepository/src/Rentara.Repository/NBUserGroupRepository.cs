@@ -64,7 +64,7 @@ namespace Rentara.Repository
                     else // insert
                     {
                         cmd.CommandText = @"SELECT MAX(userGroupId) FROM BASE_UserGroups";
-                        int maxId = (int)cmd.ExecuteScalar();
+                        int maxId = ObjToInt(cmd.ExecuteScalar(), -1);
                         userGroup.Id = maxId + 1;
 
                         if (userGroup.SortOrder <= 0)
@@ -72,8 +72,8 @@ namespace Rentara.Repository
                             cmd.Parameters.Clear();
                             cmd.CommandText = @"SELECT COUNT(*) FROM BASE_UserGroups WHERE userGroupParent = ?";
                             cmd.Parameters.Add(this.NewParameter(userGroup.ParentId));
-                            int maxSort = (int)cmd.ExecuteScalar();
-                            userGroup.SortOrder = maxSort + 1;
+                            int maxSort = Convert.ToInt32(cmd.ExecuteScalar());
+                            userGroup.SortOrder = 10 * (maxSort + 1);
                         }
 
                         cmd.Parameters.Clear();
@@ -279,6 +279,7 @@ namespace Rentara.Repository
             NBUserGroupRoleRelationRepository.Current.RemoveUserGroup(userGroupId);
 
             this.CloseConnection();
+            this.RemoveCached("NBCacheKeyNames_AllUserGroups");
         }
         #endregion
 
@@ -286,28 +287,27 @@ namespace Rentara.Repository
         {
             get
             {
-                if (m_current == null)
+                // One repository a session; without a session, one for the application
+                NBUserGroupRepository current = null;
+                try
                 {
-                    try
+                    if (Session != null)
                     {
-                        if (Session != null)
+                        current = Session["NBUserGroupRepository"] as NBUserGroupRepository;
+                        if (current == null)
                         {
-                            m_current = Session["NBUserGroupRepository"] as NBUserGroupRepository;
-                            if (m_current == null)
-                            {
-                                m_current = new NBUserGroupRepository();
-                                Session["NBUserGroupRepository"] = m_current;
-                            }
+                            current = new NBUserGroupRepository();
+                            Session["NBUserGroupRepository"] = current;
                         }
                     }
-                    catch { }
-                    finally
-                    {
-                        if (m_current == null)
-                            m_current = new NBUserGroupRepository();
-                    }
                 }
-                return m_current;
+                catch { }
+                finally
+                {
+                    if (current == null)
+                        current = m_current ?? (m_current = new NBUserGroupRepository());
+                }
+                return current;
             }
         }
 

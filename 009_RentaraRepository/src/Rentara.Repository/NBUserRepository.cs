@@ -65,7 +65,10 @@ namespace Rentara.Repository
 				cmd.Parameters.Add(NewParameter(user.LoginName));
 
 				if (ObjToInt(cmd.ExecuteScalar(), -1) != -1)
+				{
+					CloseConnection();
 					throw new NBUsernameAlreadyExists();
+				}
 
 				cmd.Parameters.Clear();
 
@@ -97,7 +100,10 @@ namespace Rentara.Repository
 				user.Id = ObjToInt(cmd.ExecuteScalar(), -1);
 
 				if (user.Id < 0)
+				{
+					CloseConnection();
 					throw new FailedToCreateUserException("Failed to retrieve new id for user");
+				}
 			}
 
 			cmd = Connection.CreateCommand();
@@ -213,31 +219,30 @@ namespace Rentara.Repository
 		{
 			get
 			{
-				if (m_current == null)
+				// One repository a session; without a session, one for the application
+				NBUserRepository current = null;
+				try
 				{
-					try
+					if (Session != null)
 					{
-						if (Session != null)
-						{
-							m_current = Session["NBUserRepository"] as NBUserRepository;
+						current = Session["NBUserRepository"] as NBUserRepository;
 
-							if (m_current == null)
-							{
-								m_current = new NBUserRepository();
-								Session["NBUserRepository"] = m_current;
-							}
+						if (current == null)
+						{
+							current = new NBUserRepository();
+							Session["NBUserRepository"] = current;
 						}
 					}
-					catch
-					{}
-					finally 
-					{
-						if(m_current == null)
-							m_current = new NBUserRepository();
-					}
+				}
+				catch
+				{}
+				finally 
+				{
+					if(current == null)
+						current = m_current ?? (m_current = new NBUserRepository());
 				}
 
-				return m_current;
+				return current;
 			}
 		}
 		#endregion

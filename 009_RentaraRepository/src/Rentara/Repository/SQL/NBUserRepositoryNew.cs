@@ -692,7 +692,8 @@ namespace Rentara.Repository
             try
             {
                 userId = -1;
-                if (!String.IsNullOrEmpty(password))
+                // A stored hash ("MD5:" + hash) is no password: only CreateUser takes one
+                if (!String.IsNullOrEmpty(password) && (usePlainTextPasswords || !password.ToUpper().StartsWith("MD5:")))
                 {
                     Rentara.Repository.Caching.NBUserValidator fetcher;
 
