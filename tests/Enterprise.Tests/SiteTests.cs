@@ -112,6 +112,35 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void AnExpiredOrDamagedTicketSignsNobodyIn()
+        {
+            NBUser user = SiteClient.NewUser("Administrators");
+            FormsAuthenticationTicket expired = new FormsAuthenticationTicket(1, user.LoginName, DateTime.Now.AddHours(-2), DateTime.Now.AddHours(-1), false, "");
+            foreach (string value in new[] { FormsAuthentication.Encrypt(expired), "damaged" })
+            {
+                SiteClient browser = new SiteClient();
+                browser.Cookies.Add(new Cookie("NBIntranetCookie", value, "/", new Uri(TestDatabase.SiteUrl).Host));
+                browser.Get("Users.aspx");
+                Assert.Equal(HttpStatusCode.Found, browser.Status);
+                Assert.EndsWith("/Default.aspx", browser.Location);
+            }
+        }
+
+        [Fact]
+        public void TheWildcardRoleOfASiteMapNodeAdmitsEveryUser()
+        {
+            HttpContext.Current.User = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity("nobody"), new string[0]);
+            SiteMapNode node = new SiteMapNode(new NoParents(), "all", "/All.aspx", "All", "", new[] { "*" }, null, null, null);
+            Assert.True(new RentaraXmlSiteMapProvider().IsAccessibleToUser(HttpContext.Current, node));
+        }
+
+        private class NoParents : StaticSiteMapProvider
+        {
+            public override SiteMapNode BuildSiteMap() { return null; }
+            protected override SiteMapNode GetRootNodeCore() { return null; }
+        }
+
+        [Fact]
         public void ParallelRequestsOfASignedInUserAllAnswer()
         {
             SiteClient site = SiteClient.SignedIn("Administrators", "NBFMMayEdit");

@@ -4,6 +4,7 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Rentara.Domain;
 using Rentara.Repository;
+using Rentara.Web.Controls;
 using Xunit;
 
 namespace Enterprise.Tests
@@ -113,6 +114,17 @@ namespace Enterprise.Tests
             Assert.Contains("LoginNameIsNotUniqueException", site.Body);
             Assert.Equal(first.Id, NBUserRepository.Current.GetUserIdFromUserName(first.LoginName));
             Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar("SELECT COUNT(*) FROM BASE_Users WHERE userLoginName = '" + first.LoginName + "'")));
+            Assert.Equal(second.LoginName, TestDatabase.Scalar("SELECT userLoginName FROM BASE_Users WHERE userId = " + second.Id));
+        }
+
+        [Fact]
+        public void SearchingAGivenListKeepsItWholeAndPassesEmptyValues()
+        {
+            NBUserList list = new NBUserList { new NBUser { Id = 1, LoginName = "anna", FirstName = "Anna" }, new NBUser { Id = 2, LoginName = "bert" } };
+            UserSearch search = new UserSearch { SearchUserList = list };
+            Assert.Single(search.FindUsers("", "", "", "", "anna"));
+            Assert.Single(search.FindUsers("", "", "", "bert", ""));
+            Assert.Equal(2, list.Count);
         }
 
         [Fact]

@@ -443,6 +443,7 @@ namespace Rentara.Web.Controls
                     }
                     m_user.Id = -1;
                     m_user.UserGroups = new NBUserGroupList();
+                    throw; // saving an unread list would take the user's groups away
                 }
             }
             else

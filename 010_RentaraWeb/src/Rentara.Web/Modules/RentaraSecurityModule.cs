@@ -91,9 +91,12 @@ namespace Rentara.Web.Modules
             {
                 //If a user is not yet set, go find it through the backdoor cookie
                 HttpCookie authCookie = request.Cookies[CookieName];
+                FormsAuthenticationTicket authTicket = null;
                 if (authCookie != null)
+                    try { authTicket = FormsAuthentication.Decrypt(authCookie.Value); }
+                    catch { } // a damaged cookie, or one of another machine key: no user
+                if (authTicket != null && !authTicket.Expired)
                 {
-                    FormsAuthenticationTicket authTicket = FormsAuthentication.Decrypt(authCookie.Value);
                     FormsIdentity currentIdentity = new FormsIdentity(authTicket);
                     GenericPrincipal currentPrincipal = new GenericPrincipal(currentIdentity, NBRoleRepository.Current.GetRolesForUser(authTicket.Name)); // Mono's FormsIdentity is no ClaimsIdentity: its Name is the ticket's
 
@@ -106,7 +109,7 @@ namespace Rentara.Web.Modules
                 }
                 else
                 {
-                    //No cookie
+                    //No valid cookie
                     //Probably the session has expired, and the user has to log in again.
                     //Do nothing - continue through pipeline
                 }

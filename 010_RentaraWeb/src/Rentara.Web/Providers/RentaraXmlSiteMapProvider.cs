@@ -16,7 +16,7 @@ namespace Rentara.Web.Providers
                 userHaveAccess = s.Roles.Count == 0;
                 foreach (string role in s.Roles)
                 {
-                    if (Roles.IsUserInRole(role))
+                    if (role == "*" || Roles.IsUserInRole(role))
                     {
                         userHaveAccess = true;
                         break;

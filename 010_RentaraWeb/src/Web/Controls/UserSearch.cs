@@ -481,7 +481,7 @@ namespace Rentara.Web.Controls
             {
                 return false;
             }
-            if (propValue.ToUpper().IndexOf(searchString.ToUpper()) < 0)
+            if ((propValue ?? "").ToUpper().IndexOf(searchString.ToUpper()) < 0)
             {
                 return true;
             }
@@ -590,7 +590,7 @@ namespace Rentara.Web.Controls
                                 cell.Attributes.Add("class", GetCurrentCellCss(i));
                             }
 
-                            cell.InnerText = ((pi.GetValue(user, null)).ToString());
+                            cell.InnerText = Convert.ToString(pi.GetValue(user, null));
                             if (string.IsNullOrEmpty(cell.InnerText))
                             {
                                 cell.InnerHtml = "&nbsp;";
@@ -680,7 +680,8 @@ namespace Rentara.Web.Controls
             NBUserList userList;
             if (SearchUserList != null)
             {
-                userList = SearchUserList;
+                userList = new NBUserList(); // the given list stays whole for the next search
+                userList.AddRange(SearchUserList);
             }
             else
             {

@@ -608,6 +608,7 @@ namespace Rentara.Web.Controls
                 catch
                 {
                     m_user.Id = -1;
+                    throw;
                 }
             }
 
@@ -754,7 +755,7 @@ function autoFillDisplayNameF(tbx)
                 if (textModePassword)
                     lbValue.Text = "********";
                 else
-                    lbValue.Text = value;
+                    lbValue.Text = System.Web.HttpUtility.HtmlEncode(value);
                 lbValue.SkinID = ValueCssClass;
                 lbValue.CssClass = ValueCssClass;
                 this.Controls.Add(lbValue);
@@ -857,7 +858,7 @@ function autoFillDisplayNameF(tbx)
                     bDoNotCancel = !args.CancelSave;
                 }
 
-                if (bDoNotCancel)
+                if (bDoNotCancel && string.IsNullOrEmpty(nonUniqueLoginName))
                 {
                     Rentara.Repository.NBUserRepository.Current.Save(m_user, bUsePassword, false, false, false);
                 }
