@@ -100,6 +100,19 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheDelimiterOfTheFilesExtensionIsUsed()
+        {
+            string settings = Path.Combine(dir, "settings.xml");
+            File.WriteAllText(settings, "<ImportConnectionStrings>"
+                + "<ConnectionString extension=\".xlsx\" delimiter=\"\" value=\"Provider=Microsoft.ACE.OLEDB.12.0;Data Source=%DATA_SOURCE_FILE_FULLNAME%;Extended Properties=&quot;Excel 12.0 Xml;HDR=YES&quot;\" />"
+                + "<ConnectionString extension=\".txt\" delimiter=\"Delimited(;)\" value=\"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=%DATA_SOURCE_DIRECTORY%;Extended Properties=&quot;text;HDR=%FIRST_ROW_IS_HEADER%;FMT=%FORMAT%&quot;\" />"
+                + "<ConnectionString extension=\"*\" delimiter=\"CSVDelimited\" value=\"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=%DATA_SOURCE_DIRECTORY%;Extended Properties=&quot;text;HDR=%FIRST_ROW_IS_HEADER%;FMT=%FORMAT%&quot;\" /></ImportConnectionStrings>");
+            File.WriteAllText(Path.Combine(dir, "semi.txt"), "Name;Qty\nFig;4\n");
+            Assert.Equal(new[] { "Fig", "4" }, Rows(Xml(Run(null, Path.Combine(dir, "semi.txt"), "-s", settings))).Single());
+
+        }
+
+        [Fact]
         public void AllSheetsOfAWorkbook()
         {
             string workbook = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "two-sheets.xlsx");

@@ -56,6 +56,8 @@ namespace Enterprise.Tests
             Assert.Equal("100", users.Descendants(Tempuri + "ErrorCode").Single().Value);
 
             Assert.Equal("-4", Soap("TELVIRIXService.asmx", "ValidateModule", Request).Value);
+            Assert.Equal("-4", Soap("TELVIRIXService.asmx", "SyncCustomers", Request + "<customers/>").Value);
+            Assert.Equal("-1", Soap("TELVIRIXService.asmx", "SyncCustomers", Request.Replace("Velvetix PM", "Other") + "<customers/>").Value);
             Assert.Equal("100", Soap("TELVIRIXService.asmx", "GetProjects2", Request.Replace("Velvetix PM", "Other") + "<criteria/>")
                 .Element(Tempuri + "ErrorCode").Value);
             Assert.Empty(Soap("TELVIRIXService.asmx", "GetCustomers", Request).Elements());

@@ -37,11 +37,7 @@ namespace Rentara.FileParser
             {
                 throw new FileNotFoundException("The file does not exist", fileName);
             }
-            // Default the delimiter if necessary
-            if (string.IsNullOrEmpty(colDelimiter))
-            {
-                colDelimiter = DefaultDelimiter;
-            }
+            // Without a delimiter, BuildConnectionString takes the default of the settings (SettingsFileName may still be set)
             ColDelimiter = colDelimiter;
         }
 
@@ -86,7 +82,7 @@ namespace Rentara.FileParser
             get
             {
                 string ret = ",";
-                if (m_fileDefinitions != null && m_srcFile != null)
+                if (m_srcFile != null && FileDefinitions != null)
                 {
                     string result = FileDefinitions.GetDelimiterValue(m_srcFile.Extension);
                     if (result != null)
@@ -149,7 +145,7 @@ namespace Rentara.FileParser
             }
 
             string format = "CSVDelimited";
-            if (ColDelimiter == "t")
+            if (ColDelimiter == "t" || ColDelimiter == "\t")
             {
                 format = "TabDelimited";
             }
@@ -164,7 +160,7 @@ namespace Rentara.FileParser
             {
                 foreach (var c in FileDefinitions)
                 {
-                    if (Regex.IsMatch(c.Extension, m_srcFile.Extension, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace) || c.Extension == "*")
+                    if (c.Extension == "*" || Regex.IsMatch(m_srcFile.Extension, c.Extension, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace))
                     {
                         ret = (string)c.ConnectionFormatString;
                         ret = ret.Replace("%DATA_SOURCE_DIRECTORY%", SrcFile.DirectoryName);
@@ -204,7 +200,7 @@ namespace Rentara.FileParser
             using (TextWriter tw = File.CreateText(Path.Combine(SrcFile.DirectoryName, "schema.ini")))
             {
                 tw.WriteLine(string.Format("[{0}]", SrcFile.Name));
-                tw.WriteLine("ColNameHeader=True");
+                tw.WriteLine(string.Format("ColNameHeader={0}", FirstRowIsHeader));
                 tw.WriteLine("MaxScanRows=0");
                 tw.WriteLine("CharacterSet=ANSI");
                 tw.WriteLine("CurrencyThousandSymbol=,");

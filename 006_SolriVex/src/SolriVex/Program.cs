@@ -351,7 +351,7 @@ namespace Rentara.FileParser
 
         private NBDataColList ParseRow(string data)
         {
-            XmlSerializer xs = new XmlSerializer(typeof(NBDataRowList));
+            XmlSerializer xs = new XmlSerializer(typeof(NBDataColList));
             NBDataColList rows;
             using (TextReader reader = new StringReader(Encoding.Default.GetString(Convert.FromBase64String(data))))
             {

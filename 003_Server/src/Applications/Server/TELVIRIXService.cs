@@ -278,11 +278,11 @@ namespace TELVIRIX.Server
         [WebMethod]
         public int SyncCustomers(TELVIRIXRequest request, TELVIRIXCustomer[] customers)
         {
-            int result = 0;
+            int result = -1;
 
             IServerModule module = ModuleManager.GetModule(request.Module);
 
-            if (module != null && module.Initialize(request.Credentials) == 0)
+            if (module != null && (result = module.Initialize(request.Credentials)) == 0)
             {
                 if (customers != null)
                 {
