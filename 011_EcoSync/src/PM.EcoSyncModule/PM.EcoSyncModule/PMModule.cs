@@ -409,22 +409,24 @@ namespace PM.EcoSyncModule
           ms.Flush();
           ms.Position = 0;
 
-          SmtpClient client = new SmtpClient();
-          client.Host = smtp;
-          if (smtpPort > 0)
+          using (SmtpClient client = new SmtpClient())
+          using (MailMessage message = new MailMessage())
           {
-            client.Port = smtpPort;
+            client.Host = smtp;
+            if (smtpPort > 0)
+            {
+              client.Port = smtpPort;
+            }
+
+            message.From = new MailAddress(sender);
+            message.To.Add(email);
+            message.Subject = subject;
+            message.Body = "See attached log file";
+            message.Attachments.Add(new Attachment(ms, string.Format("errorlog_{0}.txt", DateTime.Now.ToString("yyyyMMddHHmm"))));
+            message.IsBodyHtml = false;
+
+            client.Send(message);
           }
-
-          MailMessage message = new MailMessage();
-          message.From = new MailAddress(sender);
-          message.To.Add(email);
-          message.Subject = subject;
-          message.Body = "See attached log file";
-          message.Attachments.Add(new Attachment(ms, string.Format("errorlog_{0}.txt", DateTime.Now.ToString("yyyyMMddHHmm"))));
-          message.IsBodyHtml = false;
-
-          client.Send(message);
         }
       }
 

@@ -42,13 +42,19 @@ namespace TELVIRIX.HelpModule.Web.Handlers
                     break;
             }
 
-            img = new Bitmap(img, wi, hi);
+            gfx.Dispose();
+            Bitmap measured = img;
+            img = new Bitmap(measured, wi, hi);
+            measured.Dispose();
             gfx = Graphics.FromImage(img);
             gfx.Clear(backGround);
             gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-            gfx.DrawString(text, font, new SolidBrush(Color.Black), c, r);
+            using (SolidBrush brush = new SolidBrush(Color.Black))
+                gfx.DrawString(text, font, brush, c, r);
 
             gfx.Flush();
+            gfx.Dispose();
+            font.Dispose();
             // make bounding box invisible...
             Color trans = Color.FromArgb(0, 0, 0, 0);
             for (var x = 0; x < wi; x++)
@@ -92,6 +98,7 @@ namespace TELVIRIX.HelpModule.Web.Handlers
 
             MemoryStream memoryStream = new MemoryStream();
             img.Save(memoryStream, ImageFormat.Png);
+            img.Dispose();
             memoryStream.WriteTo(Response.OutputStream);
             memoryStream.Close();
             Response.Flush();

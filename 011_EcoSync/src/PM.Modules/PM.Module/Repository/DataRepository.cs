@@ -179,7 +179,8 @@ namespace PM.Module.Repository
             OpenConnection();
             try
             {
-                using (DbDataReader reader = CreateCommand(sql, values).ExecuteReader())
+                using (DbCommand command = CreateCommand(sql, values))
+                using (DbDataReader reader = command.ExecuteReader())
                 {
                     while (reader.Read())
                     {
@@ -205,7 +206,8 @@ namespace PM.Module.Repository
             OpenConnection();
             try
             {
-                return CreateCommand(sql, values).ExecuteNonQuery();
+                using (DbCommand command = CreateCommand(sql, values))
+                    return command.ExecuteNonQuery();
             }
             finally
             {
