@@ -246,6 +246,37 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void TheImageHandlerShowsOnlyTheSessionsWorkingCopies()
+        {
+            File.WriteAllBytes(Path.Combine(folder, "pic.png"), Png(5, 5));
+            Open();
+            site.Get("NBImage.axd?img=" + HttpUtility.UrlEncode(Path.Combine(folder, "pic.png")));
+            Assert.Equal(HttpStatusCode.OK, site.Status);
+            Assert.Equal("", site.Body);
+        }
+
+        [Fact]
+        public void TheTextsAreThoseOfTheUserInterfaceLanguage()
+        {
+            string key = "Key" + tag;
+            Rentara.Repository.NBResourceRepository.Current.SetResource("NBFileManager", key, "", "Folder");
+            Rentara.Repository.NBResourceRepository.Current.SetResource("NBFileManager", key, "sv", "Mapp");
+            Rentara.FileManager.NBFileManager.ResetResources();
+            System.Globalization.CultureInfo ui = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-GB");
+                Assert.Equal("Folder", Rentara.FileManager.NBFileManager.AllResources[key]);
+                System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("sv-SE");
+                Assert.Equal("Mapp", Rentara.FileManager.NBFileManager.AllResources[key]);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentUICulture = ui;
+            }
+        }
+
+        [Fact]
         public void TheProtectedFolderNeedsASignedInUser()
         {
             string file = Path.Combine(TestDatabase.SiteFolder, "Storage", "Users", tag + ".txt");

@@ -7,6 +7,7 @@ using System.Web;
 using System.Threading;
 using System.Data.Common;
 using System.Collections;
+using System.Collections.Concurrent;
 using Rentara.Repository;
 using Rentara.Infrastructure;
 using Rentara.FileManager.Repository;
@@ -220,18 +221,17 @@ namespace Rentara.FileManager
         {
             get
             {
-                if (m_currentManager == null)
+                // One manager a session; without a session, one for the application
+                bool inSession = HttpContext.Current != null && HttpContext.Current.Session != null;
+                NBFileManager manager = inSession ? HttpContext.Current.Session["CurrentNBFileManager"] as NBFileManager : m_currentManager;
+                if (manager == null)
                 {
-                    if (HttpContext.Current != null)
-                        m_currentManager = HttpContext.Current.Session["CurrentNBFileManager"] as NBFileManager;
-                    if (m_currentManager == null)
-                    {
-                        m_currentManager = new NBFileManager(1);
-                        m_currentManager.InitManager();
-                        if (HttpContext.Current != null) HttpContext.Current.Session["CurrentNBFileManager"] = m_currentManager;
-                    }
+                    manager = new NBFileManager(1);
+                    manager.InitManager();
+                    if (inSession) HttpContext.Current.Session["CurrentNBFileManager"] = manager;
+                    else m_currentManager = manager;
                 }
-                return m_currentManager;
+                return manager;
             }
         }
         #endregion
@@ -436,7 +436,7 @@ namespace Rentara.FileManager
                     FileInfo sFi = new FileInfo(item.FullName);
                     SetItemStorageName(item);
 
-                    FileInfo tFi = sFi;
+                    FileInfo tFi = sFi.CopyTo(item.StorageFileName, true);
                     if (item.IsImage)
                     {
                         CreateThumbnails(item.HashID, tFi);
@@ -634,23 +634,24 @@ namespace Rentara.FileManager
             return key;
         }
 
-        private static IDictionary m_resources = null;
+        private static ConcurrentDictionary<string, IDictionary> m_resources = new ConcurrentDictionary<string, IDictionary>();
         /// <summary>
-        /// Gets all site resources.
+        /// Gets all site resources of the current UI language.
         /// </summary>
         public static IDictionary AllResources
         {
             get
             {
-                IDictionary resources = m_resources;
-                if (resources == null)
+                string language = Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName;
+                IDictionary resources;
+                if (!m_resources.TryGetValue(language, out resources))
                 {
-                    resources = NBResourceRepository.Current.GetResources("NBFileManager", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+                    resources = NBResourceRepository.Current.GetResources("NBFileManager", language);
                     IDictionary newAllRes = NBResourceRepository.Current.GetResources("NBFileManager", "");
                     foreach (string key in newAllRes.Keys)
                         if (!resources.Contains(key))
                             resources.Add(key, newAllRes[key]);
-                    m_resources = resources;
+                    m_resources[language] = resources;
                 }
                 return resources;
             }
@@ -658,7 +659,7 @@ namespace Rentara.FileManager
 
         public static void ResetResources()
         {
-            m_resources = null;
+            m_resources.Clear();
         }
         #endregion
 

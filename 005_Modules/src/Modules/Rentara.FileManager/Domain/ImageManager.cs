@@ -73,8 +73,9 @@ namespace Rentara.FileManager.Domain
                             break;
                         case ImageDefinitions.PropertyTagType.Rational:
                         case ImageDefinitions.PropertyTagType.SRational:
-                            UInt32 numerator = BitConverter.ToUInt32(prop.Value, 0);
-                            UInt32 denominator = BitConverter.ToUInt32(prop.Value, 4);
+                            bool signed = (ImageDefinitions.PropertyTagType)prop.Type == ImageDefinitions.PropertyTagType.SRational;
+                            double numerator = signed ? (double)BitConverter.ToInt32(prop.Value, 0) : BitConverter.ToUInt32(prop.Value, 0);
+                            double denominator = signed ? (double)BitConverter.ToInt32(prop.Value, 4) : BitConverter.ToUInt32(prop.Value, 4);
                             if (denominator != 0)
                                 propertyValue = ((double)numerator / (double)denominator).ToString();
                             else
@@ -238,8 +239,12 @@ namespace Rentara.FileManager.Domain
             
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            Process p = System.Diagnostics.Process.Start(sis);
-            string res = p.StandardOutput.ReadToEnd();
+            string res;
+            using (Process p = System.Diagnostics.Process.Start(sis))
+            {
+                res = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+            }
             FileInfo tempImage = new FileInfo(tempFileName);
             if (tempImage.Exists)
             {

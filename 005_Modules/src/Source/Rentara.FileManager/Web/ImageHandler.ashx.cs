@@ -190,11 +190,8 @@ namespace Rentara.FileManager.Web
                 }
             }
 
-            string file = imgUrl;
-
-            // check if it is a temporary file
-            if (!File.Exists(file))
-                file = Path.Combine(NBFileManager.CurrentManager.GetTempFilePath(SessionId(context)), file);
+            // only a temporary file of the session's working folder
+            string file = Path.Combine(NBFileManager.CurrentManager.GetTempFilePath(SessionId(context)), Path.GetFileName(imgUrl));
 
             if (File.Exists(file))
             {
@@ -255,7 +252,9 @@ namespace Rentara.FileManager.Web
                         break;
                 }
 
-                SetIsLocked(context, img);
+                // the lock mark is shown, not saved into a changed file
+                Image shown = modified ? new Bitmap(img) : img;
+                SetIsLocked(context, shown);
 
                 string contentType = GetContentType(fi.Extension);
                 context.Response.Clear();
@@ -264,7 +263,8 @@ namespace Rentara.FileManager.Web
                 // Save the original bitmap to a memory stream
                 MemoryStream ms = new MemoryStream();
 
-                img.Save(ms, GetFormat(fi.Extension));
+                shown.Save(ms, GetFormat(fi.Extension));
+                if (shown != img) shown.Dispose();
 
                 // Read the Memory Stream back out and write it
                 // to the Response OutputStream
@@ -300,6 +300,8 @@ namespace Rentara.FileManager.Web
 
                     File.Copy(fi.FullName + ".new", fi.FullName, true);
                 }
+                else
+                    img.Dispose();
 
                 // End request
                 context.Response.End();
