@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web;
@@ -147,6 +148,13 @@ namespace Enterprise.Tests
             Command("delete", "file:" + Virtual("renamed/notes.txt") + ";folder:" + Virtual("renamed/other"));
             Assert.False(File.Exists(Path.Combine(folder, "renamed", "notes.txt")));
             Assert.False(Directory.Exists(Path.Combine(folder, "renamed", "other")));
+
+            // Cut into a folder that has a file of that name: the moved file comes in as a copy beside it.
+            File.WriteAllText(Path.Combine(folder, "renamed", "notes.txt"), "kept");
+            site.PostBack(new Dictionary<string, string> { { "hfClipboard", "cut:file:" + Virtual("notes.txt") } });
+            Command("paste", "");
+            Assert.False(File.Exists(Path.Combine(folder, "notes.txt")));
+            Assert.Equal(new[] { "hello", "hello", "kept" }, Array.ConvertAll(Directory.GetFiles(Path.Combine(folder, "renamed")), File.ReadAllText).OrderBy(t => t));
         }
 
         /// <summary>
@@ -184,15 +192,15 @@ namespace Enterprise.Tests
         {
             File.WriteAllText(Path.Combine(folder, "readme.txt"), "hello " + tag);
             Directory.CreateDirectory(Path.Combine(folder, "old"));
-            InBrowser("tick:readme.txt", "rename:notes.txt", "select:old", "rename:new", "open:notes.txt", "link:Lock");
-            Assert.Equal("hello " + tag, File.ReadAllText(Path.Combine(folder, "notes.txt")));
+            InBrowser("tick:readme.txt", "rename:Tom's notes.txt", "select:old", "rename:new", "open:Tom's notes.txt", "link:Lock");
+            Assert.Equal("hello " + tag, File.ReadAllText(Path.Combine(folder, "Tom's notes.txt")));
             Assert.True(Directory.Exists(Path.Combine(folder, "new")));
             Assert.False(Directory.Exists(Path.Combine(folder, "old")));
             string locks = "SELECT COUNT(*) FROM BASE_FileItems_Locks l, BASE_FileItems f WHERE l.fileId = f.fileId AND f.fileHash = '"
-                + Rentara.FileManager.Domain.NBFileItem.CreateHash(Path.Combine(folder, "notes.txt")) + "'";
+                + Rentara.FileManager.Domain.NBFileItem.CreateHash(Path.Combine(folder, "Tom's notes.txt")) + "'";
             Assert.Equal(1, Convert.ToInt32(TestDatabase.Scalar(locks)));
 
-            InBrowser("open:notes.txt", "link:Unlock");
+            InBrowser("open:Tom's notes.txt", "link:Unlock");
             Assert.Equal(0, Convert.ToInt32(TestDatabase.Scalar(locks)));
         }
 

@@ -168,6 +168,14 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
     }
 
 
+    /// <summary>
+    /// A text as a JavaScript string literal's content inside a double-quoted HTML attribute.
+    /// </summary>
+    private static string JsAttribute(string text)
+    {
+        return HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(text));
+    }
+
     private bool IsSameOrSubpath(string dir1, string dir2)
     {
         var di1 = new System.IO.DirectoryInfo(dir1);
@@ -550,7 +558,7 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
             InitCSSAndJS();
         }
 
-        ScriptManager.RegisterStartupScript(this, GetType(), "getParentObj", "function getParentObj(){return parent." + ParentID + ";}", true);
+        ScriptManager.RegisterStartupScript(this, GetType(), "getParentObj", "function getParentObj(){return parent[\"" + HttpUtility.JavaScriptStringEncode(ParentID) + "\"];}", true);
     }
 
     private void WriteResources()
@@ -701,11 +709,11 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
 
                     if (CurrentListMode == ListMode.Details)
                     {
-                        strItem = string.Format("<tr class=\"folder\" ondblclick=\"cmd('loadFiles','{1}', this)\" onclick=\"cmd('showFolderProperties','{1}', this)\"><td align=\"center\" onclick=\"stopPropagation(event)\"><input type=\"checkbox\" id=\"{1}\" name=\"folder\" value=\"{1}\" onclick=\"selFile(event,this)\" /></td><td colspan=\"4\"><div class=\"item folder\"><span class=\"title\">{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), UnmapPath(fullItemName), itemName);
+                        strItem = string.Format("<tr class=\"folder\" ondblclick=\"cmd('loadFiles','{3}', this)\" onclick=\"cmd('showFolderProperties','{3}', this)\"><td align=\"center\" onclick=\"stopPropagation(event)\"><input type=\"checkbox\" id=\"{1}\" name=\"folder\" value=\"{1}\" onclick=\"selFile(event,this)\" /></td><td colspan=\"4\"><div class=\"item folder\"><span class=\"title\">{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), HttpUtility.HtmlAttributeEncode(UnmapPath(fullItemName)), HttpUtility.HtmlEncode(itemName), JsAttribute(UnmapPath(fullItemName)));
                     }
                     else
                     {
-                        strItem = string.Format("<div class=\"folder thumbnail folderthumb\" ondblclick=\"cmd('loadFiles','{0}', this)\" onclick=\"cmd('showFolderProperties','{0}', this)\"><div class=\"item folder\"><span>{1}</span><input type=\"checkbox\" id=\"{0}\" name=\"folder\" value=\"{0}\" onclick=\"selFile(event,this)\" /></div></div>", UnmapPath(fullItemName), itemName);
+                        strItem = string.Format("<div class=\"folder thumbnail folderthumb\" ondblclick=\"cmd('loadFiles','{2}', this)\" onclick=\"cmd('showFolderProperties','{2}', this)\"><div class=\"item folder\"><span>{1}</span><input type=\"checkbox\" id=\"{0}\" name=\"folder\" value=\"{0}\" onclick=\"selFile(event,this)\" /></div></div>", HttpUtility.HtmlAttributeEncode(UnmapPath(fullItemName)), HttpUtility.HtmlEncode(itemName), JsAttribute(UnmapPath(fullItemName)));
                     }
 
                     return strItem;
@@ -789,11 +797,11 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
 
             if (CurrentListMode == ListMode.Details)
             {
-                strItem = string.Format("<tr{0} title=\"{3} [{6}]\" onclick=\"cmd('{4}','{1}', this)\"><td align=\"center\" onclick=\"stopPropagation(event)\"><input type=\"checkbox\" id=\"{1}\" name=\"file\" value=\"{1}\"{8} onclick=\"selFile(event,this)\" /></td><td><div class=\"item file\"><img src=\"{2}\" alt=\"\" /><span class=\"title\">{3}</span></div></td><td>{7}</td><td align=\"center\">{6}</td><td align=\"right\" class=\"colSz\">{5}</td></tr>", classAttrib, UnmapPath(fullItemName), itemType, itemName, action, sizeKb, resolution, GetLockIcon(nbitem, "&nbsp;"), selected ? "checked=\"checked\"" : "");
+                strItem = string.Format("<tr{0} title=\"{3} [{6}]\" onclick=\"cmd('{4}','{9}', this)\"><td align=\"center\" onclick=\"stopPropagation(event)\"><input type=\"checkbox\" id=\"{1}\" name=\"file\" value=\"{1}\"{8} onclick=\"selFile(event,this)\" /></td><td><div class=\"item file\"><img src=\"{2}\" alt=\"\" /><span class=\"title\">{3}</span></div></td><td>{7}</td><td align=\"center\">{6}</td><td align=\"right\" class=\"colSz\">{5}</td></tr>", classAttrib, HttpUtility.HtmlAttributeEncode(UnmapPath(fullItemName)), itemType, HttpUtility.HtmlEncode(itemName), action, sizeKb, resolution, GetLockIcon(nbitem, "&nbsp;"), selected ? "checked=\"checked\"" : "", JsAttribute(UnmapPath(fullItemName)));
             }
             else
             {
-                strItem = string.Format("<div class=\"thumbnail {0}\" title=\"{3} [{6}]\" onclick=\"cmd('{4}','{1}', this)\"><div class=\"item file\" style=\"background-image: url('{2}')\"><input type=\"checkbox\" id=\"{1}\" name=\"file\" value=\"{1}\"{5} onclick=\"selFile(event,this)\" /></div><span class=\"title\">{3}</span></div>", selClass, UnmapPath(fullItemName), itemType, itemName, action, selected ? "checked=\"checked\"" : "", resolution);
+                strItem = string.Format("<div class=\"thumbnail {0}\" title=\"{3} [{6}]\" onclick=\"cmd('{4}','{7}', this)\"><div class=\"item file\" style=\"background-image: url('{2}')\"><input type=\"checkbox\" id=\"{1}\" name=\"file\" value=\"{1}\"{5} onclick=\"selFile(event,this)\" /></div><span class=\"title\">{3}</span></div>", selClass, HttpUtility.HtmlAttributeEncode(UnmapPath(fullItemName)), itemType, HttpUtility.HtmlEncode(itemName), action, selected ? "checked=\"checked\"" : "", resolution, JsAttribute(UnmapPath(fullItemName)));
             }
         }
         else if (infoItem is DirectoryInfo)
@@ -806,11 +814,11 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
 
             if (CurrentListMode == ListMode.Details)
             {
-                strItem = string.Format("<tr onclick=\"cmd('loadFiles','{1}', this)\"><td colspan=\"3\"><div class=\"item folder\"><span>{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), UnmapPath(fullItemName), itemName);
+                strItem = string.Format("<tr onclick=\"cmd('loadFiles','{1}', this)\"><td colspan=\"3\"><div class=\"item folder\"><span>{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), JsAttribute(UnmapPath(fullItemName)), HttpUtility.HtmlEncode(itemName));
             }
             else
             {
-                strItem = string.Format("<tr onclick=\"cmd('loadFiles','{1}', this)\"><td colspan=\"3\"><div class=\"item folder\"><span>{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), UnmapPath(fullItemName), itemName);
+                strItem = string.Format("<tr onclick=\"cmd('loadFiles','{1}', this)\"><td colspan=\"3\"><div class=\"item folder\"><span>{2}</span></div></td></tr>", (alt ? " class=\"alt\"" : ""), JsAttribute(UnmapPath(fullItemName)), HttpUtility.HtmlEncode(itemName));
             }
 
 
@@ -1030,12 +1038,12 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
 
                 if (afi.Exists)
                 {
-                    var fi = new FileInfo(Path.Combine(CurrentPath, vals[0]));
+                    var fi = new FileInfo(MapIfNeeded(Path.Combine(CurrentPath, vals[0])));
 
                     if (string.IsNullOrEmpty(fi.Extension))
                     {
                         // get filename with new extension when user leaves it blank
-                        fi = new FileInfo(Path.Combine(CurrentPath, vals[0] + afi.Extension));
+                        fi = new FileInfo(MapIfNeeded(Path.Combine(CurrentPath, vals[0] + afi.Extension)));
                     }
                     else if (m_blockedExtensions.Contains(fi.Extension.ToLower()))
                     {
@@ -1062,7 +1070,7 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                 htmlResult1.InnerHtml = "";
 
                 var zipParms = strParam.Split('¤');
-                FileInfo zipFile = new FileInfo(zipParms[1]);
+                FileInfo zipFile = new FileInfo(MapIfNeeded(zipParms[1]));
 
                 if (zipFile.Exists)
                 {
@@ -1116,10 +1124,10 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                 try
                 {
                     htmlResult1.InnerHtml = "";
-                    var newFolder = Path.Combine(CurrentPath, strParam);
+                    var newFolder = MapIfNeeded(Path.Combine(CurrentPath, strParam));
                     if (!Directory.Exists(newFolder))
                     {
-                        Directory.CreateDirectory(Path.Combine(CurrentPath, strParam));
+                        Directory.CreateDirectory(newFolder);
                         BindFolders();
                         BindFiles();
                     }
@@ -1157,8 +1165,8 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                     var fromTo = strParam.Split('¤');
 
                     var diCurrentDir = GetDirectoryInfo(CurrentPath);
-                    var sFrom = Path.Combine(diCurrentDir.FullName, fromTo[0]);
-                    var sTo = Path.Combine(diCurrentDir.FullName, fromTo[1]);
+                    var sFrom = MapIfNeeded(Path.Combine(diCurrentDir.FullName, fromTo[0]));
+                    var sTo = MapIfNeeded(Path.Combine(diCurrentDir.FullName, fromTo[1]));
 
                     if (!Directory.Exists(sTo))
                     {
@@ -1179,8 +1187,8 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                     var fromTo = strParam.Split('¤');
 
                     var diCurrentDir = GetDirectoryInfo(CurrentPath);
-                    var fileFrom = new FileInfo(Path.Combine(diCurrentDir.FullName, fromTo[0]));
-                    var fileTo = new FileInfo(Path.Combine(diCurrentDir.FullName, fromTo[1]));
+                    var fileFrom = new FileInfo(MapIfNeeded(Path.Combine(diCurrentDir.FullName, fromTo[0])));
+                    var fileTo = new FileInfo(MapIfNeeded(Path.Combine(diCurrentDir.FullName, fromTo[1])));
 
                     if (m_blockedExtensions.Contains(fileTo.Extension.ToLower()))
                     {
@@ -1218,13 +1226,13 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
                         if (del.StartsWith("folder:"))
                         {
                             var fold = del.Replace("folder:", "");
-                            var path = MapPath(fold);
+                            var path = MapIfNeeded(MapPath(fold));
                             Directory.Delete(path, true);
                         }
                         else
                         {
                             var fil = del.Replace("file:", "");
-                            var path = MapPath(fil);
+                            var path = MapIfNeeded(MapPath(fil));
                             File.Delete(path);
                             deleteCurrentFile = true;
                         }
@@ -1606,7 +1614,7 @@ public class NBFileManagerPage : System.Web.UI.Page, IRequiresSessionState
         //update the webpages which are using the replaced files
         foreach (var l in locations)
         {
-            var file = MapPath(l);
+            var file = MapIfNeeded(MapPath(l));
             fnew.CopyTo(file, true);
         }
     }
@@ -1915,7 +1923,7 @@ videoManager.InnerHtml = string.Format(@"
 
                 m = Regex.Match(fil, "file:|folder:*", RegexOptions.IgnoreCase);
                 var fromFile = fil.Replace(m.Value, "");
-                fromFile = MapPath(fromFile);
+                fromFile = MapIfNeeded(MapPath(fromFile));
 
                 if (isFile)
                 {
@@ -1936,7 +1944,7 @@ videoManager.InnerHtml = string.Format(@"
                     //copy a file in the same folder
                     if (toFi.Exists)
                     {
-                        CopyFileToSameFolder(toFi.FullName);
+                        CopyFileToSameFolder(toFi.FullName, fromFi.FullName);
                     }
                     else //move or copy a file to the new location
                     {
@@ -2046,7 +2054,7 @@ videoManager.InnerHtml = string.Format(@"
         }
     }
     
-    private void CopyFileToSameFolder(string fromFile)
+    private void CopyFileToSameFolder(string fromFile, string sourceFile)
     {
         FileInfo toFi = new FileInfo(fromFile);
         string cpFileName = "";
@@ -2085,7 +2093,7 @@ videoManager.InnerHtml = string.Format(@"
             newToFileFullName = Path.Combine(toFi.DirectoryName, result);
         }
 
-        File.Copy(fromFile, newToFileFullName);
+        File.Copy(sourceFile, newToFileFullName);
     }
 
     private void SaveTempImg(string fileName)
@@ -2118,7 +2126,7 @@ videoManager.InnerHtml = string.Format(@"
 
         if (!string.IsNullOrEmpty(fileName))
         {
-            savedFile = Path.Combine(sourceFile.DirectoryName, fileName);
+            savedFile = MapIfNeeded(Path.Combine(sourceFile.DirectoryName, fileName));
         }
 
         //first we check if the width og the image (created in the QMngr) is differnet to the original
@@ -2152,7 +2160,7 @@ videoManager.InnerHtml = string.Format(@"
                     nbtempitem.LoadNewFile(savedFile);
                     CurrentFileManager.Save(nbtempitem);
                 }
-                else
+                else if (CurrentArchiveHashes.ContainsKey(hfCurrentHash.Value))
                 {
                     nbtempitem = new NBFileItem(savedFile);
                     nbtempitem.ParentId = CurrentArchiveHashes[hfCurrentHash.Value].ID;

@@ -220,6 +220,7 @@ public class Dialogs_EditHelp : PMHelpBasePage, IRequiresSessionState
             if (history.Count > 0) item = history[0];
         }
         if (item != null) {
+            tblDraft.Visible = true;
             lblVersion.Text = item.Version.ToString();
             lblCreateDate.Text = item.CreateDate.HasValue ? item.CreateDate.Value.ToString("yyMMdd HH:mm") : "-";
             lblChangeDate.Text = item.ChangeDate.HasValue ? item.ChangeDate.Value.ToString("yyMMdd HH:mm") : "-";
