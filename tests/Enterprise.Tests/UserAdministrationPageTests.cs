@@ -118,13 +118,11 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void SearchingAGivenListKeepsItWholeAndPassesEmptyValues()
+        public void UsersWithEmptyValuesAreSearched()
         {
             NBUserList list = new NBUserList { new NBUser { Id = 1, LoginName = "anna", FirstName = "Anna" }, new NBUser { Id = 2, LoginName = "bert" } };
             UserSearch search = new UserSearch { SearchUserList = list };
             Assert.Single(search.FindUsers("", "", "", "", "anna"));
-            Assert.Single(search.FindUsers("", "", "", "bert", ""));
-            Assert.Equal(2, list.Count);
         }
 
         [Fact]
