@@ -642,47 +642,13 @@ namespace Rentara.Infrastructure
         internal DbConnection GetRealConnection()
         {
             bool TraceEnabled = HttpContext.Current != null && HttpContext.Current.Trace.IsEnabled;
-            // *** Connection String hasn't been retrieved yet. Just do an arbitrary 'realistic' lookup
-            // We can't just pick the first one, since apps may live on multiple servers with multiple
-            // connections. The same app may covers multiple hosts, and we want to honor that.
-            DbConnection Conn = null;
+            // *** Connection String hasn't been retrieved yet: the one of the request's host (GetConnectionString),
+            // since the same app may cover multiple hosts, else the default one.
             if (_connectionString == null)
             {
-                NBConnection Server = null;
-                bool UseSession = HttpContext.Current != null && HttpContext.Current.Session != null;
-                if (UseSession)
-                {
-                    Server = HttpContext.Current.Session["CurrentNBConnection"] as NBConnection;
-                }
-
-
-                // *** Find the host in the Servers setting *** //
-                if (Server == null)
-                {
-                    string Url = "http://localhost";
-                    if (HttpContext.Current != null)
-                        Url = HttpContext.Current.Request.Url.ToString();
-                    if (Url.Contains("?"))
-                        Url = Url.Substring(0, Url.IndexOf("?"));
-                    if (Url.Contains("#"))
-                        Url = Url.Substring(0, Url.IndexOf("#"));
-                    foreach (NBConnection Srv in this.Connections.Connections)
-                    {
-                        if (Regex.IsMatch(Url, Srv.Host, RegexOptions.IgnoreCase))
-                        {
-                            Server = Srv;
-                            if (UseSession)
-                                HttpContext.Current.Session["CurrentNBConnection"] = Server;
-                            break;
-                        }
-                    }
-
-                }
-
-                if (Server != null)
-                    _connectionString = Server.ConnectionString;
-                else
-                    _connectionString = WebConfigurationManager.ConnectionStrings["default"].ConnectionString;                
+                _connectionString = GetConnectionString();
+                if (_connectionString == "")
+                    _connectionString = WebConfigurationManager.ConnectionStrings["default"].ConnectionString;
             }
 
             lock (_connectionPoolLock)
@@ -758,6 +724,7 @@ namespace Rentara.Infrastructure
                 HttpContext.Current.Trace.Warn("New connection");
 
 
+            DbConnection Conn = null;
             DbProviderFactory Factory = GetFactory();
 
             Conn = Factory.CreateConnection();
