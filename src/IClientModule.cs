@@ -5,8 +5,8 @@ public interface IClientModule
     string ModuleName { get; }
     Version VersionInfo { get; }
     bool Initialize(int selectedSiteIndex);
-    IAGSProject[] GetProjects(IAGSGetProjectParam paramters);
-    IAGSResultUnit[] GetResultUnits(IAGSGetProjectParam paramters);
+    IAGSProject[] GetProjects(IAGSGetProjectParam parameters);
+    IAGSResultUnit[] GetResultUnits(IAGSGetProjectParam parameters);
     IAGSCustomer[] GetCustomers();
     IAGSVoucher[] GetVouchers();
     int SyncResultUnits(IAGSResultUnit[] resultUnits);
