@@ -24,7 +24,7 @@ namespace Enterprise.Tests
 
         private static string Program
         {
-            get { return Path.Combine(Path.GetDirectoryName(TestDatabase.SiteFolder), "006_SolriVex", "bin", "Debug", "net10.0", "SolriVex.dll"); }
+            get { return Path.Combine(Path.GetDirectoryName(TestDatabase.SiteFolder), "src", "Rentara", "FileParser", "bin", "Debug", "net10.0", "SolriVex.dll"); }
         }
 
         private static string Run(string stdin, params string[] args)
