@@ -315,7 +315,7 @@ namespace Rentara.FileParser
             doc.Load(settingsFileName);
             /*
              *  Note that each xml node is defined such that the following mapping is defined:
-             *      extenstion = file extension
+             *      extension = file extension
              *      delimiter = Microsoft.Jet.OLEDB.4.0 compliant delimiter string
              *                  see http://msdn.microsoft.com/en-us/library/ms709353(VS.85).aspx
              *      value = MicrosoftJet compliant connection string
@@ -355,7 +355,7 @@ namespace Rentara.FileParser
                 {
                     if (item.Extension != "*")
                     {
-                        ret.Add((string)item.Extension);
+                        ret.Add(item.Extension);
                     }
                 }
                 return ret.ToArray();

@@ -26,7 +26,7 @@ namespace Rentara.FileParser
                 string delim = null;
                 string settingsFileName = null;
                 string inputFile = null;
-                int returnAllTables = 0;
+                int mode = 0;
                 for (int i = 1; i < args.Length; i++)
                 {
                     if ((args[i] == "-d" || args[i] == "-D") &&
@@ -41,23 +41,23 @@ namespace Rentara.FileParser
                     }
                     else if (args[i].ToLower() == "-m")
                     {
-                        returnAllTables = 1;
+                        mode = 1;
                     }
                     else if (args[i].ToLower() == "-i")
                     {
-                        returnAllTables = 2;
+                        mode = 2;
                     }
                     else if (args[i].ToLower() == "-in" && i < args.Length - 1)
                     {
-                        returnAllTables = 3;
+                        mode = 3;
                         inputFile = args[i + 1];
                     }
                 }
-                switch (returnAllTables)
+                switch (mode)
                 {
                     case 0:
                     case 1:
-                        new Program().Run(args[0], delim, settingsFileName, (returnAllTables == 1));
+                        new Program().Run(args[0], delim, settingsFileName, mode == 1);
                         break;
                     case 2:
                         new Program().InsertMode(args[0], delim, settingsFileName);
@@ -96,7 +96,7 @@ namespace Rentara.FileParser
                     
                         foreach (DataColumn c in t.Columns)
                         {
-                            resultFile.ColumnNames.Add((string)c.ColumnName);
+                            resultFile.ColumnNames.Add(c.ColumnName);
                         }
 
                         for (int i = 0; i < t.Rows.Count; i++)
