@@ -5,7 +5,7 @@ using System;
 namespace Rentara.Domain.Data
 {
     /// <summary>
-    /// Describe class rapresenting data column.
+    /// Describe class representing data column.
     /// </summary>
     [Serializable]
     public class NBDataCol
