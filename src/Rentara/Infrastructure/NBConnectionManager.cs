@@ -385,7 +385,7 @@ namespace Rentara.Infrastructure
         {
             if (this.UseConnectionPooling)
             {
-                return this.GetPooledConnection3();
+                return this.GetWrappedConnection();
             }
             else
             {
@@ -455,7 +455,7 @@ namespace Rentara.Infrastructure
             }
         }
 
-        private DbConnection GetPooledConnection2()
+        private DbConnection GetQueuedConnection()
         {
             // try to find an open connection first in case we have one open already
             bool TraceEnabled = HttpContext.Current != null && HttpContext.Current.Trace.IsEnabled;
@@ -570,7 +570,7 @@ namespace Rentara.Infrastructure
             return new NBDbPooledConnection(Conn);
         }
 
-        public void ReleasePooledConnection2(DbConnection connection)
+        public void ReleaseQueuedConnection(DbConnection connection)
         {
             bool TraceEnabled = HttpContext.Current != null && HttpContext.Current.Trace.IsEnabled;
             lock (_connectionPoolLock)
@@ -613,7 +613,7 @@ namespace Rentara.Infrastructure
 
         // *** New Connection pool scheme This one uses wrappers to avoid direct connection problems
         // *** Wrapper takes a *real* connection and instantiates as needed.
-        private DbConnection GetPooledConnection3()
+        private DbConnection GetWrappedConnection()
         {
             bool TraceEnabled = HttpContext.Current != null && HttpContext.Current.Trace.IsEnabled;
             if (TraceEnabled)

@@ -104,7 +104,7 @@ namespace Rentara.Infrastructure
 			ParameterTypeNames = paramTypes;
 			ParameterValueStr = paramValues;
 
-			SetPramaterArrays();
+			SetParameterArrays();
 
 			LoadAssembly();
 		}
@@ -147,7 +147,7 @@ namespace Rentara.Infrastructure
 				return null;
 		}
 
-		private void SetPramaterArrays()
+		private void SetParameterArrays()
 		{
 			if (ParameterTypeNames != null && ParameterTypeNames != string.Empty)
 			{
