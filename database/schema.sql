@@ -1,4 +1,4 @@
--- Schema of the Rentara base tables (PostgreSQL), as the SQL of 009_RentaraRepository uses them.
+-- Schema of the Rentara base tables (PostgreSQL), as the SQL of the repositories (src/Rentara/Repository) uses them.
 -- The code was written for SQL Server; what its dialect needs is at the end of this file.
 
 CREATE TABLE BASE_Users (
