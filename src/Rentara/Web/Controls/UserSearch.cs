@@ -44,7 +44,7 @@ namespace Rentara.Web.Controls
         private string m_searchPanelFirstNameText = "First name";
         private string m_searchPanelLastNameText = "Last name";
         private string m_searchPanelUserNameText = "User name";
-        private string m_searchPanelUAllText = "All";
+        private string m_searchPanelAllText = "All";
         private bool m_searchPanelDisplayOnTwoRows = true;
         private string m_searchPanelBackColor = "Transparent";
 
@@ -157,8 +157,8 @@ namespace Rentara.Web.Controls
 
         public string SearchPanelAllText
         {
-            get { return m_searchPanelUAllText; }
-            set { m_searchPanelUAllText = value; }
+            get { return m_searchPanelAllText; }
+            set { m_searchPanelAllText = value; }
         }
 
         public bool SearchPanelDisplayOnTwoRows
