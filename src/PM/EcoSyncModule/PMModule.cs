@@ -300,7 +300,7 @@ namespace PM.EcoSyncModule
     {
       if (isInitialized)
       {
-        repository.SyncCusomers(customers);
+        repository.SyncCustomers(customers);
       }
       else
         throw new Exception("PM Module is not initialized.");

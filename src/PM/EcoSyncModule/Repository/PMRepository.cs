@@ -311,7 +311,7 @@ namespace PM.EcoSyncModule.Repository
         /// <summary>
         /// Adds or updates customers by customer number, with their contacts.
         /// </summary>
-        public void SyncCusomers(IAGSCustomer[] customers)
+        public void SyncCustomers(IAGSCustomer[] customers)
         {
             foreach (IAGSCustomer customer in customers)
             {
