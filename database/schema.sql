@@ -509,7 +509,7 @@ CREATE TABLE BASE_HelpMenuItems (
     PRIMARY KEY (AppPrefix, MenuKey, Language)
 );
 
--- The texts of the NBEditor control (ValroDor.NBEditor): its tooltips and its paragraph/heading list, in English.
+-- The texts of the NBEditor control (Resources.NBEditor): its tooltips and its paragraph/heading list, in English.
 INSERT INTO BASE_Resources (ResourceClass, ResourceName, ResourceLanguage, ResourceValue) VALUES
     ('NBEditor', 'toolUndo', '', 'Undo'), ('NBEditor', 'toolRedo', '', 'Redo'),
     ('NBEditor', 'toolFontColor', '', 'Font color'), ('NBEditor', 'toolBackColor', '', 'Background color'),

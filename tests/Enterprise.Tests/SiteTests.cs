@@ -54,8 +54,8 @@ namespace Enterprise.Tests
         public void AMissingResourceOfAResourceClassIsStored()
         {
             string key = "Key" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Assert.Equal("[AccessDenied." + key + "]", ValroDor.AccessDenied.Get(key));
-            Assert.Equal("No access", ValroDor.AccessDenied.Get(key, "No access"));
+            Assert.Equal("[AccessDenied." + key + "]", Resources.AccessDenied.Get(key));
+            Assert.Equal("No access", Resources.AccessDenied.Get(key, "No access"));
             Assert.Equal("No access", TestDatabase.Scalar(
                 "SELECT ResourceValue FROM BASE_Resources WHERE ResourceClass = 'AccessDenied' AND ResourceName = '" + key + "' AND ResourceLanguage = ''"));
         }

@@ -175,10 +175,10 @@ public partial class Controls_NBEditor : System.Web.UI.UserControl
         + "</tr></table>"
         + CustomToolBars
         , BehaviorID, this.ClientID, basePath
-        , ValroDor.NBEditor.toolFontColor, ValroDor.NBEditor.toolBackColor
-        , ValroDor.NBEditor.toolBold, ValroDor.NBEditor.toolItalic, ValroDor.NBEditor.toolUnderline
-        , ValroDor.NBEditor.toolInsertHR
-        , ValroDor.NBEditor.toolImageManager
+        , Resources.NBEditor.toolFontColor, Resources.NBEditor.toolBackColor
+        , Resources.NBEditor.toolBold, Resources.NBEditor.toolItalic, Resources.NBEditor.toolUnderline
+        , Resources.NBEditor.toolInsertHR
+        , Resources.NBEditor.toolImageManager
         );
         toolBar.InnerHtml = sb.ToString();
     }
@@ -216,9 +216,9 @@ public partial class Controls_NBEditor : System.Web.UI.UserControl
         + "            <option value=\"&lt;h3&gt;\">{3}</option>"
         + "            <option value=\"&lt;h4&gt;\">{4}</option>"
         + "            <option value=\"&lt;h5&gt;\">{5}</option>"
-        + "            <option value=\"&lt;h6&gt;\">{6}</option>", ValroDor.NBEditor.toolFormatP
-            , ValroDor.NBEditor.toolFormatH1, ValroDor.NBEditor.toolFormatH2, ValroDor.NBEditor.toolFormatH3
-            , ValroDor.NBEditor.toolFormatH4, ValroDor.NBEditor.ToolFormatH5, ValroDor.NBEditor.ToolFormatH6)
+        + "            <option value=\"&lt;h6&gt;\">{6}</option>", Resources.NBEditor.toolFormatP
+            , Resources.NBEditor.toolFormatH1, Resources.NBEditor.toolFormatH2, Resources.NBEditor.toolFormatH3
+            , Resources.NBEditor.toolFormatH4, Resources.NBEditor.ToolFormatH5, Resources.NBEditor.ToolFormatH6)
         + "        </select>"
         + "    </td>"
         + "    <td>"
@@ -281,14 +281,14 @@ public partial class Controls_NBEditor : System.Web.UI.UserControl
         + "</tr></table>"
         + CustomToolBars
         , BehaviorID, this.ClientID, basePath
-        , ValroDor.NBEditor.toolUndo, ValroDor.NBEditor.toolRedo
-        , ValroDor.NBEditor.toolFontColor, ValroDor.NBEditor.toolBackColor
-        , ValroDor.NBEditor.toolBold, ValroDor.NBEditor.toolItalic, ValroDor.NBEditor.toolUnderline
-        , ValroDor.NBEditor.toolJustifyLeft, ValroDor.NBEditor.toolJustifyCenter, ValroDor.NBEditor.toolJustifyRight, ValroDor.NBEditor.toolJustifyFull
-        , ValroDor.NBEditor.toolIndentInc, ValroDor.NBEditor.toolIndentDec
-        , ValroDor.NBEditor.toolInsertHR, ValroDor.NBEditor.toolInsertOrderedList, ValroDor.NBEditor.toolInsertUnorderedList, ValroDor.NBEditor.toolImageManager
-        , ValroDor.NBEditor.ToolDocumentManager, ValroDor.NBEditor.toolLinkManager, ValroDor.NBEditor.toolUnlink
-        , ValroDor.NBEditor.ToolFontFormat, ValroDor.NBEditor.toolFont, ValroDor.NBEditor.toolFontSize, ClipBoardToolBar());
+        , Resources.NBEditor.toolUndo, Resources.NBEditor.toolRedo
+        , Resources.NBEditor.toolFontColor, Resources.NBEditor.toolBackColor
+        , Resources.NBEditor.toolBold, Resources.NBEditor.toolItalic, Resources.NBEditor.toolUnderline
+        , Resources.NBEditor.toolJustifyLeft, Resources.NBEditor.toolJustifyCenter, Resources.NBEditor.toolJustifyRight, Resources.NBEditor.toolJustifyFull
+        , Resources.NBEditor.toolIndentInc, Resources.NBEditor.toolIndentDec
+        , Resources.NBEditor.toolInsertHR, Resources.NBEditor.toolInsertOrderedList, Resources.NBEditor.toolInsertUnorderedList, Resources.NBEditor.toolImageManager
+        , Resources.NBEditor.ToolDocumentManager, Resources.NBEditor.toolLinkManager, Resources.NBEditor.toolUnlink
+        , Resources.NBEditor.ToolFontFormat, Resources.NBEditor.toolFont, Resources.NBEditor.toolFontSize, ClipBoardToolBar());
 
         toolBar.InnerHtml = sb.ToString();
     }

@@ -7,8 +7,8 @@ using System.Web;
 namespace Rentara.Web.Providers
 {
     /// <summary>
-    /// Expression builder for ValroDor with syntax:
-    /// <%$ ValroDor: classKey, resourceKey %>
+    /// Expression builder for Resources with syntax:
+    /// <%$ Resources: classKey, resourceKey %>
     /// </summary>
     public class NBResourceExpressionBuilder : ExpressionBuilder
     {

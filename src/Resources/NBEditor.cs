@@ -1,6 +1,6 @@
 using System.Web;
 
-namespace ValroDor
+namespace Resources
 {
     /// <summary>
     /// Texts of the NBEditor control (class key "NBEditor"), read from BASE_Resources through the resource provider.

@@ -2,7 +2,7 @@ using System;
 using System.Resources;
 using System.Web;
 
-namespace ValroDor
+namespace Resources
 {
     public sealed class Glossary
     {

@@ -1,4 +1,4 @@
-namespace ValroDor
+namespace Resources
 {
 	using System.Web;
 	using System.Web.Configuration;
