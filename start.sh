@@ -56,7 +56,7 @@ cat > site/App_Data/NBConnections.xml <<XML
 <NBConnectionCollection><Connections><NBConnection Host="^https?://" Factory="System.Data.Odbc" ConnectionString="$conn" /></Connections></NBConnectionCollection>
 XML
 
-# The TELVIRIX modules (014 salary export, 011 sync) read their database from HKLM SOFTWARE\TELVIRIX\[<site key>\]PM
+# The TELVIRIX modules (PM.SalaryModule, PM.EcoSyncModule) read their database from HKLM SOFTWARE\TELVIRIX\[<site key>\]PM
 # (Mono keeps HKLM under /etc/mono/registry): SERVER names an ODBC DSN, LOGIN/PWD its account. Site key: RENTARA_SITE_KEY.
 printf '[telvirix]\nDriver=PostgreSQL Unicode\nServername=127.0.0.1\nPort=5432\nDatabase=%s\n' "$db" > "$run/dsn.ini"
 odbcinst -i -s -l -f "$run/dsn.ini" >/dev/null

@@ -118,7 +118,7 @@ CREATE TABLE BASE_ResourceGroups_ResourceTables (
     PRIMARY KEY (resourceGroupId, resourceTableId)
 );
 
--- The file manager (005): its folders, the files of its archive by content hash, their meta information (EXIF),
+-- The file manager (Rentara.FileManager): its folders, the files of its archive by content hash, their meta information (EXIF),
 -- the applications that lock files, and the file extensions it edits (fileType 1 image, 2 video, 3 other).
 CREATE TABLE BASE_FileManager (
     Id            INT PRIMARY KEY,
@@ -232,7 +232,7 @@ CREATE FUNCTION sp_BASE_RoleProvider_RemoveUserFromRole(p_userName VARCHAR, p_ro
 CREATE FUNCTION sp_BASE_RoleProvider_RoleExists(p_roleName VARCHAR) RETURNS INT
     LANGUAGE sql AS $$ SELECT COUNT(*)::INT FROM BASE_Roles WHERE roleName = p_roleName $$;
 
--- The TELVIRIX / PM tables (project manager, time and salary), as the SQL of 014 (PMRepository) uses them.
+-- The TELVIRIX / PM tables (project manager, time and salary), as the SQL of PM.SalaryModule (PMRepository) uses them.
 -- LanguageID values are codes such as 'UK' or 'SE'.
 CREATE TABLE TELVIRIX_Languages (
     LanguageID VARCHAR(10) PRIMARY KEY,
@@ -342,7 +342,7 @@ CREATE TABLE PM_ArticleRegistrations (
     ArtID    INT NOT NULL
 );
 
--- The tables of the EcoSync module's PMRepository (011): customers, projects, result units, invoices, vouchers.
+-- The tables of the EcoSync module's PMRepository (PM.EcoSyncModule): customers, projects, result units, invoices, vouchers.
 CREATE TABLE PM_Customers (
     CustomerID     SERIAL PRIMARY KEY,
     CustomerNo     VARCHAR(50) NOT NULL UNIQUE,
@@ -475,7 +475,7 @@ CREATE TABLE TELVIRIX_LanguageNames (
 INSERT INTO TELVIRIX_Languages (LanguageID, Is_Active, Is_Default) VALUES ('UK', 1, 1), ('SE', 1, 0);
 INSERT INTO TELVIRIX_LanguageNames VALUES ('UK', 'UK', 'English'), ('SE', 'UK', 'Swedish'), ('UK', 'SE', 'Engelska'), ('SE', 'SE', 'Svenska');
 
--- Help texts (002/015): the published texts, their drafts by version, and their headings (the help menu).
+-- Help texts (TELVIRIX.HelpModule, PM.HelpModule): the published texts, their drafts by version, and their headings (the help menu).
 CREATE TABLE BASE_HelpTexts (
     AppPrefix VARCHAR(10) NOT NULL,
     HelpKey   VARCHAR(100) NOT NULL,

@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb with the Jet/ACE text and Excel drivers, which are Windows components that can't be
 // had on this host (Mono's System.Data.OleDb is not implemented; the real package works on Windows only). It holds only
-// the members that SolriVex (006) calls, and does their work on the files that the connection string names:
+// the members that SolriVex calls, and does their work on the files that the connection string names:
 //   text:  Data Source = a folder, each file a table; delimiter and header from schema.ini or Extended Properties
 //          (FMT=CSVDelimited|TabDelimited|Delimited(x), HDR=YES|NO); SELECT * FROM [t], CREATE TABLE, INSERT INTO.
 //   Excel: Data Source = the workbook (read through ExcelDataReader), each sheet a table [Name$]; read only.

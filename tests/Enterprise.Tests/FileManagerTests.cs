@@ -13,7 +13,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The file manager (005) on the site: NBFileManagerPage.aspx with its commands (postbacks of hfCmd/hfValue),
+    /// The file manager on the site: NBFileManagerPage.aspx with its commands (postbacks of hfCmd/hfValue),
     /// the upload page, NBImage.axd and GetFilesModule.
     /// </summary>
     public class FileManagerTests

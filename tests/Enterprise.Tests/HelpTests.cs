@@ -12,7 +12,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The help texts of 002/015 on the site: EditHelp (drafts, history, previews, publishing), RenderHelp, ViewHelp,
+    /// The help texts on the site: EditHelp (drafts, history, previews, publishing), RenderHelp, ViewHelp,
     /// Statistics, the language drop-down, the help tree; in edit mode (Host help-dev.example).
     /// </summary>
     public class HelpTests

@@ -11,7 +11,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The SPCS salary export of TimeExportHandler (014), on the PM tables.
+    /// The SPCS salary export of TimeExportHandler, on the PM tables.
     /// </summary>
     public class SalaryExportTests
     {

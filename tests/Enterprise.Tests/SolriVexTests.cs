@@ -11,7 +11,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The SolriVex program (006), run as built: dotnet SolriVex.dll file [options].
+    /// The SolriVex program, run as built: dotnet SolriVex.dll file [options].
     /// </summary>
     public class SolriVexTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Enterprise.Tests
 {
     /// <summary>
-    /// The user controls of 010 on the example page Users.aspx, used over HTTP with their own postbacks.
+    /// The user controls of Rentara.Web on the example page Users.aspx, used over HTTP with their own postbacks.
     /// </summary>
     public class UserAdministrationPageTests
     {
