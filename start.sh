@@ -46,6 +46,20 @@ fetch jquery-ui 1.13.3 dist/jquery-ui.min.js site/javascript/jquery-ui.js
 fetch jquery-ui 1.13.3 dist/themes/base/jquery-ui.min.css site/Stylesheet/jquery-ui/NB/jquery-ui-1.7.2.custom.css
 fetch jquery-ui 1.13.3 dist/themes/base/images site/Stylesheet/jquery-ui/NB/images
 
+# The art that the first commit lacks, as blank images of its size: the help editor's toolbar buttons (20x20), the file
+# manager's lock marks and its icon of other files.
+art() { # base64 destination...
+  local data=$1; shift
+  for f in "$@"; do [ -e "$f" ] || { mkdir -p "$(dirname "$f")"; echo "$data" | base64 -d > "$f"; }; done
+}
+for name in bgcolor bold center copy cut doc fontcolor hminus hplus hr img indentDec indentInc italic justify left link ol paragraph paste redo right toolbarHeader toolbarspacer ul underline undo unlink; do
+  art iVBORw0KGgoAAAANSUhEUgAAABQAAAAUCAYAAACNiR0NAAAAFUlEQVR42mNgGAWjYBSMglEwCqgDAAZUAAEyx8IOAAAAAElFTkSuQmCC "site/NBEditor/Images/$name.png"
+done
+art iVBORw0KGgoAAAANSUhEUgAAABYAAAAWCAYAAADEtGw7AAAAF0lEQVR42mNgGAWjYBSMglEwCkbB4AQAB6YAAdVbmcQAAAAASUVORK5CYII= site/Images/NBFileManager/locked.png
+art iVBORw0KGgoAAAANSUhEUgAAAAgAAAAKCAYAAACJxx+AAAAADUlEQVR42mNgGAXUAQABSgABdcSNzAAAAABJRU5ErkJggg== site/Images/NBFileManager/locked_S.png
+art iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAYAAAAf8/9hAAAAEklEQVR42mNgGAWjYBSMAggAAAQQAAGvRYgsAAAAAElFTkSuQmCC site/Images/NBFileManager/locked_t.png
+art R0lGODlhEAAQAIAAAP///wAAACH5BAEAAAAALAAAAAAQABAAAALBBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBEEQBQA7 site/Images/ImgExt/file.gif
+
 pg_ctlcluster 15 main start 2>/dev/null || true
 if ! su postgres -c "psql -lqt" | cut -d'|' -f1 | grep -qw "$db"; then
   bash database/setup.sh "$db"
