@@ -162,7 +162,7 @@ namespace Rentara.FileParser
                 {
                     if (c.Extension == "*" || Regex.IsMatch(m_srcFile.Extension, c.Extension, RegexOptions.IgnoreCase | RegexOptions.IgnorePatternWhitespace))
                     {
-                        ret = (string)c.ConnectionFormatString;
+                        ret = c.ConnectionFormatString;
                         ret = ret.Replace("%DATA_SOURCE_DIRECTORY%", SrcFile.DirectoryName);
                         ret = ret.Replace("%DATA_SOURCE_FILE_FULLNAME%", SrcFile.FullName);
                         ret = ret.Replace("%FIRST_ROW_IS_HEADER%", (FirstRowIsHeader == true) ? "YES" : "NO");
